@@ -1,0 +1,7 @@
+namespace Ionic.Zlib
+{
+    /// <summary>
+    /// Values start at 1950, so the default of this enum, 0, matches no member.
+    /// </summary>
+    internal enum ZlibStreamFlavor { ZLIB = 1950, DEFLATE = 1951, GZIP = 1952 }
+}

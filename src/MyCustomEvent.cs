@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System;
+
+[Serializable]
+public class MyCustomEvent : UnityEvent<string>
+{
+   
+}

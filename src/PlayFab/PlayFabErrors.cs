@@ -1,0 +1,7 @@
+namespace PlayFab
+{
+    /// <summary>
+    /// Invoking a null ErrorCallback throws NullReferenceException, so check it before calling.
+    /// </summary>
+    public delegate void ErrorCallback(PlayFabError error);
+}
