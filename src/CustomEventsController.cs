@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DortaTec_Assets.Scripts.Utility;
 
 /// <summary>
 /// Forwards game milestones to methods on the current Android activity through JNI. Each method

@@ -104,7 +104,7 @@ public class CustomFacebookContoller : MonoBehaviour {
             // this runs.
             PlayFabCustomController.instance.OnFacebookLoggedIn();
         } else {
-            PlayFabCustomController.instance.logInProcessErrorEvent();
+            PlayFabCustomController.instance.logInProcessErrorEvent.Invoke();
             Debug.Log("FB IsLoggedIn false");
         }
     }
@@ -168,7 +168,7 @@ public class CustomFacebookContoller : MonoBehaviour {
             // sprite.
             mySprite = Sprite.Create(result.Texture, new Rect(0, 0, result.Texture.width, result.Texture.height), new Vector2(0.0f, 0.0f), 1.0f);
             PlayFabCustomController.instance.userImage = mySprite;
-            PlayFabCustomController.instance.imageDownloadedEvent();
+            PlayFabCustomController.instance.imageDownloadedEvent.Invoke();
         }
     }
 

@@ -405,6 +405,25 @@ public class HostJoinControll : MonoBehaviour
         helperKeys.SetActive(false);
 
     }
+
+    public void ExitMultiplayerGame()
+    {
+        StopAllCoroutines();
+        CancelInvoke();
+        if (NetworkServer.active)
+            networkManager.StopHost();
+        else
+            networkManager.StopClient();
+
+        if (networkManager.matchMaker != null)
+        {
+            if (myMatchInfo != null)
+                networkManager.matchMaker.DestroyMatch(myMatchInfo.networkId, 0, networkManager.OnDestroyMatch);
+            else if (networkManager.matchInfo != null)
+                networkManager.matchMaker.DropConnection(networkManager.matchInfo.networkId, networkManager.matchInfo.nodeId, 0, networkManager.OnDropConnection);
+            networkManager.StopMatchMaker();
+        }
+    }
     #endregion
 
 }

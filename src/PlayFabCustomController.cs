@@ -4,7 +4,6 @@ using UnityEngine;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine.Events;
-using InitializerNamespace;
 using System;
 using Facebook.Unity;
 using com.calroRix.VkUnityPlugin.MiniJSON;

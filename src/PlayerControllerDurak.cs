@@ -484,4 +484,170 @@ public class PlayerControllerDurak : NetworkBehaviour {
         CardControllerScript.instance.gameOver = true;
         CardControllerScript.instance.DrawGame();
     }
+
+    // Call methods as UNET's weaver writes them.
+    public void CallCmdSendInitialMessage()
+    {
+        SendCommand("CmdSendInitialMessage");
+    }
+
+    public void CallCmdSendReadyMessage()
+    {
+        SendCommand("CmdSendReadyMessage");
+    }
+
+    public void CallCmdSendPlayerData(string data)
+    {
+        SendCommand("CmdSendPlayerData", data);
+    }
+
+    public void CallCmdRequestNewCards()
+    {
+        SendCommand("CmdRequestNewCards");
+    }
+
+    public void CallCmdClickTake()
+    {
+        SendCommand("CmdClickTake");
+    }
+
+    public void CallCmdClickPass()
+    {
+        SendCommand("CmdClickPass");
+    }
+
+    public void CallCmdClickGive()
+    {
+        SendCommand("CmdClickGive");
+    }
+
+    public void CallCmdPlayerDroptAttCards(string cards)
+    {
+        SendCommand("CmdPlayerDroptAttCards", cards);
+    }
+
+    public void CallCmdPlayerDroptDefCard(string card, string child)
+    {
+        SendCommand("CmdPlayerDroptDefCard", card, child);
+    }
+
+    public void CallCmdPlayerSelectedCard(int card)
+    {
+        SendCommand("CmdPlayerSelectedCard", card);
+    }
+
+    public void CallCmdPlayerDeselectedCard(int card)
+    {
+        SendCommand("CmdPlayerDeselectedCard", card);
+    }
+
+    public void CallCmdSendChatMessage(int messageID, int messageIndex)
+    {
+        SendCommand("CmdSendChatMessage", messageID, messageIndex);
+    }
+
+    public void CallCmdILostOnPenalties()
+    {
+        SendCommand("CmdILostOnPenalties");
+    }
+
+    public void CallCmdPlayerChangedHandOrder(string nameOfPlayer, int reorder)
+    {
+        SendCommand("CmdPlayerChangedHandOrder", nameOfPlayer, reorder);
+    }
+
+    public void CallRpcSetPlayerID(int id)
+    {
+        SendRpc("RpcSetPlayerID", id);
+    }
+
+    public void CallRpcSetEnemyData(string data)
+    {
+        SendRpc("RpcSetEnemyData", data);
+    }
+
+    public void CallRpcSetStartingDeck(string initial)
+    {
+        SendRpc("RpcSetStartingDeck", initial);
+    }
+
+    public void CallRpcSetAdutSuit(int suit)
+    {
+        SendRpc("RpcSetAdutSuit", suit);
+    }
+
+    public void CallRpcSetTurn(bool myTurn)
+    {
+        SendRpc("RpcSetTurn", myTurn);
+    }
+
+    public void CallRpcReceiveCards(string hand, int id)
+    {
+        SendRpc("RpcReceiveCards", hand, id);
+    }
+
+    public void CallRpcCardsLeftChanged(int left)
+    {
+        SendRpc("RpcCardsLeftChanged", left);
+    }
+
+    public void CallRpcSetButtons(int state)
+    {
+        SendRpc("RpcSetButtons", state);
+    }
+
+    public void CallRpcEnemyPlayedDefenceCard(string c, string name)
+    {
+        SendRpc("RpcEnemyPlayedDefenceCard", c, name);
+    }
+
+    public void CallRpcEnemyClickedPass()
+    {
+        SendRpc("RpcEnemyClickedPass");
+    }
+
+    public void CallRpcEnemyClickedTake()
+    {
+        SendRpc("RpcEnemyClickedTake");
+    }
+
+    public void CallRpcEnemyClickedGive()
+    {
+        SendRpc("RpcEnemyClickedGive");
+    }
+
+    public void CallRpcEnemySentChatMessage(int messageID, int messageIndex)
+    {
+        SendRpc("RpcEnemySentChatMessage", messageID, messageIndex);
+    }
+
+    public void CallRpcEnemyChangedOrder(int order)
+    {
+        SendRpc("RpcEnemyChangedOrder", order);
+    }
+
+    public void CallRpcEnemySelectedCard(int cardIndex)
+    {
+        SendRpc("RpcEnemySelectedCard", cardIndex);
+    }
+
+    public void CallRpcEnemyDeselectedCard(int cardIndex)
+    {
+        SendRpc("RpcEnemyDeselectedCard", cardIndex);
+    }
+
+    public void CallRpcEnemyWonGame()
+    {
+        SendRpc("RpcEnemyWonGame");
+    }
+
+    public void CallRpcYouWonGame()
+    {
+        SendRpc("RpcYouWonGame");
+    }
+
+    public void CallRpcDrawGame()
+    {
+        SendRpc("RpcDrawGame");
+    }
 }

@@ -145,4 +145,30 @@ public class PlayerControllerInstance : NetworkBehaviour
 
         ManagerCards.instance.SetButtons(state);
     }
+
+    // Call methods as UNET's weaver writes them.
+    public void CallRpcReceiveCards(string hand, int id)
+    {
+        SendRpc("RpcReceiveCards", hand, id);
+    }
+
+    public void CallRpcSetPlayerID(int id)
+    {
+        SendRpc("RpcSetPlayerID", id);
+    }
+
+    public void CallRpcSetTurn(bool myTurn)
+    {
+        SendRpc("RpcSetTurn", myTurn);
+    }
+
+    public void CallRpcSetButtons(int state)
+    {
+        SendRpc("RpcSetButtons", state);
+    }
+
+    public void CallRpcSetGameEnd(bool won)
+    {
+        SendRpc("RpcSetGameEnd", won);
+    }
 }

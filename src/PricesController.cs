@@ -68,7 +68,7 @@ public class PricesController : MonoBehaviour
 
         if (step >= count )
         {
-            if(gamesPlayedRewards.rewards[count - 1].rewardType == PricesSettingsSO.GamesPlayedReward.GRewardType.Coins)
+            if(gamesPlayedRewards.rewards[count - 1].rewardType == DailyRewardType.Coins)
             {
                 AddCoins((int)(gamesPlayedRewards.rewards[count -1].amount * Constants.inAppBonusMultiplier));
             }
@@ -79,7 +79,7 @@ public class PricesController : MonoBehaviour
         }
         else
         {
-            if (gamesPlayedRewards.rewards[step].rewardType == PricesSettingsSO.GamesPlayedReward.GRewardType.Coins)
+            if (gamesPlayedRewards.rewards[step].rewardType == DailyRewardType.Coins)
             {
                 AddCoins((int)(gamesPlayedRewards.rewards[step].amount * Constants.inAppBonusMultiplier));
             }

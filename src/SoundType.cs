@@ -1,5 +1,5 @@
 /// <summary>
-/// Values run without gaps from 0 to 60, so any int in that range casts to a member and anything
+/// Values run without gaps from 0 to 61, so any int in that range casts to a member and anything
 /// outside does not.
 /// </summary>
 public enum SoundType
@@ -68,5 +68,6 @@ public enum SoundType
     GAME_OVER_WINNER = 57,
     WIN_SCREEN_PROGRESS = 58,
     LEVEL_UP_FIREWORKS = 59,
-    GAMEPLAY_MUSIC = 60
+    GAMEPLAY_MUSIC = 60,
+    MENU_THEME = 61
 }
