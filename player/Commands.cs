@@ -17,7 +17,7 @@ static class Commands
         string arg = parts.Length > 1 ? parts[1] : "";
         switch (parts[0])
         {
-            case "tap": Tap(arg); break;
+            case "tap": Tap(parts.Length > 2 ? arg + " " + parts[2] : arg); break;
             case "drag": Drag(arg, parts.Length > 2 ? parts[2] : ""); break;
             case "key": Key(arg); break;
             case "type": Type(arg, parts.Length > 2 ? parts[2] : ""); break;

@@ -8,6 +8,12 @@ static partial class Scenes
     {
         { 0, Boot },
         { 1, Loader },
+        { 2, Lobby },
+        { 3, Matchmaking },
+        { 4, BotMatch },
+        { 6, TwoSeat },
+        { 7, HotSeat },
+        { 8, OldNetwork },
     };
 
     public static bool Create(int index)

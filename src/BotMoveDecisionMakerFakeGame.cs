@@ -552,10 +552,10 @@ public class BotMoveDecisionMakerFakeGame : MonoBehaviour
         {
             for (int j = 0; j < handOnTalon.GetCardCount(); j++)
             {
-                // A card that matches several talon cards is added once for each match.
                 if (currentBotHand.GetCard(i).value == handOnTalon.GetCard(j).value && currentBotHand.GetCard(i).suit != CardControllerScript.adutSuit)
                 {
                     adding.Add(botHandHolder.transform.GetChild(i));
+                    break;
                 }
             }
         }

@@ -291,7 +291,7 @@ public class DurakFakeGameManager : MonoBehaviour
 
     public int GetNumberOfLeftCards()
     {
-        return mainDeck.ReturnNumberOfUsedCards();
+        return mainDeck.CardsLeft();
     }
 
     void CheckGameOver()

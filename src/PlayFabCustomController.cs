@@ -158,7 +158,7 @@ public class PlayFabCustomController : MonoBehaviour
         Debug.Log("PlayFab Country Code: " + countryCode);
         string convertedCountryCode = countryCodesSo.GetCountryFromCode(countryCode);
         Debug.Log("PlayFab Country: " + convertedCountryCode);
-        if (convertedCountryCode != "unknown")
+        if (convertedCountryCode != "Unknown")
         {
             SetUserFlagAndCountry(countryCode, convertedCountryCode);
         }
@@ -215,8 +215,8 @@ public class PlayFabCustomController : MonoBehaviour
         var request = new LoginWithAndroidDeviceIDRequest
         {
             TitleId = PlayFabSettings.TitleId,
-            AndroidDevice = deviceID2,
-            AndroidDeviceId = SystemInfo.deviceModel,
+            AndroidDevice = SystemInfo.deviceModel,
+            AndroidDeviceId = deviceID2,
             OS = SystemInfo.operatingSystem,
             CreateAccount = true,
             InfoRequestParameters = new GetPlayerCombinedInfoRequestParams() { GetTitleData = true }

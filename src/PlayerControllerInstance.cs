@@ -29,7 +29,7 @@ public class PlayerControllerInstance : NetworkBehaviour
         {
             
                 ManagerCards.instance.InitialiseHands(4, 32);
-                CmdSendMessage();       
+                CallCmdSendMessage();       
         }
     }
 
@@ -44,7 +44,7 @@ public class PlayerControllerInstance : NetworkBehaviour
         if (isLocalPlayer)
         {
             Debug.Log("ClickedOnCard: " + this.transform.name);
-            CmdUserClickedOnCard(playerID, suit, value);
+            CallCmdUserClickedOnCard(playerID, suit, value);
         }
     }
 
@@ -52,7 +52,7 @@ public class PlayerControllerInstance : NetworkBehaviour
     {          
             if (isLocalPlayer)
             {               
-                    CmdClickTake();
+                    CallCmdClickTake();
             }
     }
 
@@ -61,7 +61,7 @@ public class PlayerControllerInstance : NetworkBehaviour
             if (isLocalPlayer)
             {
 
-                    CmdClickPass();
+                    CallCmdClickPass();
             }
     }
 
@@ -147,6 +147,26 @@ public class PlayerControllerInstance : NetworkBehaviour
     }
 
     // Call methods as UNET's weaver writes them.
+    public void CallCmdSendMessage()
+    {
+        SendCommand("CmdSendMessage");
+    }
+
+    public void CallCmdUserClickedOnCard(int id, int suit, int value)
+    {
+        SendCommand("CmdUserClickedOnCard", id, suit, value);
+    }
+
+    public void CallCmdClickTake()
+    {
+        SendCommand("CmdClickTake");
+    }
+
+    public void CallCmdClickPass()
+    {
+        SendCommand("CmdClickPass");
+    }
+
     public void CallRpcReceiveCards(string hand, int id)
     {
         SendRpc("RpcReceiveCards", hand, id);

@@ -97,7 +97,7 @@ public class TalonControllerFinal : MonoBehaviour
                     selectedSlotForDefence = i;                                                                             // Pamti se slot da bi se karta posle bacila na to mesto
                     return true;
                 }
-                else if (c.GetSuit() == CardControllerScript.adutSuit && attackCard.GetSuit() != GameManagerFinal.adutSuit) {      // Ako je adut onda u svakom slucaju lici bilo kog drugog branjenja
+                else if (c.GetSuit() == GameManagerFinal.adutSuit && attackCard.GetSuit() != GameManagerFinal.adutSuit) {      // Ako je adut onda u svakom slucaju lici bilo kog drugog branjenja
                     Debug.Log("user defended with adut suit");
                     selectedSlotForDefence = i;
                     return true;

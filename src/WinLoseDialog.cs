@@ -573,7 +573,6 @@ public class WinLoseDialog : MonoBehaviour
                 diamondsIco.SetActive(false);
             }
         }
-        playerSettings.PlayerLost();
         winnerAvatarImage.sprite = enemySprite;
         losserAvatarImage.sprite = playerSprite;
 

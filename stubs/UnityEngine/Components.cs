@@ -73,7 +73,8 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
     }
 
-    /// <summary>A ray hits the object the pointer is on (Input.pointerTarget) unless its collider is off.</summary>
+    /// <summary>A ray hits the object the pointer is on (Input.pointerTarget); when its collider is off the ray
+    /// goes on to what lies under it, the nearest enclosing object whose collider is on, at the pointer's spot.</summary>
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
@@ -84,11 +85,16 @@ namespace UnityEngine
             GameObject target = Input.pointerTarget;
             if (target == null || !target.activeInHierarchy) return false;
             Collider c = target.GetComponent<Collider>();
-            if (c != null && !c.enabled) return false;
+            Vector3 point = target.transform.position;
+            for (Transform up = target.transform.parent; c != null && !c.enabled; up = up.parent)
+            {
+                if (up == null) return false;
+                if (up.GetComponent<Collider>() != null) { target = up.gameObject; c = up.GetComponent<Collider>(); }
+            }
             if (layerMask != -1 && (layerMask & (1 << target.layer)) == 0) return false;
             hit.transform = target.transform;
             hit.collider = c;
-            hit.point = target.transform.position;
+            hit.point = point;
             hit.distance = Vector3.Distance(ray.origin, hit.point);
             return true;
         }

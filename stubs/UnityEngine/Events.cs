@@ -12,7 +12,8 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal readonly List<Delegate> calls = new List<Delegate>();
+        // Not readonly: Instantiate copies the listeners a prefab was built with, bound to the copy.
+        internal List<Delegate> calls = new List<Delegate>();
         public void RemoveAllListeners() { calls.Clear(); }
         public int GetPersistentEventCount() { return calls.Count; }
         protected void Call(params object[] args)

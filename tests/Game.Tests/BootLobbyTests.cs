@@ -1,0 +1,93 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class BootLobbyTests
+{
+    const string GuestLogin = "wait 10\ntap GuestButton\nwait 10\n";
+
+    /// <summary>What each `show` of the run printed, in order.</summary>
+    static string[] Shows(string output)
+    {
+        return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
+    }
+
+    [Fact]
+    public void FirstLaunchLogsInAsGuestAndShowsTheLobby()
+    {
+        string output = new PlayerRun().Run("wait 10\nshow\ntap GuestButton\nwait 10\nshow\nquit\n");
+        string[] shows = Shows(output);
+        Assert.Contains("No versionKey", output);
+        Assert.Contains("LogInLoaderDialog/Holder/Content/GuestButton/Label: Play as guest", shows[0]);
+        Assert.Contains("New User Created napravi mu avatar", output);
+        Assert.Contains("curr: CO value: 1000", output);
+        Assert.Contains("curr: DI value: 5", output);
+        Assert.Contains("Nikad nije pustio animaciju", output);
+        Assert.Contains("prikazi tutorial", output);
+        Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
+        Assert.Contains("TopBar/DiamondsAmount: 5", shows[1]);
+        Assert.Contains("MainScreen/Rooms/Room1/Prize: 475", shows[1]);
+        Assert.DoesNotContain("Exception:", output);
+    }
+
+    [Fact]
+    public void SecondLaunchLogsInByItself()
+    {
+        var run = new PlayerRun();
+        run.Run(GuestLogin + "quit\n");
+        string output = run.Run("wait 10\nshow\ntap GuestButton\nwait 3\nshow\nquit\n");
+        string[] shows = Shows(output);
+        Assert.Contains("ima zapamcen custom", output);
+        Assert.Contains("Old User Loged In", output);
+        Assert.Contains("LogInAsGuestDialog/Holder/Content/GuestButton/Label: Play as guest", shows[0]);
+        Assert.Contains("prikazuje main ekran", output);
+        Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
+        Assert.DoesNotContain("LogInAsGuestDialog", shows[1]);
+        Assert.Equal(2, (int)JsonNode.Parse(File.ReadAllText(Path.Combine(run.data, "prefs.json")))["int"]["sessionPrefsKey"]);
+        Assert.Single(JsonNode.Parse(File.ReadAllText(Path.Combine(run.server, "playfab.json")))["accounts"].AsArray());
+        Assert.DoesNotContain("Exception:", output);
+    }
+
+    [Fact]
+    public void NewerVersionOnTheServerForcesAnUpdate()
+    {
+        var run = new PlayerRun();
+        File.WriteAllText(Path.Combine(run.server, "playfab.json"), "{\"titleData\":{\"AndroidVersion\":\"2\"}}");
+        string output = run.Run("wait 10\ntap UpdateButton\nwait 5\nshow\nquit\n");
+        Assert.Contains("verzija je stara", output);
+        Assert.Contains("Android: MiscellaneousFunction(UpdateGame)", output);
+        Assert.Contains("ForcedUpdateScreen/Message: A new version is out. Please update the game.", Shows(output)[0]);
+        Assert.DoesNotContain("MainSceneFlowControll awake", output);
+    }
+
+    [Fact]
+    public void LobbyOpensRoomsQuitAndLockedRoomDialogs()
+    {
+        var run = new PlayerRun();
+        run.Run(GuestLogin + "quit\n");
+        string output = run.Run(GuestLogin + "tap RoomButton1\nwait 1\nshow\ntap CloseButton\nwait 1\nkey Escape\nwait 1\nkey Escape\nwait 1\n" +
+            "tap RoomButton0\nwait 1\nshow\nquit\n");
+        string[] shows = Shows(output);
+        Assert.Contains("PreGameplayDialog/Holder/Content/RoomName1: Lucky Club", shows[0]);
+        Assert.Contains("PreGameplayDialog/Holder/Content/Entry: 250", shows[0]);
+        Assert.Contains("PreGameplayDialog/Holder/Content/Prize: 475", shows[0]);
+        Assert.Contains("prikazi quit dialog", output);
+        Assert.Contains("zakljucana soba", output);
+        Assert.Contains("LockedRoomDialog/Holder/Content/Message: This room opens at a higher level.", shows[1]);
+        Assert.DoesNotContain("PreGameplayDialog", shows[1]);
+        Assert.DoesNotContain("Exception:", output);
+    }
+
+    [Fact]
+    public void LostConnectionShowsDialogUntilTryAgain()
+    {
+        string output = new PlayerRun().Run(GuestLogin + "net off\nwait 10\nshow\nnet on\ntap TryAgainButton\nwait 6\nshow\nquit\n");
+        string[] shows = Shows(output);
+        Assert.Contains("ConnectionLostDialog/Holder/Content/Title: No connection", shows[0]);
+        Assert.Contains("sakrij connection lost dialog", output);
+        Assert.DoesNotContain("ConnectionLostDialog", shows[1]);
+        Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
+        Assert.DoesNotContain("Exception:", output);
+    }
+}

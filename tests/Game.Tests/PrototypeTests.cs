@@ -1,0 +1,109 @@
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Xunit;
+
+/// <summary>The three earlier versions of the game, each started as its own scene.</summary>
+public class PrototypeTests
+{
+    static int Count(string output, string text) { return output.Split('\n').Count(l => l.Contains(text)); }
+
+    static void Clean(string output)
+    {
+        Assert.DoesNotContain("Exception:", output);
+        Assert.DoesNotContain("not found:", output);
+    }
+
+    [Fact]
+    public void TwoSeatGameDealsPlaysTakesGivesAndRefillsForBothSeats()
+    {
+        string output = new PlayerRun().Run(string.Join("\n",
+            "wait 5", "tap CardInstance9ofClubs", "drag CardInstance9ofClubs TalonCollider", "wait 1",
+            "drag CardInstance10ofClubs TalonCollider", "wait 1", "tap SinglePlayerCardControllerPlayer1/ButtonPass", "wait 5",
+            "drag CardInstance10ofHearts TalonCollider", "wait 1", "tap SinglePlayerCardControllerPlayer1/ButtonTake", "wait 1",
+            "tap SinglePlayerCardControllerPlayer2/ButtonGive", "wait 5",
+            "drag CardInstanceJackofClubs TalonCollider", "wait 1", "drag CardInstanceQueenofClubs TalonCollider", "wait 1",
+            "tap SinglePlayerCardControllerPlayer2/ButtonPass", "wait 5", "show", "quit"), 6);
+        Clean(output);
+        Assert.Contains("spustio kartu: CardInstance10ofClubs na poz: Slot0", output);
+        Assert.Contains("SinglePlayerEnemyClickedTake", output);
+        Assert.Contains("SinglePlayerEnemyClickedGive", output);
+        Assert.Contains("spustio kartu: CardInstanceQueenofClubs na poz: Slot0", output);
+        Assert.Equal(2, Count(output, "SinglePlayerEnemyClickedPass"));
+        Assert.Contains("Table/HandHolderPlayer/CardInstance10ofHearts", output);
+        Assert.Equal(6, Count(output, "  Table/HandHolderPlayer/"));
+        Assert.Equal(6, Count(output, "  Table/HandHolderEnemy/"));
+        Assert.Equal(4, Count(output, "  Table/DismissedCards/"));
+    }
+
+    [Fact]
+    public void HotSeatGamePlaysByKeysUntilTheDeckRunsOut()
+    {
+        // Seed 21 deals diamonds as trump; "P1Take" taps PlayerOne's take button, a digit is that key.
+        string moves = "0 0 2 P1Pass 0 1 3 P2Pass 0 P1Pass 0 0 0 P2Pass 0 3 P1Pass 0 0 P2Pass 0 3 4 P1Pass 0 0 4 P1Take P2Give 0 5 4 P1Take P2Give";
+        string script = "wait 0.5\n" + string.Join("\n", moves.Split(' ').Select(m => m.Length == 1 ? "key Alpha" + m
+            : "tap Player" + (m[1] == '1' ? "One" : "Two") + "/Button" + m.Substring(2))) + "\nquit\n";
+        var run = new PlayerRun();
+        string output;
+        using (Process p = run.Start(7, "21"))
+        {
+            Task<string> read = p.StandardOutput.ReadToEndAsync();
+            p.StandardInput.Write(script);
+            p.StandardInput.Close();
+            Assert.True(p.WaitForExit(60000));
+            output = read.Result;
+        }
+        Clean(output);
+        Assert.Contains("PlayerOne is attacking", output);
+        Assert.Contains("PlayerTwo is defending", output);
+        Assert.Contains("user defended with adut suit", output);
+        Assert.Contains("PlayerOne ButtonPassClicked", output);
+        Assert.Contains("PlayerOne ButtonTakeClicked", output);
+        Assert.Contains("PlayerTwo ButtonGiveClicked", output);
+        Assert.Contains("no more cards", output);
+    }
+
+    [Fact]
+    public void OldNetworkGameHostAndClientPlayARoundToTheEnd()
+    {
+        var host = new PlayerRun();
+        var client = new PlayerRun(host.server);
+        using (Process h = host.Start(8, "222"))
+        using (Process c = client.Start(8, "222"))
+        {
+            Task<string> hostOut = h.StandardOutput.ReadToEndAsync(), clientOut = c.StandardOutput.ReadToEndAsync();
+            void Send(Process p, string line) { p.StandardInput.WriteLine(line); p.StandardInput.Flush(); }
+            void Tick(int n) { for (int i = 0; i < n; i++) { Thread.Sleep(250); Send(h, "wait 0.2"); Send(c, "wait 0.2"); } }
+            Send(h, "key H");
+            Tick(2);
+            Send(c, "key C");
+            Tick(6);
+            string[] cards = { "7 of Clubs", "Queen of Clubs", "7 of Spades", "8 of Spades", "7 of Diamonds", "10 of Hearts",
+                "10 of Spades", "King of Spades", "10 of Diamonds", "Queen of Diamonds", "King of Clubs", "Ace of Hearts" };
+            for (int i = 0; i < cards.Length; i++)
+            {
+                Send(i % 2 == 0 ? h : c, "tap PlayerHand/" + cards[i]);
+                Tick(2);
+                if (i == 0) Send(c, "show");
+            }
+            Send(h, "show");
+            Send(c, "show");
+            Send(h, "quit");
+            Send(c, "quit");
+            Assert.True(h.WaitForExit(30000) && c.WaitForExit(30000));
+            string hostLog = hostOut.Result, clientLog = clientOut.Result;
+            Clean(hostLog);
+            Clean(clientLog);
+            Assert.Contains("igra moze da pocne", hostLog);
+            Assert.Contains("id set: ClientPlayer  1", clientLog);
+            Assert.Contains("ManagerCards/ButtonTake/Label: Take", clientLog);
+            Assert.Contains("ManagerCards/GameStatus: Ti si na potezu", clientLog);
+            Assert.Equal(6, Count(hostLog, "UserClickedOnCard: 1"));
+            Assert.Contains("user defended with adut suit", hostLog);
+            Assert.Contains("pobedio napadac", hostLog);
+            Assert.Contains("ManagerCards/GameStatus: Pobedio si", hostLog);
+            Assert.Contains("ManagerCards/GameStatus: Izgubio si", clientLog);
+        }
+    }
+}
