@@ -88,8 +88,15 @@ static partial class Scenes
         Loc("Label", flow.playfabWaitingLoader.transform, 19);
         flow.behindSplash = Build.Obj("BehindSplash", canvas);
         flow.forwardSplash = Build.Obj("ForwardSplash", canvas, false);
+        LobbyAccounts(canvas, flow); LobbySettings(canvas, flow); LobbyEconomy(canvas, flow);
+        LobbyBonuses(canvas, flow); LobbyLeaderboard(canvas, flow); LobbyServices(canvas, flow);
         Build.FillBlanks(canvas.gameObject);
     }
+
+    // The lobby's objects outside the dialogs, written in the file of each area.
+    static partial void LobbyAccounts(Transform canvas, MainSceneFlowControll flow); static partial void LobbySettings(Transform canvas, MainSceneFlowControll flow);
+    static partial void LobbyEconomy(Transform canvas, MainSceneFlowControll flow); static partial void LobbyBonuses(Transform canvas, MainSceneFlowControll flow);
+    static partial void LobbyLeaderboard(Transform canvas, MainSceneFlowControll flow); static partial void LobbyServices(Transform canvas, MainSceneFlowControll flow);
 
     /// <summary>A room of the carousel: SetRoomData's children in the order it tints them (0 and 8 sprites,
     /// 3 the title), its effects and the Button that opens the room.</summary>
