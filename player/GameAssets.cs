@@ -48,7 +48,7 @@ static partial class GameAssets
 
     public static readonly VersionsSO currentVersion = Build.Asset<VersionsSO>("Version", v => { v.versionKey = "AndroidVersion"; v.currentVersion = 1; v.currentVersionName = "1.0"; });
     public static readonly GeneralGameSettingsSO generalSettings = Build.Asset<GeneralGameSettingsSO>("GameSettings", g => { g.enableNativeAds = true; g.enableInterstitialAds = true; g.enableRewardedVideoAds = true; });
-    public static readonly FirebaseConfigSO firebaseConfig = Build.Asset<FirebaseConfigSO>("FirebaseConfig");
+    public static readonly FirebaseConfigSO firebaseConfig = Build.Asset<FirebaseConfigSO>("FirebaseConfig", f => JsonUtility.FromJsonOverwrite("{\"isBuyer\":false}", f));
     public static readonly FakePeopleSO fakePeople = Build.Asset<FakePeopleSO>("FakePeople");
     public static readonly CountryCodesSO countryCodes = Build.Asset<CountryCodesSO>("CountryCodes");
 
@@ -60,8 +60,8 @@ static partial class GameAssets
     /// <summary>The eight rooms (casinos) in the order the lobby indexes them; room 7 has the free pass.</summary>
     public static readonly RoomSettingsSO[] rooms = new[]
     {
-        Room(0, 100, 190, 0, 0, 10), Room(1, 250, 475, 0, 0, 15), Room(2, 500, 950, 0, 0, 20), Room(3, 1000, 1900, 0, 0, 30),
-        Room(4, 2500, 4750, 0, 0, 40), Room(5, 5000, 9500, 0, 0, 50), Room(6, 0, 0, 5, 9, 60), Room(7, 10000, 19000, 0, 0, 80, true),
+        Room(0, 100, 190, 0, 0, 100), Room(1, 250, 475, 0, 0, 150), Room(2, 500, 950, 0, 0, 200), Room(3, 1000, 1900, 0, 0, 300),
+        Room(4, 2500, 4750, 0, 0, 400), Room(5, 5000, 9500, 0, 0, 500), Room(6, 0, 0, 5, 9, 600), Room(7, 10000, 19000, 0, 0, 800, true),
     };
 
     static RoomSettingsSO Room(int index, int coinsEnter, int coinsReward, int diamondsEnter, int diamondsReward, int xp, bool freePass = false)

@@ -11,6 +11,7 @@ static partial class Scenes
         { 2, Lobby },
         { 3, Matchmaking },
         { 4, BotMatch },
+        { 5, Tutorial },
         { 6, TwoSeat },
         { 7, HotSeat },
         { 8, OldNetwork },

@@ -96,15 +96,15 @@ public class DailyRewardController : MonoBehaviour {
             int lastDayCollected = PlayerPrefs.GetInt(prefsKeyDay, 0);
             DateTime currentTime = GetCurrentTime();
 
-            // Counts whole days since the start, truncated. 30 hours gives 1 and 10 hours gives 0.
-            activeDay = (int)currentTime.Subtract(startingTime).TotalDays;
+            // One-based like the first run's day 1: whole days since the start, plus one. 30 hours
+            // gives 2 and 10 hours gives 1.
+            activeDay = (int)currentTime.Subtract(startingTime).TotalDays + 1;
 
             Debug.Log("activeDay: " + activeDay);
             Debug.Log("dayCollectedLast: " + lastDayCollected);
 
-            // With no stored last day, lastDayCollected is 0, so any activeDay of 0 or more shows
-            // the dialog.
-            if((activeDay + 1) > lastDayCollected){
+            // With no stored last day, lastDayCollected is 0, so any activeDay shows the dialog.
+            if(activeDay > lastDayCollected){
                 Debug.Log("day is bigger");
                 showDialog = true;
             } else {

@@ -66,6 +66,7 @@ public class EmailPlayFabController : MonoBehaviour{
         bool emailValidation = ValidateEmail(email);
 
         if (!emailValidation){
+            emailSignUpError.Invoke((int)PlayFabErrorCode.InvalidEmailAddress);
             if (SocialSignUpFormDialog.instance != null){
                 SocialSignUpFormDialog.instance.ShowError(0, 0);
             }
@@ -74,6 +75,7 @@ public class EmailPlayFabController : MonoBehaviour{
         }
 
         if (!passwordValidation){
+            emailSignUpError.Invoke((int)PlayFabErrorCode.InvalidPassword);
             if (SocialSignUpFormDialog.instance != null){
                 if (pass1 != pass2){
                     SocialSignUpFormDialog.instance.PasswordNotSameError();
@@ -150,7 +152,7 @@ public class EmailPlayFabController : MonoBehaviour{
 
         Debug.Log("Error: " + errorMessage);
 
-        emailSignUpError.Invoke(error.HttpCode);
+        emailSignUpError.Invoke((int)error.Error);
     }
 
     #endregion
@@ -172,7 +174,7 @@ public class EmailPlayFabController : MonoBehaviour{
             PlayFabClientAPI.LoginWithEmailAddress(loginRequest, OnLoginResult, OnLoginError);
         }
         else{
-
+            emailLogInError.Invoke((int)PlayFabErrorCode.InvalidParams);
             if (user.Length == 0){
                 Debug.Log("Username empty");
                 if (SocialLogInFormDialog.instance != null){
@@ -232,7 +234,7 @@ public class EmailPlayFabController : MonoBehaviour{
             errorMessage = string.Format("Error {0}: {1}", error.HttpCode, error.ErrorMessage);
         }
 
-        emailLogInError.Invoke(error.HttpCode);
+        emailLogInError.Invoke((int)error.Error);
     }
 
     #endregion
@@ -252,7 +254,7 @@ public class EmailPlayFabController : MonoBehaviour{
 
     void SendingAccountRecoveryEmailRequestError(PlayFabError error){
         Debug.Log(error.ErrorMessage);
-        emailRecoverError.Invoke(error.HttpCode);
+        emailRecoverError.Invoke((int)error.Error);
     }
 
     #endregion

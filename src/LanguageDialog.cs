@@ -36,7 +36,6 @@ public class LanguageDialog : MonoBehaviour {
             SetTextOnButtons(i);
             if (languages[i].languageID == currentLang){
                 SetButtons(i);
-                break;
             }
         }
     }

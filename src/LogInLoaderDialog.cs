@@ -27,10 +27,6 @@ public class LogInLoaderDialog : MonoBehaviour
             LogCustomEvent(CustomEventNames.play_screen_imp);
             LogCustomEvent(CustomEventNames.play_screen_first_imp);
         }
-        // Subscribed once in Start and removed in OnDisable.
-        PlayFabCustomController.instance.logInProcessFinishedEvent.AddListener(LogInProcessFinished);
-        PlayFabCustomController.instance.returnedCurrencyStateFromPlayfab.AddListener(ReturnedCurrencyStateFromPlayfab);
-        PlayFabCustomController.instance.logInProcessErrorEvent.AddListener(LogInProcessError);
         CheckButtons();
     }
 
@@ -86,13 +82,15 @@ public class LogInLoaderDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// OnEnable runs before Start, so the splash appears before the listeners and buttons are set
-    /// up.
+    /// OnEnable runs before Start, so the splash appears before the buttons are set up.
     /// </summary>
     private void OnEnable()
     {
         splash.SetActive(true);
         logInDialogActive = true;
+        PlayFabCustomController.instance.logInProcessFinishedEvent.AddListener(LogInProcessFinished);
+        PlayFabCustomController.instance.returnedCurrencyStateFromPlayfab.AddListener(ReturnedCurrencyStateFromPlayfab);
+        PlayFabCustomController.instance.logInProcessErrorEvent.AddListener(LogInProcessError);
     }
 
     private void OnDisable()

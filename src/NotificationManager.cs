@@ -254,7 +254,7 @@ public class NotificationManager : MonoBehaviour{
         }
         else{
             LevelConfig levelConfig = new LevelConfig();
-            levelConfig = levelSettings.GetLevel(level - 1);
+            levelConfig = levelSettings.GetLevel(level + 1);
             if (xp >= (int)(levelConfig.amountOfXPToLevelUp * 0.9f)){
                 return true;
             }

@@ -28,6 +28,10 @@ public class SocialLoginDialog : MonoBehaviour
     void Start()
     {
         playerUserName.text = CreateRandomName(10);
+    }
+
+    void OnEnable()
+    {
 
         PlayFabCustomController.instance.imageDownloadedEvent.AddListener(ImageDownloaded);
         PlayFabCustomController.instance.logInProcessFinishedEvent.AddListener(LogInProcessFinished);

@@ -15,12 +15,6 @@ public class SocialRecoverFormDialog : MonoBehaviour
     private void OnEnable()
     {
         mailField.text = textFromLogIn;
-    }
-
-    // Start is called before the first frame update
-    void Start()
-    {
-        // Subscribed in Start and removed in OnDisable.
         EmailPlayFabController.instance.emailRecoverError.AddListener(EmailRecoverError);
         EmailPlayFabController.instance.emailRecoverPassed.AddListener(RecoverProcessFinished);
     }

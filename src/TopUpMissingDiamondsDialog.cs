@@ -45,7 +45,7 @@ public class TopUpMissingDiamondsDialog : MonoBehaviour {
 
 	void SetInapps() {
 
-		int difference = balanceNeeded - Constants.currentCoinsAmount;
+		int difference = balanceNeeded - Constants.currentDiamondsAmount;
         // Keeps the last index from 1 to Length - 3 whose amount is below the difference. If none
         // is below it, firstInapp keeps its earlier value.
         for (int i = 1; i < diamondsInApps.Length - 2; i++) {

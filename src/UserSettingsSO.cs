@@ -128,7 +128,7 @@ public class UserSettingsSO : ScriptableObject
         totalLoses = fromSettingsSo.totalLoses;
         gameMaster = fromSettingsSo.gameMaster;
         timeInGame = fromSettingsSo.timeInGame;
-        currentXP = fromSettingsSo.currentXP;
+        totalDraws = fromSettingsSo.totalDraws;
     }
     public void SetPlayerName(string arg)
     {

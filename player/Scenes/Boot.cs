@@ -66,13 +66,14 @@ static partial class Scenes
         notifications.firebaseConfig = GameAssets.firebaseConfig;
         notifications.levelSettings = GameAssets.levelSettings;
         notifications.userSettings = GameAssets.userSettings;
+        notifications.notifications = GameAssets.notifications.ToList();
         Build.Obj<CustomEventsController>("CustomEventsController", m).userSettingsSo = GameAssets.userSettings;
         Build.Obj<CheckExternalApps>("CheckExternalApps", m).extApps = new[]
         {
             Build.Asset<ExternalAppsSO>("VK", a => { a.appName = CheckExternalApps.appList.VK; a.appBundle = "com.vkontakte.android"; }),
             Build.Asset<ExternalAppsSO>("Facebook", a => { a.appName = CheckExternalApps.appList.Facebook; a.appBundle = "com.facebook.katana"; a.appBundle2 = new[] { "com.facebook.lite" }; }),
         };
-        Build.Obj<NativeInterstitialController>("NativeInterstitialController", m).generalSettings = GameAssets.generalSettings;
+        NativeAd(Build.Obj<NativeInterstitialController>("NativeInterstitialController", m));
         Build.Obj<LocalizeCountry>("LocalizeCountry", m).countryCodesController = GameAssets.countryCodes;
         Build.Obj<TripleRewardBonusController>("TripleRewardBonusController", m);
         Build.Obj<WatchVideoPromotionController>("WatchVideoPromotionController", m).firebaseConfig = GameAssets.firebaseConfig;

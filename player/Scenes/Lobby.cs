@@ -224,6 +224,8 @@ static partial class Scenes
         d.rewardText = Label("Prize", content.transform);
         d.normalButton = Build.Button("PlayButton", content.transform, d.PlayButtonClicked).gameObject;
         Loc("Label", d.normalButton.transform, 6);
+        d.freePassButton = Build.Button("FreePassButton", content.transform, content.transform.root.GetComponentInChildren<MainSceneFlowControll>().ShowPreFreePassDialog, false).gameObject;
+        Loc("Label", d.freePassButton.transform, 29);
         CloseButton(content);
     }
 

@@ -60,10 +60,11 @@ namespace PlayFab
             TitleServer.Call(false, s => TitleServer.Login(s, a => a.androidDeviceId == request.AndroidDeviceId, request.CreateAccount, a => a.androidDeviceId = request.AndroidDeviceId), resultCallback, errorCallback);
         }
 
-        /// <summary>The access token names the Facebook account (the Facebook stand-in's token is the user id).</summary>
+        /// <summary>The access token names the Facebook account (the Facebook stand-in's token is "user id:session").</summary>
         public static void LoginWithFacebook(LoginWithFacebookRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            TitleServer.Call(false, s => TitleServer.Login(s, a => a.facebookId == request.AccessToken, request.CreateAccount, a => a.facebookId = request.AccessToken), resultCallback, errorCallback);
+            string id = request.AccessToken.Split(':')[0];
+            TitleServer.Call(false, s => TitleServer.Login(s, a => a.facebookId == id, request.CreateAccount, a => a.facebookId = id), resultCallback, errorCallback);
         }
 
         public static void LoginWithEmailAddress(LoginWithEmailAddressRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)

@@ -87,7 +87,7 @@ namespace UnityEngine.UI
         public Text textComponent;
         public Graphic placeholder;
         string value = "";
-        public string text { get { return value; } set { string v = value ?? ""; if (this.value != v) { this.value = v; onValueChanged.Invoke(v); } } }
+        public string text { get { return value; } set { string v = value ?? ""; if (this.value != v) { this.value = v; if (textComponent != null) textComponent.text = v; onValueChanged.Invoke(v); } } }
         public bool isFocused { get; private set; }
         public void ActivateInputField() { isFocused = true; }
         public void DeactivateInputField() { isFocused = false; }

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -13,16 +14,379 @@ public class BotMatchTests
 {
     static int Count(string output, string text) { return output.Split('\n').Count(l => l.Contains(text)); }
 
+    /// <summary>A new guest in the lobby closes the rules prompt and enters room 1 (fee 250 of the 1000 coins,
+    /// reward 475); no one answers the matchmaking.</summary>
+    static readonly string[] toRoom1 = { "wait 12", "tap GuestButton", "wait 10", "key Escape", "wait 1", "tap RoomButton1", "wait 2", "tap PlayButton" };
+
+    static string Show(Session s) { return string.Join("\n", s.Send("show")); }
+
+    [Fact]
+    public void NoOpponentInTheSearchTimeStartsTheBotMatch()
+    {
+        string[] people = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "src", "Resources", "FakePeople.csv")).Select(l => l.Split(',')[0]).ToArray();
+        using (var s = new Session(0, "1"))
+        {
+            foreach (string command in toRoom1) s.Send(command);
+            s.Send("wait 14");
+            string searching = Show(s);
+            UntilFirstTurn(s);
+            string match = Show(s);
+            string output = s.Output;
+            Assert.DoesNotContain("Exception:", output);
+            Assert.Contains("Canvas/WheelScreen/FindingOpponent: Finding an opponent...", searching);
+            Assert.Contains("Canvas/WheelScreen/TimerText: 00:0", searching);
+            Assert.True(output.IndexOf("no opponent found, starting bot") > output.IndexOf("TimerText: 00:0"));
+            Assert.True(output.IndexOf("FoundPlayer") < output.IndexOf("WheelDidStop") && output.IndexOf("WheelDidStop") < output.IndexOf("SetStardDeck"));
+            Assert.Contains(Regex.Match(match, "Canvas/EnemyProfile/EnemyName: (.+)").Groups[1].Value, people);
+            Assert.InRange(int.Parse(Regex.Match(match, "Canvas/EnemyProfile/EnemyLevel: (\\d+)").Groups[1].Value), 10, 39);
+        }
+    }
+
+    [Fact]
+    public void FullMatchPlayedByTapsPaysTheWinAndReturnsToTheLobby()
+    {
+        // Seed 9 deals a match that the taps below win, with every kind of move on the way.
+        using (Session s = UntilFirstTurn(new Session(0, "9"), toRoom1))
+        {
+            List<string> done = PlayByTaps(s);
+            string chat = s.Output;
+            s.Send("wait 8");
+            string result = Show(s);
+            s.Send("tap ExitButton");
+            s.Send("wait 8");
+            string lobby = Show(s);
+            s.Send("tap ProfileButton");
+            string profile = Show(s);
+            string output = s.Output;
+            Assert.DoesNotContain("Exception:", output);
+            Assert.Superset(new HashSet<string> { "lead", "pair", "suit defence", "trump defence", "take", "pass", "give", "add" }, new HashSet<string>(done));
+            Assert.Contains("Canvas/PlayerProfile/PlayerMessage3: Hello!", chat);
+            Assert.Contains("Canvas/EnemyProfile/BotMessage3: Hello!", chat);
+            Assert.Contains("Bot se brani---baca kartu", output);
+            Assert.Contains("Bot napada---prazan talon", output);
+            Assert.True(Count(output, "RefillHandsWithCards") >= done.Count(d => d == "pass" || d == "give"));
+            Assert.Contains("Celebrate", output);
+            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/WinLetters: You won!", result);
+            // The reward counts up in steps of 10, so 475 is paid and 470 is the last step shown.
+            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/Reward: 470", result);
+            Assert.Contains("OnAddedInGameCurrency: CO balance: 1225", output);
+            Assert.Contains("Successfully updated user stats piggy", output);
+            Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 1225", lobby);
+            Assert.Contains("ProfilePageDialog/Holder/Content/Wins: 1", profile);
+            Assert.Contains("ProfilePageDialog/Holder/Content/BestWinStreak: 1", profile);
+            JsonElement account = s.Account();
+            Assert.Equal(475, account.GetProperty("statistics").GetProperty("Durak Weekly Leaderboard").GetProperty("0").GetInt32());
+            Assert.True(int.Parse(account.GetProperty("userData").GetProperty("piggyCoins").GetString()) > 0);
+        }
+    }
+
+    [Fact]
+    public void IllegalMovesAreRefused()
+    {
+        // Seed 20 deals a match in which all three illegal moves come up.
+        using (Session s = UntilFirstTurn(new Session(0, "20"), toRoom1))
+        {
+            List<string> done = PlayByTaps(s, true);
+            string output = s.Output;
+            Assert.DoesNotContain("Exception:", output);
+            Assert.Superset(new HashSet<string> { "lower", "over", "values" }, new HashSet<string>(done));
+            Assert.Contains("ne moze da se brani sa def s:", output);
+            Assert.Contains("ne moze vise karata da se baci", output);
+            Assert.Contains("nisu sve karte iste", output);
+            Assert.Equal(3, Count(output, "click na talon nije dobar"));
+        }
+    }
+
+    [Fact]
+    public void ThreeTimeOutsInARowLoseTheMatchOnce()
+    {
+        using (Session s = UntilFirstTurn(new Session(0, "1"), toRoom1))
+        {
+            s.Send("wait 40");
+            string wrong = Show(s);
+            s.Send("tap OkButton");
+            s.Send("wait 12");
+            string result = Show(s);
+            string output = s.Output;
+            Assert.DoesNotContain("Exception:", output);
+            // The clock plays for the player: the first card on the empty talon, then a pass; the third time-out loses.
+            Assert.Contains("numberOfConsecutivePenalties: 1\nspusta karte", output);
+            Assert.Contains("numberOfConsecutivePenalties: 2\nEnemyStartedTurn\nRefillHandsWithCards", output);
+            Assert.Contains("numberOfConsecutivePenalties: 3\nizgubio si jer si debil", output);
+            Assert.Contains("Canvas/SomethingWrongDialog/Holder/Title: Something went wrong.", wrong);
+            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/LoseLetters: You lost", result);
+            Assert.Equal("1", s.Account().GetProperty("userData").GetProperty("playerTotalLoses").GetString());
+        }
+    }
+
+    [Fact]
+    public void LosingTheConnectionEndsTheMatch()
+    {
+        using (Session s = UntilFirstTurn(new Session(0, "1"), toRoom1))
+        {
+            s.Send("net off");
+            s.Send("wait 4");
+            string waiting = Show(s);
+            s.Send("wait 6");
+            string wrong = Show(s);
+            string output = s.Output;
+            Assert.DoesNotContain("Exception:", output);
+            Assert.Contains("DisconnectedFromInternet", output);
+            Assert.Contains("Canvas/WaitLoader: Please wait...", waiting);
+            Assert.DoesNotContain("SomethingWrongDialog", waiting);
+            Assert.DoesNotContain("Canvas/WaitLoader", wrong);
+            Assert.Contains("Canvas/SomethingWrongDialog/Holder/Title: Something went wrong.", wrong);
+            Assert.DoesNotContain("izgubio si jer si debil", output);
+        }
+    }
+
+    [Fact]
+    public void QuittingByTheQuitDialogCountsALoss()
+    {
+        using (Session s = UntilFirstTurn(new Session(0, "1"), toRoom1))
+        {
+            s.Send("tap SettingsButton");
+            s.Send("tap LeaveButton");
+            string asked = Show(s);
+            s.Send("key Escape");
+            s.Send("wait 1");
+            string closed = Show(s);
+            s.Send("tap SettingsButton");
+            s.Send("tap LeaveButton");
+            s.Send("tap QuitYesButton");
+            s.Send("wait 8");
+            string lobby = Show(s);
+            string output = s.Output;
+            Assert.DoesNotContain("Exception:", output);
+            Assert.Contains("Canvas/QuitDialog/Holder/Title: Leave the game?", asked);
+            Assert.DoesNotContain("Canvas/QuitDialog", closed);
+            Assert.Contains("QuitToMainMenu\nAndroid: LogEventOnAppsFlyer(games_played_1)", output);
+            Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 750", lobby);
+            Assert.Equal("1", s.Account().GetProperty("userData").GetProperty("playerTotalLoses").GetString());
+        }
+    }
+
+    const int Spades = Card.SPADES, Hearts = Card.HEARTS, Diamonds = Card.DIAMONDS, Clubs = Card.CLUBS;
+
+    [Fact]
+    public void AttackAndDefenceLegality()
+    {
+        // Hearts are trump. On the talon: 9 of spades unbeaten, 7 of diamonds beaten by the 10, 10 of hearts unbeaten.
+        var t = new MiniTable(Hearts, m =>
+        {
+            m.Slot((9, Spades));
+            m.Slot((7, Diamonds), (10, Diamonds));
+            m.Slot((10, Hearts));
+            m.Hand(m.enemy, (6, Clubs), (7, Clubs), (8, Clubs), (9, Clubs));
+            m.Hand(m.player, (11, Spades), (8, Spades), (6, Hearts), (11, Hearts), (13, Clubs), (9, Diamonds), (9, Clubs), (7, Spades));
+        });
+        Assert.True(t.talon.CheckTake());
+        Assert.False(t.talon.CheckPass());
+        Assert.Equal(new[] { "9 of Spades", "10 of Hearts" }, Enumerable.Range(0, 2).Select(i => t.talon.NotDefendedCards().GetCard(i).toString()));
+        string Beats(int card) { return string.Join(",", t.talon.CheckIfDropIsAvailableAnywhere(t.player.transform.GetChild(card)).Select(g => g.name)); }
+        Assert.Equal("Slot0", Beats(0));
+        Assert.Equal("", Beats(1));
+        Assert.Equal("Slot0", Beats(2));
+        Assert.Equal("Slot0,Slot2", Beats(3));
+        Assert.Equal("", Beats(4));
+
+        t.match.isPlayerAttacking = false;
+        Assert.True(t.Played(0));
+        Assert.False(t.Played(1));
+        Assert.False(t.Played(0, 2));
+
+        t.match.isPlayerAttacking = true;
+        Assert.True(t.match.CheckIfCardPlayable(t.player.transform.GetChild(5)));
+        Assert.False(t.match.CheckIfCardPlayable(t.player.transform.GetChild(4)));
+        Assert.False(t.Played(5, 7));
+        Assert.True(t.Played(5, 6));
+        t.enemy.transform.GetChild(0).SetParent(null);
+        Assert.False(t.Played(5, 6));
+        Assert.True(t.Played(5));
+        Assert.DoesNotContain("Exception:", t.log.ToString());
+    }
+
+    [Fact]
+    public void BotLeadsLowDefendsLowAndTakesWhenItCannot()
+    {
+        // Hearts are trump; the bot's hand is in the order its holder sorts it: by suit, trumps last, then value.
+        var lead = MiniTable.BotMove(true, m => m.Hand(m.enemy, (10, Diamonds), (8, Clubs), (8, Spades), (12, Spades), (6, Hearts)));
+        Assert.Equal(new[] { "8 of Clubs", "8 of Spades" }, lead.Talon());
+
+        var suit = MiniTable.BotMove(false, m => { m.Slot((9, Spades)); m.Hand(m.enemy, (7, Diamonds), (11, Clubs), (10, Spades), (13, Spades), (7, Hearts)); });
+        Assert.Equal(new[] { "9 of Spades+10 of Spades" }, suit.Talon());
+
+        var trump = MiniTable.BotMove(false, m => { m.Slot((14, Clubs)); m.Hand(m.enemy, (7, Diamonds), (8, Spades), (7, Hearts), (11, Hearts)); });
+        Assert.Equal(new[] { "Ace of Clubs+7 of Hearts" }, trump.Talon());
+
+        var both = MiniTable.BotMove(false, m => { m.Slot((9, Spades)); m.Slot((7, Diamonds)); m.Hand(m.enemy, (8, Diamonds), (12, Clubs), (10, Spades)); });
+        Assert.Equal(new[] { "9 of Spades+10 of Spades", "7 of Diamonds+8 of Diamonds" }, both.Talon());
+
+        var take = MiniTable.BotMove(false, m => { m.Slot((13, Spades)); m.Hand(m.enemy, (7, Diamonds), (8, Clubs), (9, Spades)); });
+        Assert.Equal(new[] { "King of Spades" }, take.Talon());
+        Assert.True(MatchControllFakeGame.enemyClickedOnTake);
+
+        // After the player beat both, the bot adds its 8 of clubs once, though two 8s lie on the talon.
+        var add = MiniTable.BotMove(true, m => { m.Slot((8, Spades), (10, Spades)); m.Slot((8, Diamonds), (11, Diamonds)); m.Hand(m.enemy, (8, Clubs), (13, Diamonds)); });
+        Assert.Equal(new[] { "8 of Spades+10 of Spades", "8 of Diamonds+Jack of Diamonds", "8 of Clubs" }, add.Talon());
+
+        foreach (MiniTable m in new[] { lead, suit, trump, both, take, add }) Assert.DoesNotContain("Exception:", m.log.ToString());
+    }
+
+    /// <summary>A match table built in the test process: the talon's slots, both hands, the match and the bot
+    /// with their turn clock, as scene 4 wires them, without the art.</summary>
+    sealed class MiniTable
+    {
+        public TalonControllerFakeGame talon;
+        public MatchControllFakeGame match;
+        public BotMoveDecisionMakerFakeGame bot;
+        public HandHolder player, enemy;
+        public readonly StringWriter log = new StringWriter();
+        int slots;
+
+        public MiniTable(int trump, Action<MiniTable> setup)
+        {
+            CardControllerScript.adutSuit = trump;
+            MatchControllFakeGame.enemyClickedOnTake = MatchControllFakeGame.playerClickedOnTake = false;
+            HandHolder.cardsAreInHand = false;
+            TextWriter console = Console.Out;
+            Func<int, bool> builder = EngineLoop.sceneBuilder;
+            Console.SetOut(log);
+            try
+            {
+                EngineLoop.sceneBuilder = i => { Build(); setup(this); return true; };
+                EngineLoop.LoadSceneNow(90);
+            }
+            finally { Console.SetOut(console); EngineLoop.sceneBuilder = builder; }
+        }
+
+        /// <summary>The bot moves (attacking or defending) and the frames run until it is done.</summary>
+        public static MiniTable BotMove(bool botAttacks, Action<MiniTable> setup)
+        {
+            var t = new MiniTable(Hearts, m => { setup(m); m.Hand(m.player, (6, Clubs), (7, Clubs), (9, Clubs), (6, Spades), (7, Spades), (6, Diamonds)); });
+            t.bot.botIsAttacking = botAttacks;
+            t.match.isPlayerAttacking = !botAttacks;
+            TextWriter console = Console.Out;
+            Console.SetOut(t.log);
+            try
+            {
+                t.bot.MakeDecision();
+                for (int i = 0; i < 15 * 30; i++) EngineLoop.Frame(1f / 30);
+            }
+            finally { Console.SetOut(console); }
+            return t;
+        }
+
+        void Build()
+        {
+            talon = Obj("Talon").AddComponent<TalonControllerFakeGame>();
+            for (int i = 0; i < 8; i++) Obj("Slot" + i, talon.transform).SetActive(false);
+            player = NewHand("HandHolderPlayer");
+            enemy = NewHand("HandHolderEnemy");
+            match = Obj("MatchControllFakeGame").AddComponent<MatchControllFakeGame>();
+            match.talonController = talon;
+            match.playerHandHolder = player;
+            match.enemyHandHolder = enemy;
+            match.buttonPass = Obj("PassButton");
+            match.buttonTake = Obj("TakeButton");
+            match.buttonGive = Obj("GiveButton");
+            bot = Obj("BotMoveDecisionMakerFakeGame").AddComponent<BotMoveDecisionMakerFakeGame>();
+            bot.talonController = talon;
+            bot.botHandHolder = enemy;
+            bot.playerHandHolder = player;
+            GameplayTimeController clock = Obj("GameplayTimeController").AddComponent<GameplayTimeController>();
+            clock.playerHandHolder = player;
+            clock.turnLength = clock.maxTimeBeforeGameOver = 1000;
+            clock.playerTimeHelper = Obj("PlayerTime").AddComponent<TimeProgressHelper>();
+            clock.enemyTimeHelper = Obj("EnemyTime").AddComponent<TimeProgressHelper>();
+            clock.playerTimeAlertAnimator = Obj("Alert").AddComponent<Animator>();
+            foreach (TimeProgressHelper helper in new[] { clock.playerTimeHelper, clock.enemyTimeHelper })
+            {
+                helper.maskFillImage = helper.gameObject.AddComponent<UnityEngine.UI.Image>();
+                helper.notchPivot = helper.transform;
+            }
+        }
+
+        static GameObject Obj(string name, Transform parent = null)
+        {
+            var g = new GameObject(name);
+            if (parent != null) g.transform.SetParent(parent, false);
+            return g;
+        }
+
+        HandHolder NewHand(string name)
+        {
+            HandHolder hand = Obj(name).AddComponent<HandHolder>();
+            hand.isPlayerHand = false;
+            hand.activePlayerMark = Obj("Mark");
+            return hand;
+        }
+
+        static Transform Card((int value, int suit) c, Transform parent)
+        {
+            GameObject card = Obj("CardInstance", parent);
+            card.AddComponent<CardInstanceHolder>().SetParameters(c.suit, c.value);
+            card.AddComponent<BoxCollider>();
+            card.AddComponent<Animator>();
+            Obj("DefenceMarker", Obj("Glow", Obj("Model", card.transform).transform).transform);
+            return card.transform;
+        }
+
+        /// <summary>The next slot of the talon with its attacking card and, when given, the card that beat it.</summary>
+        public void Slot(params (int value, int suit)[] cards)
+        {
+            Transform slot = talon.transform.GetChild(slots++);
+            slot.gameObject.SetActive(true);
+            foreach (var c in cards) Card(c, slot);
+        }
+
+        public void Hand(HandHolder hand, params (int value, int suit)[] cards) { foreach (var c in cards) Card(c, hand.transform); }
+
+        /// <summary>The slots in use, each as its cards joined by "+".</summary>
+        public string[] Talon()
+        {
+            return Enumerable.Range(0, talon.transform.childCount).Select(i => talon.transform.GetChild(i)).Where(s => s.gameObject.activeSelf)
+                .Select(s => string.Join("+", Enumerable.Range(0, s.childCount).Select(j => s.GetChild(j).GetComponent<CardInstanceHolder>().ReturnCard().toString()))).ToArray();
+        }
+
+        /// <summary>Whether the match lets the player's selected hand cards (by index) go to the talon with a tap on it.</summary>
+        public bool Played(params int[] cards)
+        {
+            typeof(MatchControllFakeGame).GetField("selectedCards", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(match, cards.Select(i => player.transform.GetChild(i)).ToList());
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                return (bool)typeof(MatchControllFakeGame).GetMethod("CheckIfClickOnTalonSuccessful", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(match, new object[] { "" });
+            }
+            finally { Console.SetOut(console); }
+        }
+    }
+
     /// <summary>The player run command by command: each answer is what the program printed for it.</summary>
     sealed class Session : IDisposable
     {
         readonly Process process;
-        readonly List<string> log = new List<string>();
+        public readonly List<string> log = new List<string>();
         int sync;
 
-        public Session(int scene, string seed) { process = new PlayerRun().Start(scene, seed); }
+        public readonly string server;
+
+        public Session(int scene, string seed)
+        {
+            var run = new PlayerRun();
+            server = run.server;
+            process = run.Start(scene, seed);
+        }
 
         public string Output { get { return string.Join("\n", log); } }
+
+        /// <summary>The player's account as the PlayFab stand-in keeps it in the server folder.</summary>
+        public JsonElement Account() { return JsonDocument.Parse(File.ReadAllText(Path.Combine(server, "playfab.json"))).RootElement.GetProperty("accounts")[0]; }
+
+        public void Tap(IEnumerable<string> cards) { foreach (string card in cards) Send("tap CardInstance" + card); }
 
         public List<string> Send(string command)
         {
@@ -43,6 +407,93 @@ public class BotMatchTests
             process.WaitForExit(30000);
             process.Dispose();
         }
+    }
+
+    /// <summary>Plays the match by taps from what `show` and the log print, as a user would: it leads with its
+    /// lowest card and the others of that value, beats the first unbeaten card with its lowest card that beats
+    /// it or takes, adds a card of a value on the table or passes, and gives once the bot has taken; it says
+    /// hello at the start. With probes it first tries each illegal move once (a lower card of the suit on
+    /// defence, more attacking cards than the bot holds, two values at once) and stops when all were tried.</summary>
+    static List<string> PlayByTaps(Session s, bool probe = false)
+    {
+        var done = new List<string>();
+        s.Send("tap PlayerAvatar");
+        s.Send("tap ChatOption3");
+        s.Send("show");
+        s.Send("wait 2");
+        s.Send("show");
+        int mark = 0;
+        for (int step = 0; step < 400; step++)
+        {
+            if (s.log.Any(l => l.Contains("Celebrate") || l.Contains("Moan") || l.Contains("Draw??") || l.Contains("izgubio si"))) break;
+            if (s.log.LastOrDefault(l => l == "PlayerStartedTurn" || l == "EnemyStartedTurn") != "PlayerStartedTurn") { s.Send("wait 0.5"); continue; }
+            var t = new TableView(s.Send("show"));
+            List<string> since = s.log.Skip(mark).ToList();
+            mark = s.log.Count;
+            List<List<string>> undefended = t.talon.Where(g => g.Count == 1).ToList();
+            if (t.hand.Count == 0) { s.Send("wait 0.5"); continue; }
+            bool give = since.Contains("ukljuci give dugme") || (undefended.Count > 0 && since.Any(l => l.Contains("Bot se brani---klik na take")));
+            if (probe)
+            {
+                string lower = undefended.Count > 0 && !give && !done.Contains("lower") ? t.hand.FirstOrDefault(c =>
+                    TableView.Suit(c) == TableView.Suit(undefended[0][0]) && TableView.Value(c) < TableView.Value(undefended[0][0])) : null;
+                if (lower != null)
+                {
+                    s.Tap(new[] { lower, undefended[0][0], lower });
+                    done.Add("lower");
+                }
+                if (undefended.Count == 0 || give)
+                {
+                    IEnumerable<int> allowed = t.talon.Count > 0 ? t.talon.SelectMany(g => g).Select(TableView.Value) : t.hand.Select(TableView.Value);
+                    List<string> over = done.Contains("over") ? null : allowed.Select(v => t.hand.Where(c => TableView.Value(c) == v).ToList())
+                        .FirstOrDefault(cs => cs.Count > 0 && cs.Count + undefended.Count > t.enemyCards);
+                    string other = t.talon.Count == 0 && !done.Contains("values") ? t.hand.FirstOrDefault(c => TableView.Value(c) != TableView.Value(t.hand[0])) : null;
+                    foreach (List<string> cards in new[] { over, other == null ? null : new List<string> { t.hand[0], other } })
+                    {
+                        if (cards == null) continue;
+                        s.Tap(cards);
+                        s.Send("tap TalonCollider");
+                        s.Tap(cards);
+                        done.Add(cards == over ? "over" : "values");
+                    }
+                }
+                if (done.Contains("lower") && done.Contains("over") && done.Contains("values")) break;
+            }
+            if (t.talon.Count == 0)
+            {
+                string lead = t.hand.OrderBy(t.Rank).First();
+                List<string> cards = t.hand.Where(c => TableView.Value(c) == TableView.Value(lead) && (!t.IsTrump(c) || t.IsTrump(lead))).Take(t.enemyCards).ToList();
+                s.Tap(cards);
+                done.Add(cards.Count > 1 ? "pair" : "lead");
+                s.Send("tap TalonCollider");
+            }
+            else if (give) { s.Send("tap GiveButton"); done.Add("give"); }
+            else if (undefended.Count > 0)
+            {
+                string attack = undefended[0][0];
+                string beat = t.hand.Where(c => t.Beats(c, attack)).OrderBy(t.Rank).FirstOrDefault();
+                if (beat == null) { s.Send("tap TakeButton"); done.Add("take"); continue; }
+                s.Tap(new[] { beat, attack });
+                done.Add(t.IsTrump(beat) && !t.IsTrump(attack) ? "trump defence" : "suit defence");
+            }
+            else
+            {
+                string add = t.hand.FirstOrDefault(c => !t.IsTrump(c) && t.talon.SelectMany(g => g).Any(o => TableView.Value(o) == TableView.Value(c)));
+                if (add == null || t.enemyCards == 0) { s.Send("tap PassButton"); done.Add("pass"); continue; }
+                s.Tap(new[] { add });
+                s.Send("tap TalonCollider");
+                done.Add("add");
+            }
+        }
+        return done;
+    }
+
+    /// <summary>Runs the commands, then lets the game run until the player's first turn of the match.</summary>
+    static Session UntilFirstTurn(Session s, params string[] commands)
+    {
+        foreach (string command in commands) s.Send(command);
+        for (int i = 0; i < 120 && !s.log.Contains("PlayerStartedTurn"); i++) s.Send("wait 0.5");
+        return s;
     }
 
     /// <summary>What `show` prints of the table: the own hand, the opponent's card count, the talon's
