@@ -998,9 +998,9 @@ public class CardControllerScript : MonoBehaviour
         }
         else
         {
-            // The talon is prepared for currentCard, the card pressed last, before the click
+            // The talon is prepared for the selected card before the click
             // position is checked against it.
-            talonController.StartedDragingDefendCardWhenClick(currentCard);
+            talonController.StartedDragingDefendCardWhenClick(selectedCards[0]);
             bool cardIsOk = CheckDefendingMoveWhenClick(nameOfCard);
             bool talonNotEmpty = TalonIsNotEmpty();
             bool playerIsDefending = true;
@@ -1237,7 +1237,7 @@ public class CardControllerScript : MonoBehaviour
         else
         {
             // The defending card goes to the point where the finger was released on the talon.
-            talonController.DropDefendingCardWhenClicked(currentCard, clickPositionIn3D);
+            talonController.DropDefendingCardWhenClicked(selectedCards[0], clickPositionIn3D);
             bool takeFlag = talonController.CheckTake();
             if (playerClickedOnTake)
             {

@@ -1,9 +1,12 @@
 // Scene 3: matchmaking, then the online match. The matchmaking screen: the NetworkManager object with
 // HostJoinControll (timer, status, the Host / Join / Auto helper keys), the wheel that stops on the
-// opponent found (the bot after the search time), and CardControllerScript's own profile. The online
-// match part (ManagerDurakImproved, the player prefab, the table) is added after MatchmakingScreen.
+// opponent found (the bot after the search time), and CardControllerScript's own profile. Then the
+// online match: the table, ManagerDurakImproved, the player prefab the NetworkManager spawns per
+// connection, the talon's controller, the profiles and chat, the turn clock, the Take / Pass / Give
+// buttons, the in-match settings with the quit dialog, and the result dialogs.
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.UI;
 
 static partial class Scenes
@@ -21,7 +24,7 @@ static partial class Scenes
     static void Matchmaking()
     {
         ImportFakePeopleWhenStartedHere();
-        MatchmakingScreen();
+        OnlineMatch(MatchmakingScreen());
     }
 
     /// <summary>Scene 0 imports the fake people; a match scene started directly imports them itself.</summary>
@@ -75,5 +78,101 @@ static partial class Scenes
         m.cards.myLevel = Build.Label("MyLevel", me);
         m.cards.myFlag = Build.Obj<Image>("MyFlag", me);
         return m;
+    }
+
+    static void OnlineMatch(MatchmakingRefs m)
+    {
+        Table table = BuildTable(18);
+        CardControllerScript cards = m.cards;
+        GameObject waitLoader = MatchText("WaitLoader", m.ui, 19).gameObject;
+        waitLoader.SetActive(false);
+        cards.waitLoader = m.network.waitLoader = waitLoader;
+
+        // The manager's Start marks the trump of the deck it shuffles, on the guest too, where the host's
+        // deck then replaces that one: its marks are its own; the table's icons show the host's trump.
+        ManagerDurakImproved manager = Build.Obj<ManagerDurakImproved>("ManagerDurakImproved");
+        manager.adutSuitIcons = new GameObject[4];
+        for (int suit = 0; suit < 4; suit++) manager.adutSuitIcons[suit] = Build.Obj("TrumpMark" + suitNames[suit], manager.transform, false);
+
+        GameObject player = Build.Obj("Player");
+        player.AddComponent<NetworkIdentity>();
+        PlayerControllerDurak controller = player.AddComponent<PlayerControllerDurak>();
+        controller.c1 = Color.green;
+        controller.c2 = Color.gray;
+        EngineLoop.MakeAsset(player);
+        m.network.playerPrefab = player;
+
+        TalonController talon = table.talon.AddComponent<TalonController>();
+        talon.dismissedCardsHolder = table.dismissed;
+        talon.playerHandHolder = table.playerHand.transform;
+        talon.enemyHandHolder = table.enemyHand.transform;
+        talon.dragingHandHolder = cards.dragingHandHolder = table.dragingHand;
+        talon.backSprite = Build.Obj<SpriteRenderer>("CardBack", table.dismissed.parent);
+        talon.backSprite.sprite = new Sprite();
+        cards.talonController = talon;
+        cards.HudCamera = table.hudCamera;
+        cards.playerHandHolder = table.playerHand;
+        cards.enemyHandHolder = table.enemyHand;
+        cards.adutSuitIcons = table.trumpIcons;
+        table.playerHand.cardController = cards;
+
+        GameplayTimeController clock = Build.Obj<GameplayTimeController>("GameplayTimeController", m.ui);
+        clock.playerHandHolder = table.playerHand;
+        clock.playerTimeHelper = TimeProgress("PlayerTimeProgress", m.ui);
+        clock.enemyTimeHelper = TimeProgress("EnemyTimeProgress", m.ui);
+        clock.playerTimeAlertAnimator = Build.Obj<Animator>("PlayerTimeAlert", m.ui);
+
+        Transform buttons = Build.Obj("MatchButtons", m.ui).transform;
+        cards.buttonTake = MatchButton("TakeButton", buttons, null, 128, false);
+        cards.buttonTake.GetComponent<Button>().onClick.AddListener(cards.buttonTake.AddComponent<ButtonTake>().UserClickedOnMe);
+        cards.buttonPass = MatchButton("PassButton", buttons, null, 129, false);
+        cards.buttonPass.GetComponent<Button>().onClick.AddListener(cards.buttonPass.AddComponent<ButtonPass>().UserClickedOnMe);
+        cards.buttonGive = MatchButton("GiveButton", buttons, null, 130, false);
+        cards.buttonGive.GetComponent<Button>().onClick.AddListener(cards.buttonGive.AddComponent<ButtonGive>().UserClickedOnMe);
+
+        Transform me = Build.Obj("PlayerProfile", m.ui).transform;
+        Build.Button("PlayerAvatar", me, cards.UserClickedOnSelf).gameObject.AddComponent<Image>();
+        cards.activeColor = Color.white;
+        cards.inactiveColor = Color.gray;
+        cards.playerChatOptions = Build.Obj("PlayerChatOptions", Build.Obj<Animator>("ChatOptionsPanel", me).transform);
+        cards.chatTexts = new Text[5];
+        for (int i = 0; i < 5; i++)
+            cards.chatTexts[i] = MatchText("Text", Build.Button<int>("ChatOption" + i, cards.playerChatOptions.transform, cards.SendChatMessage, i).transform, playerChatTexts[i]);
+        cards.playerMessages = ChatBubbles("PlayerMessage", me);
+        Transform enemy = Build.Obj("EnemyProfile", m.ui).transform;
+        cards.enemyName = Build.Label("EnemyName", enemy);
+        cards.enemyLevel = Build.Label("EnemyLevel", enemy);
+        cards.enemyFlagImage = Build.Obj<Image>("EnemyFlag", enemy);
+        cards.enemyAvatarImage = Build.Obj<Image>("EnemyAvatar", enemy);
+        cards.enemyMessages = ChatBubbles("EnemyMessage", enemy);
+
+        cards.winScript = BuildWinLose(m.ui, out cards.winLoseDialog, false);
+        Transform left = MatchDialog("OpponentLeftDialog", m.ui, 137);
+        OpponentLeftDialog leftScript = Build.Obj<OpponentLeftDialog>("Body", left);
+        leftScript.winLoseDialog = cards.winLoseDialog;
+        MatchButton("OkButton", left, leftScript.OkButtonClicked, 0);
+        cards.enemyLeftDialog = left.parent.gameObject;
+        Transform wrong = MatchDialog("SomethingWrongDialog", m.ui, 138);
+        SomethingIsWrongDialog wrongScript = Build.Obj<SomethingIsWrongDialog>("Body", wrong);
+        wrongScript.winLoseDialog = cards.winLoseDialog;
+        MatchButton("OkButton", wrong, wrongScript.OkButtonClicked, 0);
+        cards.playerLeftDialog = wrong.parent.gameObject;
+
+        BuildMatchSettings(m.ui);
+    }
+
+    /// <summary>The chat bubbles of one side, inactive: bubble i shows message i in one of its variants
+    /// (child 0's child 0 picks one, as the sender chose it).</summary>
+    static GameObject[] ChatBubbles(string name, Transform parent)
+    {
+        var bubbles = new GameObject[5];
+        for (int i = 0; i < 5; i++)
+        {
+            bubbles[i] = Build.Obj(name + i, parent, false);
+            EnableSingleChild variants = Build.Obj<EnableSingleChild>("Variants", Build.Obj("Bubble", bubbles[i].transform).transform);
+            variants.onlyDisableChildren = true;
+            for (int v = 0; v < 2; v++) MatchText("Variant" + v, variants.transform, playerChatTexts[i]).gameObject.SetActive(false);
+        }
+        return bubbles;
     }
 }

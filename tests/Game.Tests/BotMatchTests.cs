@@ -36,7 +36,7 @@ public class BotMatchTests
             Assert.Contains("Canvas/WheelScreen/FindingOpponent: Finding an opponent...", searching);
             Assert.Contains("Canvas/WheelScreen/TimerText: 00:0", searching);
             Assert.True(output.IndexOf("no opponent found, starting bot") > output.IndexOf("TimerText: 00:0"));
-            Assert.True(output.IndexOf("FoundPlayer") < output.IndexOf("WheelDidStop") && output.IndexOf("WheelDidStop") < output.IndexOf("SetStardDeck"));
+            Assert.True(output.IndexOf("FoundPlayer") < output.IndexOf("WheelDidStop") && output.IndexOf("WheelDidStop") < output.LastIndexOf("SetStardDeck"));
             Assert.Contains(Regex.Match(match, "Canvas/EnemyProfile/EnemyName: (.+)").Groups[1].Value, people);
             Assert.InRange(int.Parse(Regex.Match(match, "Canvas/EnemyProfile/EnemyLevel: (\\d+)").Groups[1].Value), 10, 39);
         }
@@ -45,8 +45,8 @@ public class BotMatchTests
     [Fact]
     public void FullMatchPlayedByTapsPaysTheWinAndReturnsToTheLobby()
     {
-        // Seed 9 deals a match that the taps below win, with every kind of move on the way.
-        using (Session s = UntilFirstTurn(new Session(0, "9"), toRoom1))
+        // Seed 45 deals a match that the taps below win, with every kind of move on the way.
+        using (Session s = UntilFirstTurn(new Session(0, "45"), toRoom1))
         {
             List<string> done = PlayByTaps(s);
             string chat = s.Output;
@@ -83,8 +83,8 @@ public class BotMatchTests
     [Fact]
     public void IllegalMovesAreRefused()
     {
-        // Seed 20 deals a match in which all three illegal moves come up.
-        using (Session s = UntilFirstTurn(new Session(0, "20"), toRoom1))
+        // Seed 13 deals a match in which all three illegal moves come up.
+        using (Session s = UntilFirstTurn(new Session(0, "13"), toRoom1))
         {
             List<string> done = PlayByTaps(s, true);
             string output = s.Output;

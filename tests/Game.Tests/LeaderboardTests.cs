@@ -67,7 +67,7 @@ public class LeaderboardTests
         PlayerRun run = Board(24, 0, 0, DateTime.UtcNow.AddDays(3));
         Type sessionType = typeof(BotMatchTests).GetNestedType("Session", BindingFlags.NonPublic);
         object session = RuntimeHelpers.GetUninitializedObject(sessionType);
-        sessionType.GetField("process", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(session, run.Start(0, "1"));
+        sessionType.GetField("process", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(session, run.Start(0, "4"));
         sessionType.GetField("log", BindingFlags.Public | BindingFlags.Instance).SetValue(session, new List<string>());
         MethodInfo send = sessionType.GetMethod("Send");
         List<string> Send(string command) { return (List<string>)send.Invoke(session, new object[] { command }); }

@@ -169,7 +169,7 @@ public class LobbyDialogTests
         foreach (bool likes in new[] { true, false })
         {
             PlayerRun run = Returning("{\"playerTotalWins\":\"2\"}");
-            var s = new Session(run, "5");
+            var s = new Session(run, "3");
             using (s)
             {
                 foreach (string command in GuestLogin.Trim().Split('\n')) s.Send(command);

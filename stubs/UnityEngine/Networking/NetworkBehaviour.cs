@@ -62,7 +62,8 @@ namespace UnityEngine.Networking
             JsonObject message = Call("rpc", rpcName, args);
             foreach (NetworkConnection conn in NetworkServer.connections)
                 if (conn.ready) conn.Send(message);
-            if (isClient) EngineLoop.CallMessage(this, rpcName, args);
+            // The host's own client, like a remote one, runs it on a later frame, not inside the caller.
+            if (isClient) EngineLoop.Post(() => { if (this) EngineLoop.CallMessage(this, rpcName, args); });
         }
 
         JsonObject Call(string kind, string method, object[] args)

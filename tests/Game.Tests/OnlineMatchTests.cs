@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Xunit;
+
+/// <summary>The online match (scene 3, job 37): two player processes on one PlayFab and matchmaking server
+/// enter room 1 (fee 250 of the 1000 coins, reward 475), one hosts, the other joins.</summary>
+public class OnlineMatchTests
+{
+    static readonly string[] toRoom1 = { "wait 12", "tap GuestButton", "wait 10", "key Escape", "wait 1", "tap RoomButton1", "wait 2", "tap PlayButton", "wait 1" };
+
+    [Fact]
+    public void TwoDevicesMeetRelayTheirMovesAndAgreeOnTheEnd()
+    {
+        string server = PlayerRun.NewFolder("server");
+        using (var host = new Device(server, "1"))
+        using (var guest = new Device(server, "2"))
+        {
+            Meet(host, guest);
+            string h = host.Show(), g = guest.Show();
+            List<string> hostHand = Cards(h, "HandHolderPlayer"), guestHand = Cards(g, "HandHolderPlayer");
+            string trump = Regex.Match(h, "Table/TrumpIcons/Trump(\\w+):").Groups[1].Value;
+
+            // The host leads its lowest card; seeds 1 and 2 deal the guest a card that beats it.
+            string lead = hostHand.OrderBy(c => Rank(c, trump)).First();
+            host.Send("tap CardInstance" + lead);
+            host.Send("tap TalonCollider");
+            host.Send("tap SortButton");
+            Both(host, guest, 2);
+            string attacked = guest.Show();
+            // The guest selects its card, then selects and deselects another before tapping the talon (issue 13).
+            string beat = guestHand.Where(c => Suit(c) == Suit(lead) ? Value(c) > Value(lead) : Suit(c) == trump).OrderBy(c => Rank(c, trump)).First();
+            string other = guestHand.First(c => c != beat);
+            foreach (string card in new[] { beat, other, other, lead }) guest.Send("tap CardInstance" + card);
+            guest.Send("tap PlayerAvatar");
+            guest.Send("tap ChatOption3");
+            Both(host, guest, 1);
+            string defended = host.Show();
+
+            for (int i = 0; i < 200 && !(Ended(host) && Ended(guest)); i++) Both(host, guest, 0.5f);
+            Both(host, guest, 8);
+            Device winner = host.Output.Contains("Celebrate") ? host : guest, loser = winner == host ? guest : host;
+            string won = winner.Show(), lost = loser.Show();
+
+            foreach (Device d in new[] { host, guest })
+            {
+                Assert.DoesNotContain("Exception:", d.Output);
+                Assert.True(d.Output.IndexOf("FoundPlayer") < d.Output.IndexOf("WheelDidStop"));
+            }
+            Assert.Contains("SetEnemyData: " + Json(guest), host.Output);
+            Assert.Contains("SetEnemyData: " + Json(host), guest.Output);
+            Assert.Contains("\"flagName\":\"US\"", Json(host));
+            Assert.Contains("Canvas/EnemyProfile/EnemyName: " + Field(guest, "playerName"), h);
+            Assert.Contains("Canvas/EnemyProfile/EnemyLevel: " + Field(guest, "currentLevel"), h);
+            Assert.Contains("Canvas/EnemyProfile/EnemyName: " + Field(host, "playerName"), g);
+            Assert.DoesNotContain("WheelScreen", h + g);
+            Assert.Equal(6, hostHand.Count);
+            Assert.Equal(hostHand, Cards(g, "HandHolderEnemy"));
+            Assert.Equal(guestHand, Cards(h, "HandHolderEnemy"));
+            Assert.Contains("Table/TrumpIcons/Trump" + trump + ":", g);
+            Assert.Single(Regex.Matches(g, "Table/TrumpIcons/"));
+            Assert.Contains("Table/CardsLeftCounter/CardsLeft: 24", g);
+
+            Assert.Contains("Table/TalonCollider/Talon/Slot0/CardInstance" + lead + "/Face", attacked);
+            Assert.Contains("Canvas/MatchButtons/TakeButton/Text: Take", attacked);
+            Assert.Contains("RpcEnemyChangedOrder: 0", guest.Output);
+            Assert.Contains("Table/TalonCollider/Talon/Slot0/CardInstance" + beat + "/Face", defended);
+            Assert.Contains("Table/HandHolderEnemy/CardInstance" + other + "/Face", defended);
+            Assert.Contains("Canvas/MatchButtons/PassButton/Text: Pass", defended);
+            Assert.Matches("Canvas/EnemyProfile/EnemyMessage3/Bubble/Variants/Variant\\d: Hello!", defended);
+
+            // Neither plays on: the clock plays for both until one has timed out three times in a row.
+            Assert.Contains("numberOfConsecutivePenalties: 3\nizgubio si jer si debil", loser.Output);
+            Assert.Contains("Moan", loser.Output);
+            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/WinLetters: You won!", won);
+            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/LoseLetters: You lost", lost);
+            Assert.Contains("OnAddedInGameCurrency: CO balance: 1225", winner.Output);
+        }
+    }
+
+    [Fact]
+    public void TheOtherSideWinsWhenOneLeavesMidMatch()
+    {
+        string server = PlayerRun.NewFolder("server");
+        using (var host = new Device(server, "1"))
+        using (var guest = new Device(server, "2"))
+        {
+            Meet(host, guest);
+            foreach (string command in new[] { "tap SettingsButton", "tap LeaveButton", "tap QuitYesButton" }) guest.Send(command);
+            Both(host, guest, 1.5f);
+            string checking = host.Show();
+            Both(host, guest, 5.5f);
+            string left = host.Show();
+            host.Send("tap OkButton");
+            Both(host, guest, 8);
+            string won = host.Show(), lobby = guest.Show();
+            Assert.DoesNotContain("Exception:", host.Output + guest.Output);
+            Assert.Contains("OnServerDisconnect: 1", checking);
+            Assert.Contains("Canvas/WaitLoader: Please wait...", checking);
+            Assert.Contains("Canvas/OpponentLeftDialog/Holder/Title: Your opponent left the game.", left);
+            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/WinLetters: You won!", won);
+            Assert.Contains("OnAddedInGameCurrency: CO balance: 1225", host.Output);
+            Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 750", lobby);
+        }
+    }
+
+    /// <summary>Both enter room 1; the host opens a match, the guest joins it, and both run until the deal is done.</summary>
+    static void Meet(Device host, Device guest)
+    {
+        foreach (string command in toRoom1) { host.Send(command); guest.Send(command); }
+        host.Send("tap HostTheGame");
+        guest.Send("tap JoinTheGame");
+        Both(host, guest, 10);
+    }
+
+    /// <summary>Runs both devices in turns of half a second, leaving time for what one sent to reach the other.</summary>
+    static void Both(Device a, Device b, float seconds)
+    {
+        for (float t = 0; t < seconds; t += 0.5f)
+            foreach (Device d in new[] { a, b })
+            {
+                d.Send("wait 0.5");
+                Thread.Sleep(20);
+            }
+    }
+
+    static bool Ended(Device d) { return d.Output.Contains("Celebrate") || d.Output.Contains("Moan"); }
+    static string Json(Device d) { return Regex.Match(d.Output, "jsonData: (.+)").Groups[1].Value; }
+    static string Field(Device d, string name) { return Regex.Match(Json(d), "\"" + name + "\":\"?([^\",]+)").Groups[1].Value; }
+
+    static List<string> Cards(string show, string holder)
+    {
+        return Regex.Matches(show, "Table/" + holder + "/CardInstance(.+)/Face").Select(m => m.Groups[1].Value).ToList();
+    }
+
+    static readonly string[] faces = { "Jack", "Queen", "King", "Ace" };
+    static int Value(string card) { string v = card.Split(' ')[0]; int i = Array.IndexOf(faces, v); return i >= 0 ? 11 + i : int.Parse(v); }
+    static string Suit(string card) { return card.Substring(card.LastIndexOf(' ') + 1); }
+    static int Rank(string card, string trump) { return (Suit(card) == trump ? 100 : 0) + Value(card); }
+
+    /// <summary>A player process fed command by command: each answer is what it printed for the command.</summary>
+    sealed class Device : IDisposable
+    {
+        readonly Process process;
+        readonly List<string> log = new List<string>();
+        int sync;
+
+        public Device(string server, string seed) { process = new PlayerRun(server).Start(0, seed); }
+
+        public string Output { get { return string.Join("\n", log); } }
+
+        public string Show() { return string.Join("\n", Send("show")); }
+
+        public List<string> Send(string command)
+        {
+            sync++;
+            process.StandardInput.Write(command + "\n#sync" + sync + "\n");
+            process.StandardInput.Flush();
+            var lines = new List<string>();
+            for (string line; (line = process.StandardOutput.ReadLine()) != null && line != "> #sync" + sync;) lines.Add(line);
+            log.AddRange(lines);
+            return lines;
+        }
+
+        public void Dispose()
+        {
+            process.StandardInput.Write("quit\n");
+            process.StandardInput.Close();
+            process.StandardOutput.ReadToEnd();
+            process.WaitForExit(30000);
+            process.Dispose();
+        }
+    }
+}
