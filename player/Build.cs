@@ -1,6 +1,5 @@
 // Helpers the scene builders use to make objects, wire buttons and fill blank references.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -21,13 +20,6 @@ static class Build
     public static T Obj<T>(string name, Transform parent = null, bool active = true) where T : Component
     {
         return Obj(name, parent, active).AddComponent<T>();
-    }
-
-    public static Text Label(string name, Transform parent, string text = "")
-    {
-        Text t = Obj<Text>(name, parent);
-        t.text = text;
-        return t;
     }
 
     public static Button Button(string name, Transform parent, UnityAction onClick, bool active = true)

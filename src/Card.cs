@@ -14,7 +14,7 @@ public class Card{
 	public const int QUEEN=12;
 	public const int KING=13;
 	/// <summary>
-	/// The suit constants as an enum; jokerSuit marks the empty slot of new Card().
+	/// jokerSuit marks the empty slot of new Card().
 	/// </summary>
 	public enum suits{spades=SPADES,hearts=HEARTS,diamonds=DIAMONDS,clubs=CLUBS,jokerSuit=JOKER}
 

@@ -63,9 +63,6 @@ public class PiggyBankController : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Pays everything in the bank through CurrencyController, then empties it.
-    /// </summary>
     public void BreakPiggyBank()
     {
         Debug.Log("BreakPiggyBank coins: " + currentCoinsInPiggy + " diamonds: " + currentDiamondsInPiggy);

@@ -9,7 +9,6 @@ using UnityEngine;
 /// </summary>
 public class SinglePlayerTalonController : MonoBehaviour
 {
-    public static SinglePlayerTalonController instance;
     public Transform dismissedCardsHolder;
     public float distanceHeight = 1.5f;
     public float distance = 1f;
@@ -19,19 +18,11 @@ public class SinglePlayerTalonController : MonoBehaviour
     private Transform defCardTrans;
     private Card defCard;
 
-    void Awake()
-    {
-        instance = this;
-    }
-
     void OnEnable()
     {
         RefreshTalonOrder();
     }
 
-    /// <summary>
-    /// Holders move 20% of the remaining distance each frame.
-    /// </summary>
     void Update()
     {
         for (int i = 0; i < transform.childCount; i++)
@@ -94,9 +85,6 @@ public class SinglePlayerTalonController : MonoBehaviour
         return CheckIfDropIsAvailable(holder);
     }
 
-    /// <summary>
-    /// Same suit and higher value, or a trump against a non-trump.
-    /// </summary>
     bool CheckIfDropIsAvailable(Transform trans)
     {
         Card card1 = trans.GetChild(0).GetComponent<CardInstanceHolder>().ReturnCard();
@@ -155,9 +143,6 @@ public class SinglePlayerTalonController : MonoBehaviour
     {
     }
 
-    /// <summary>
-    /// Attacks and their defences, holder by holder.
-    /// </summary>
     public Hand ReturnAllCardsOnTalon()
     {
         Hand cc = new Hand();
@@ -188,9 +173,6 @@ public class SinglePlayerTalonController : MonoBehaviour
         return false;
     }
 
-    /// <summary>
-    /// True only when every active holder has both cards.
-    /// </summary>
     public bool CheckPass()
     {
         int numOfActiveGroups = ReturnNumberOfGroups();
@@ -204,9 +186,6 @@ public class SinglePlayerTalonController : MonoBehaviour
         return true;
     }
 
-    /// <summary>
-    /// Beaten cards leave the game, each one's sound 0.3 s after the previous.
-    /// </summary>
     public void DismissCardsOnTalon()
     {
         int counter = 0;
@@ -228,9 +207,6 @@ public class SinglePlayerTalonController : MonoBehaviour
         RefreshTalonOrder();
     }
 
-    /// <summary>
-    /// Every card on the table goes into the hand of the seat that took.
-    /// </summary>
     public void TransferCardsToDefender(Transform defenderHand)
     {
         int numOfActiveGroups = ReturnNumberOfGroups();

@@ -14,14 +14,10 @@ public class SinglePlayerUserController : MonoBehaviour
     public void SinglePlayerReceiveCards(string hand, int id)
     {
         Hand h = Hand.HandFromJSON(hand);
-        if (id == 0)
-            cardController.ReceivedEnemyCards(h);
-        else if (id == 1)
+        if (id == 1)
             cardController.ReceivedPlayerCards(h);
         else if (id == 2)
             cardController.EnemyDroptAttackingCards(h);
-        else if (id == 3)
-        { }
         else if (id == 4)
             cardController.AddCardsToPlayerHand(h);
         else if (id == 5)

@@ -18,11 +18,11 @@ static partial class Scenes
         splash.emmaObject = Build.Obj("Emma", splashObject.transform);
 
         ForcedUpdateScreen forcedUpdate = Build.Obj<ForcedUpdateScreen>("ForcedUpdateScreen", ui, false);
-        Loc("Message", forcedUpdate.transform, 113);
-        Loc("Label", Build.Button("UpdateButton", forcedUpdate.transform, forcedUpdate.GoButtonClicked).transform, 114);
+        LocalizedLabel("Message", forcedUpdate.transform, 113);
+        LabeledButton("UpdateButton", forcedUpdate.transform, forcedUpdate.GoButtonClicked, 114);
         GameObject notConnected = Build.Obj("NotConnected", ui, false);
-        Loc("Title", notConnected.transform, 71);
-        Loc("Message", notConnected.transform, 72);
+        LocalizedLabel("Title", notConnected.transform, 71);
+        LocalizedLabel("Message", notConnected.transform, 72);
 
         GameObject root = Build.Obj("Managers");
         Object.DontDestroyOnLoad(root);
@@ -83,9 +83,7 @@ static partial class Scenes
         emojis.emojisBeforeNotification = new[] { "💰", "💰", "🎡", "🎡", "🎰", "🎰", "🏆", "🏆", "🥇", "🥇", "👋", "👋", "🃏", "⭐", "⭐", "🎟️" };
         emojis.emojisAfterNotification = new[] { "🤑", "🤑", "🍀", "🍀", "🎉", "🎉", "⏰", "⏰", "👑", "👑", "🙂", "🙂", "🔥", "🚀", "🚀", "🎁" };
         Build.Obj<ScreenShot>("ScreenShot", m);
-        FakePeopleImporter people = Build.Obj<FakePeopleImporter>("FakePeopleImporter", m);
-        people.listSO = GameAssets.fakePeople;
-        people.assetFromRes = Resources.Load<TextAsset>("FakePeople");
+        ImportFakePeople(m);
         CountryCodesImporter codes = Build.Obj<CountryCodesImporter>("CountryCodesImporter", m);
         codes.jsonAsset = Resources.Load<TextAsset>("CountryCodes");
         codes.countries = GameAssets.countryCodes;

@@ -2,6 +2,7 @@
 // deals 2 s after start), the two profiles, the chat, the turn clock, the Take / Pass / Give buttons,
 // the in-match settings with the quit dialog, and the result dialogs.
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 static partial class Scenes
@@ -14,14 +15,14 @@ static partial class Scenes
         ImportFakePeopleWhenStartedHere();
         Table table = BuildTable(18);
         Transform ui = Build.Obj("Canvas").transform;
-        GameObject waitLoader = MatchText("WaitLoader", ui, 19).gameObject;
+        GameObject waitLoader = LocalizedLabel("WaitLoader", ui, 19).gameObject;
 
         DurakFakeGameManager manager = Build.Obj<DurakFakeGameManager>("DurakFakeGameManager");
         MatchControllFakeGame match = Build.Obj<MatchControllFakeGame>("MatchControllFakeGame");
         TalonControllerFakeGame talon = table.talon.AddComponent<TalonControllerFakeGame>();
         BotMoveDecisionMakerFakeGame bot = Build.Obj<BotMoveDecisionMakerFakeGame>("BotMoveDecisionMakerFakeGame");
         BotMessagesFakeGame botMessages = Build.Obj<BotMessagesFakeGame>("BotMessagesFakeGame");
-        OnFireController onFire = Build.Obj<OnFireController>("OnFireController", ui);
+        OnFireController onFire = OnFire(ui);
         GameplayTimeController clock = Build.Obj<GameplayTimeController>("GameplayTimeController", ui);
         Build.Obj<CheckConnectionFakeGame>("CheckConnectionFakeGame").waitLoader = waitLoader;
 
@@ -41,14 +42,9 @@ static partial class Scenes
         botMessages.handHolderBot = table.enemyHand.transform;
 
         Transform buttons = Build.Obj("MatchButtons", ui).transform;
-        match.buttonTake = MatchButton("TakeButton", buttons, match.ClickedOnTake, 128, false);
-        match.buttonPass = MatchButton("PassButton", buttons, match.ClickedOnPass, 129, false);
-        match.buttonGive = MatchButton("GiveButton", buttons, match.ClickedOnGive, 130, false);
-
-        onFire.playerOnFire = Build.Label("PlayerOnFire", onFire.transform, "On fire").gameObject;
-        onFire.enemyOnFire = Build.Label("EnemyOnFire", onFire.transform, "On fire").gameObject;
-        onFire.playerOnFire.SetActive(false);
-        onFire.enemyOnFire.SetActive(false);
+        match.buttonTake = LabeledButton("TakeButton", buttons, match.ClickedOnTake, 128, false, label: "Text").gameObject;
+        match.buttonPass = LabeledButton("PassButton", buttons, match.ClickedOnPass, 129, false, label: "Text").gameObject;
+        match.buttonGive = LabeledButton("GiveButton", buttons, match.ClickedOnGive, 130, false, label: "Text").gameObject;
 
         clock.playerTimeHelper = TimeProgress("PlayerTimeProgress", ui);
         clock.enemyTimeHelper = TimeProgress("EnemyTimeProgress", ui);
@@ -60,52 +56,65 @@ static partial class Scenes
         players.fakePeople = GameAssets.fakePeople;
         players.onFireController = onFire;
         Transform me = Build.Obj("PlayerProfile", ui).transform;
-        players.playerName = Build.Label("PlayerName", me);
-        players.playerLevel = Build.Label("PlayerLevel", me);
+        players.playerName = Label("PlayerName", me);
+        players.playerLevel = Label("PlayerLevel", me);
         players.playerFlagImage = Build.Obj<Image>("PlayerFlag", me);
         players.playerAvatarImage = Build.Button("PlayerAvatar", me, playerMessages.UserClickedOnSelf).gameObject.AddComponent<Image>();
         Transform enemy = Build.Obj("EnemyProfile", ui).transform;
-        players.enemyName = Build.Label("EnemyName", enemy);
-        players.enemyLevel = Build.Label("EnemyLevel", enemy);
+        players.enemyName = Label("EnemyName", enemy);
+        players.enemyLevel = Label("EnemyLevel", enemy);
         players.enemyFlagImage = Build.Obj<Image>("EnemyFlag", enemy);
         players.enemyAvatarImage = Build.Obj<Image>("EnemyAvatar", enemy);
 
         playerMessages.activeColor = Color.white;
         playerMessages.inactiveColor = Color.gray;
-        playerMessages.playerChatOptions = Build.Obj("PlayerChatOptions", Build.Obj<Animator>("ChatOptionsPanel", me).transform);
-        playerMessages.chatTexts = new Text[5];
-        playerMessages.playerMessages = new GameObject[5];
-        for (int i = 0; i < 5; i++)
-        {
-            Button option = Build.Button<int>("ChatOption" + i, playerMessages.playerChatOptions.transform, playerMessages.SendChatMessage, i);
-            playerMessages.chatTexts[i] = MatchText("Text", option.transform, playerChatTexts[i]);
-            playerMessages.playerMessages[i] = MatchText("PlayerMessage" + i, me, playerChatTexts[i]).gameObject;
-            playerMessages.playerMessages[i].SetActive(false);
-        }
-        botMessages.botMessages = new GameObject[6];
-        for (int i = 0; i < 6; i++)
-        {
-            botMessages.botMessages[i] = MatchText("BotMessage" + i, enemy, botChatTexts[i]).gameObject;
-            botMessages.botMessages[i].SetActive(false);
-        }
+        playerMessages.playerChatOptions = ChatOptions(me, playerMessages.SendChatMessage, out playerMessages.chatTexts);
+        playerMessages.playerMessages = HiddenMessages("PlayerMessage", me, playerChatTexts);
+        botMessages.botMessages = HiddenMessages("BotMessage", enemy, botChatTexts);
 
         WinLoseDialog winScript = BuildWinLose(ui, out match.winLoseDialog, true);
         match.winScript = players.winScript = winScript;
 
-        Transform wrong = MatchDialog("SomethingWrongDialog", ui, 138);
-        SomethingIsWrongDialog wrongScript = Build.Obj<SomethingIsWrongDialog>("Body", wrong);
-        wrongScript.winLoseDialog = match.winLoseDialog;
-        MatchButton("OkButton", wrong, wrongScript.OkButtonClicked, 0);
-        match.somethingWrongGameObject = wrong.parent.gameObject;
-
+        match.somethingWrongGameObject = SomethingWrongDialog(ui, match.winLoseDialog);
         BuildMatchSettings(ui);
     }
 
-    static GameObject MatchButton(string name, Transform parent, UnityEngine.Events.UnityAction onClick, int textId, bool active = true)
+    static OnFireController OnFire(Transform ui)
     {
-        Button button = Build.Button(name, parent, onClick, active);
-        MatchText("Text", button.transform, textId);
-        return button.gameObject;
+        OnFireController onFire = Build.Obj<OnFireController>("OnFireController", ui);
+        onFire.playerOnFire = Label("PlayerOnFire", onFire.transform, "On fire").gameObject;
+        onFire.enemyOnFire = Label("EnemyOnFire", onFire.transform, "On fire").gameObject;
+        onFire.playerOnFire.SetActive(false);
+        onFire.enemyOnFire.SetActive(false);
+        return onFire;
+    }
+
+    static GameObject ChatOptions(Transform profile, UnityAction<int> send, out Text[] texts)
+    {
+        GameObject options = Build.Obj("PlayerChatOptions", Build.Obj<Animator>("ChatOptionsPanel", profile).transform);
+        texts = new Text[5];
+        for (int i = 0; i < 5; i++) texts[i] = LocalizedLabel("Text", Build.Button<int>("ChatOption" + i, options.transform, send, i).transform, playerChatTexts[i]);
+        return options;
+    }
+
+    static GameObject[] HiddenMessages(string name, Transform parent, int[] texts)
+    {
+        var messages = new GameObject[texts.Length];
+        for (int i = 0; i < texts.Length; i++)
+        {
+            messages[i] = LocalizedLabel(name + i, parent, texts[i]).gameObject;
+            messages[i].SetActive(false);
+        }
+        return messages;
+    }
+
+    static GameObject SomethingWrongDialog(Transform ui, GameObject winLoseDialog)
+    {
+        Transform wrong = MatchDialog("SomethingWrongDialog", ui, 138);
+        SomethingIsWrongDialog script = Build.Obj<SomethingIsWrongDialog>("Body", wrong);
+        script.winLoseDialog = winLoseDialog;
+        LabeledButton("OkButton", wrong, script.OkButtonClicked, 0, label: "Text");
+        return wrong.parent.gameObject;
     }
 
     static TimeProgressHelper TimeProgress(string name, Transform parent)
@@ -116,17 +125,11 @@ static partial class Scenes
         return helper;
     }
 
-    /// <summary>A match dialog, inactive: Dialogs on the root, and child 0 with its Animator (the close
-    /// animation ends in DialogDidClose) and FullDialogHolderController; returns child 0.</summary>
     static Transform MatchDialog(string name, Transform parent, int titleId)
     {
-        GameObject root = Build.Obj(name, parent, false);
-        root.AddComponent<Dialogs>();
-        Animator animator = Build.Obj<Animator>("Holder", root.transform);
-        Build.Event(animator, "CloseDialog", 0.3f, "DialogDidClose");
-        animator.gameObject.AddComponent<FullDialogHolderController>();
-        MatchText("Title", animator.transform, titleId, true);
-        return animator.transform;
+        Transform holder = DialogHolder(name, parent);
+        LocalizedLabel("Title", holder, titleId, true);
+        return holder;
     }
 
     /// <summary>The in-match settings (sound, music, help, leave) and the quit dialog it opens.</summary>
@@ -135,12 +138,12 @@ static partial class Scenes
         Transform quit = MatchDialog("QuitDialog", ui, 139);
         QuitDialog quitScript = quit.parent.gameObject.AddComponent<QuitDialog>();
         quitScript.playerSettings = GameAssets.userSettings;
-        MatchButton("QuitYesButton", quit, quitScript.QuitToMainMenu, 2);
-        MatchButton("QuitNoButton", quit, quit.parent.GetComponent<Dialogs>().CloseDialog, 3);
+        LabeledButton("QuitYesButton", quit, quitScript.QuitToMainMenu, 2, label: "Text");
+        LabeledButton("QuitNoButton", quit, quit.parent.GetComponent<Dialogs>().CloseDialog, 3, label: "Text");
 
         Transform help = MatchDialog("HelpDialog", ui, 140);
-        MatchText("Rules", help, 56);
-        MatchButton("CloseButton", help, help.parent.GetComponent<Dialogs>().CloseDialog, 1);
+        LocalizedLabel("Rules", help, 56);
+        LabeledButton("CloseButton", help, help.parent.GetComponent<Dialogs>().CloseDialog, 1, label: "Text");
 
         SettingsGameplayButton settings = Build.Obj<Animator>("SettingsGameplay", ui).gameObject.AddComponent<SettingsGameplayButton>();
         Transform s = settings.transform;
@@ -148,13 +151,13 @@ static partial class Scenes
         settings.helpDialog = help.parent.gameObject;
         Build.Button("SettingsButton", s, settings.SettingsButton);
         Transform sound = Build.Button("SoundButton", s, settings.ToggleSoundClicked).transform;
-        settings.soundOn = MatchText("SoundOn", sound, 16).gameObject;
-        settings.soundOff = MatchText("SoundOff", sound, 17).gameObject;
+        settings.soundOn = LocalizedLabel("SoundOn", sound, 16).gameObject;
+        settings.soundOff = LocalizedLabel("SoundOff", sound, 17).gameObject;
         Transform music = Build.Button("MusicButton", s, settings.ToggleMusicClicked).transform;
-        settings.musicOn = MatchText("MusicOn", music, 16).gameObject;
-        settings.musicOff = MatchText("MusicOff", music, 17).gameObject;
-        MatchButton("HelpButton", s, settings.HelpClicked, 140);
-        MatchButton("LeaveButton", s, settings.LeaveGameClicked, 13);
+        settings.musicOn = LocalizedLabel("MusicOn", music, 16).gameObject;
+        settings.musicOff = LocalizedLabel("MusicOff", music, 17).gameObject;
+        LabeledButton("HelpButton", s, settings.HelpClicked, 140, label: "Text");
+        LabeledButton("LeaveButton", s, settings.LeaveGameClicked, 13, label: "Text");
     }
 
     /// <summary>The result dialog of a match: holder (shown by the match) / Panel / WinLoseDialog, so
@@ -172,31 +175,31 @@ static partial class Scenes
         w.dialogObject = Build.Obj("Dialog", t);
         Transform d = w.dialogObject.transform;
         w.dialogWrapTransform = (RectTransform)d;
-        w.winLetters = MatchText("WinLetters", d, 147, true).gameObject;
-        w.loseLetters = MatchText("LoseLetters", d, 148, true).gameObject;
-        w.drawLetters = MatchText("DrawLetters", d, 149, true).gameObject;
-        w.winText = MatchText("WinText", d, 147).gameObject;
-        w.loseText = MatchText("LoseText", d, 148).gameObject;
-        w.drawText = MatchText("DrawText", d, 149).gameObject;
+        w.winLetters = LocalizedLabel("WinLetters", d, 147, true).gameObject;
+        w.loseLetters = LocalizedLabel("LoseLetters", d, 148, true).gameObject;
+        w.drawLetters = LocalizedLabel("DrawLetters", d, 149, true).gameObject;
+        w.winText = LocalizedLabel("WinText", d, 147).gameObject;
+        w.loseText = LocalizedLabel("LoseText", d, 148).gameObject;
+        w.drawText = LocalizedLabel("DrawText", d, 149).gameObject;
         w.drawText.SetActive(false);
         w.drawGrayFrame = Build.Obj("DrawGrayFrame", d, false);
         w.winCrown = Build.Obj("WinCrown", d);
         w.loseCrown = Build.Obj("LoseCrown", d);
         w.winnerAvatarImage = Build.Obj<Image>("WinnerAvatar", d);
         w.losserAvatarImage = Build.Obj<Image>("LoserAvatar", d);
-        MatchText("RewardLabel", d, 150);
-        w.priceText = Build.Label("Reward", d);
+        LocalizedLabel("RewardLabel", d, 150);
+        w.priceText = Label("Reward", d);
         w.coinsIco = Build.Obj("CoinsIcon", d);
         w.diamondsIco = Build.Obj("DiamondsIcon", d);
-        MatchText("XpLabel", d, 152);
-        MatchButton("ExitButton", d, w.ExitToMainScene, 13);
-        MatchButton("PlayAgainButton", d, w.ExitToMainSceneWithPlayAgain, 6);
+        LocalizedLabel("XpLabel", d, 152);
+        LabeledButton("ExitButton", d, w.ExitToMainScene, 13, label: "Text");
+        LabeledButton("PlayAgainButton", d, w.ExitToMainSceneWithPlayAgain, 6, label: "Text");
 
         w.tripleRewardObject = Build.Obj("TripleReward", d);
         Transform triple = w.tripleRewardObject.transform;
-        MatchText("Title", triple, 151);
-        w.tripleRewardText = Build.Label("TripleRewardText", triple);
-        w.tripleRewardActiveButton = MatchButton("WatchVideoButton", triple, w.WatchVideoClicked, 8, false);
+        LocalizedLabel("Title", triple, 151);
+        w.tripleRewardText = Label("TripleRewardText", triple);
+        w.tripleRewardActiveButton = LabeledButton("WatchVideoButton", triple, w.WatchVideoClicked, 8, false, label: "Text").gameObject;
         w.tripleRewardInactiveButton = Build.Obj("WatchVideoInactive", triple);
 
         w.animationObject = Build.Obj("Animation", t, false);
@@ -212,13 +215,13 @@ static partial class Scenes
         w.levelController = Build.Obj<LevelControllerMultiplayer>("LevelController", t);
         w.levelController.userSettings = GameAssets.userSettings;
         w.levelController.levelSettings = GameAssets.levelSettings;
-        w.levelController.levelUpObject = MatchText("LevelUp", d, 73, true).gameObject;
+        w.levelController.levelUpObject = LocalizedLabel("LevelUp", d, 73, true).gameObject;
         w.levelController.levelUpObject.SetActive(false);
 
         w.tripleRewardDialog = Build.Obj<TrippleRewardDialog>("TrippleRewardDialog", ui, false).gameObject;
         Transform offer = w.tripleRewardDialog.transform;
-        w.tripleRewardText2 = Build.Label("TripleRewardText", offer);
-        MatchButton("WatchVideoButton", offer, () => Communication.instance.ShowVideoAds("tripple_rw_game_screen"), 8);
+        w.tripleRewardText2 = Label("TripleRewardText", offer);
+        LabeledButton("WatchVideoButton", offer, () => Communication.instance.ShowVideoAds("tripple_rw_game_screen"), 8, label: "Text");
         return w;
     }
 }

@@ -7,30 +7,22 @@ using UnityEngine.UI;
 
 static partial class Scenes
 {
-    static Text gamesPlayedInfo;
-
-    static Transform Content(Dialogs dialog) { return dialog.transform.GetChild(0).GetChild(0); }
-
-    static partial void LobbyBonuses(Transform canvas, MainSceneFlowControll flow)
+    static void LobbyBonuses(Transform canvas, MainSceneFlowControll flow)
     {
         Transform main = flow.screensController.screens[1].transform;
 
         DailyRewardController daily = Build.Obj<DailyRewardController>("DailyRewardController", canvas);
-        Button dailyButton = Build.Button("DailyBonusButton", main, flow.ShowDailyBonusRetentionDialog);
-        dailyButton.onClick.AddListener(daily.DialogShown);
-        Loc("Label", dailyButton.transform, 24);
+        LabeledButton("DailyBonusButton", main, flow.ShowDailyBonusRetentionDialog, 24).onClick.AddListener(daily.DialogShown);
 
         HoursBonusController hours = Build.Obj<HoursBonusController>("FourHoursBonus", main);
         hours.bonusObject = Build.Obj("Widget", hours.transform, false);
-        Loc("Title", hours.bonusObject.transform, 30);
-        hours.collectObject = Build.Button("FourHoursBonusButton", hours.bonusObject.transform, flow.ShowFourHoursBonusDialog, false).gameObject;
-        Loc("Label", hours.collectObject.transform, 5);
+        LocalizedLabel("Title", hours.bonusObject.transform, 30);
+        hours.collectObject = LabeledButton("FourHoursBonusButton", hours.bonusObject.transform, flow.ShowFourHoursBonusDialog, 5, false).gameObject;
         (hours.timeObject, hours.timeRemainingText) = Countdown(hours.bonusObject.transform);
         Transform bonus = Content(flow.dialogsController.dialogs[5]);
         hours.bonusAmountText = Label("Amount", bonus);
         hours.bonusObjectCoins = Build.Obj("Bonus", bonus, false);
-        hours.collectObjectCoins = Build.Button("CollectButton", hours.bonusObjectCoins.transform, hours.CollectBonus, false).gameObject;
-        Loc("Label", hours.collectObjectCoins.transform, 5);
+        hours.collectObjectCoins = LabeledButton("CollectButton", hours.bonusObjectCoins.transform, hours.CollectBonus, 5, false).gameObject;
         (hours.timeObjectCoins, hours.timeRemainingTextCoins) = Countdown(hours.bonusObjectCoins.transform);
 
         GamesPlayedBonusController played = Build.Obj<GamesPlayedBonusController>("GamesPlayedBonusController", main);
@@ -39,32 +31,29 @@ static partial class Scenes
         played.daysOfTheWeekToShow = new System.Collections.Generic.List<System.DayOfWeek> { System.DayOfWeek.Tuesday, System.DayOfWeek.Thursday, System.DayOfWeek.Friday, System.DayOfWeek.Saturday };
         played.gamesPlayedText = Label("Progress", played.transform);
         played.fillImagePlayed = Build.Obj<Image>("Fill", played.transform);
-        played.collectObject = Build.Button("GamesPlayedCollectButton", played.transform, played.RewardCollected, false).gameObject;
-        Loc("Label", played.collectObject.transform, 5);
-        Button info = Build.Button("GamesPlayedInfoButton", played.transform, flow.ShowGamesPlayedDialog, false);
+        played.collectObject = LabeledButton("GamesPlayedCollectButton", played.transform, played.RewardCollected, 5, false).gameObject;
+        Button info = LabeledButton("GamesPlayedInfoButton", played.transform, flow.ShowGamesPlayedDialog, 63, false);
         info.onClick.AddListener(played.InfoOpened);
-        Loc("Label", info.transform, 63);
         played.infoButton = info.gameObject;
         played.timeObject = Build.Obj("Timer", played.transform, false);
         played.timeRemainingText = Label("Time", played.timeObject.transform);
-        played.infoText = gamesPlayedInfo;
+        played.infoText = Content(flow.dialogsController.dialogs[7]).Find("Info").GetComponent<Text>();
 
         DailyQuestBonusController quests = Build.Obj<DailyQuestBonusController>("DailyQuestBonusController", canvas);
-        quests.bonusObject = Build.Button("DailyQuestButton", main, flow.ShowDailyQuestDialog, false).gameObject;
-        Loc("Label", quests.bonusObject.transform, 25);
+        quests.bonusObject = LabeledButton("DailyQuestButton", main, flow.ShowDailyQuestDialog, 25, false).gameObject;
 
         Build.Obj<SpecialOfferController>("SpecialOfferController", canvas);
         Transform shopIcon = canvas.GetComponentInChildren<ShopSectionController>(true).notificationIco.transform;
-        Loc("Label", Build.Button("SpecialOfferButton", shopIcon, flow.ShowSpecialOfferDialog).transform, 70);
+        LabeledButton("SpecialOfferButton", shopIcon, flow.ShowSpecialOfferDialog, 70);
 
-        Loc("Label", Build.Button("LuckySpinButton", main, flow.WatchSpinClicked).transform, 26);
+        LabeledButton("LuckySpinButton", main, flow.WatchSpinClicked, 26);
         SpinScreen(flow.screensController.screens[2].transform);
     }
 
     static (GameObject, Text) Countdown(Transform parent)
     {
         GameObject timer = Build.Obj("Timer", parent, false);
-        Loc("Label", timer.transform, 60);
+        LocalizedLabel("Label", timer.transform, 60);
         return (timer, Label("Time", timer.transform));
     }
 
@@ -97,103 +86,97 @@ static partial class Scenes
             }
         }
         GameObject offer = Build.Obj("VideoOffer", w.transform, false);
-        Loc("Label", Build.Button("SpinAgainButton", offer.transform, w.SpinAgainClicked).transform, 8);
-        GameObject stop = Build.Button("StopButton", w.transform, w.StopTheWheelClicked, false).gameObject;
-        Loc("Label", stop.transform, 217);
-        GameObject collect = Build.Button("CollectButton", w.transform, w.CollectClicked, false).gameObject;
-        Loc("Label", collect.transform, 5);
+        LabeledButton("SpinAgainButton", offer.transform, w.SpinAgainClicked, 8);
+        GameObject stop = LabeledButton("StopButton", w.transform, w.StopTheWheelClicked, 217, false).gameObject;
+        GameObject collect = LabeledButton("CollectButton", w.transform, w.CollectClicked, 5, false).gameObject;
         w.stateButtons = new[] { offer, Build.Obj("NoOffer", w.transform, false), stop, Build.Obj("Busy", w.transform, false), collect };
-        w.closeButton = Build.Button("CloseButton", w.transform, w.ExitButtonClicked, false).gameObject;
-        Loc("Label", w.closeButton.transform, 1);
+        w.closeButton = LabeledButton("CloseButton", w.transform, w.ExitButtonClicked, 1, false).gameObject;
         w.balanceWrapAnimator = Build.Obj<Animator>("BalanceWrap", w.transform, false);
         Balances(w.balanceWrapAnimator.transform);
         w.rewardParticle = Build.Obj("RewardParticle", w.transform, false);
     }
 
     /// <summary>Daily bonus: seven day tiles, each with its active (collect), collected, missed and future states.</summary>
-    static partial void Dialog4(GameObject content)
+    static void Dialog4(GameObject content)
     {
         DailyBonusRetentionDialog d = content.GetComponent<DailyBonusRetentionDialog>();
-        Loc("Title", content.transform, 57);
+        LocalizedLabel("Title", content.transform, 57);
         d.activeDays = new GameObject[7]; d.inactiveDays = new GameObject[7]; d.collectedDays = new GameObject[7]; d.futureDays = new GameObject[7];
         for (int i = 0; i < 7; i++)
         {
             Transform day = Build.Obj("Day" + (i + 1), content.transform).transform;
-            Loc("Label", day, 58);
-            Label("Number", day).text = (i + 1).ToString();
+            LocalizedLabel("Label", day, 58);
+            Label("Number", day, (i + 1).ToString());
             d.activeDays[i] = Build.Obj("Active", day, false);
-            Loc("Label", Build.Button("CollectDayButton", d.activeDays[i].transform, d.CollectDayRewardClicked).transform, 5);
+            LabeledButton("CollectDayButton", d.activeDays[i].transform, d.CollectDayRewardClicked, 5);
             d.collectedDays[i] = Build.Obj("Collected", day, false);
-            Loc("Label", d.collectedDays[i].transform, 213);
+            LocalizedLabel("Label", d.collectedDays[i].transform, 213);
             d.inactiveDays[i] = Build.Obj("Missed", day, false);
-            Loc("Label", d.inactiveDays[i].transform, 214);
+            LocalizedLabel("Label", d.inactiveDays[i].transform, 214);
             d.futureDays[i] = Build.Obj("Future", day, false);
         }
-        d.collectButton = Build.Button("CollectAllButton", content.transform, d.CollectAllClicked, false).gameObject;
-        Loc("Label", d.collectButton.transform, 5);
+        d.collectButton = LabeledButton("CollectAllButton", content.transform, d.CollectAllClicked, 5, false).gameObject;
         CloseButton(content);
     }
 
     /// <summary>Four-hour bonus: its reward group (collect or the countdown) is added by LobbyBonuses.</summary>
-    static partial void Dialog5(GameObject content)
+    static void Dialog5(GameObject content)
     {
-        Loc("Title", content.transform, 59);
+        LocalizedLabel("Title", content.transform, 59);
         CloseButton(content);
     }
 
-    static partial void Dialog7(GameObject content)
+    static void Dialog7(GameObject content)
     {
-        Loc("Title", content.transform, 63);
-        gamesPlayedInfo = Loc("Info", content.transform, 215);
+        LocalizedLabel("Title", content.transform, 63);
+        LocalizedLabel("Info", content.transform, 215);
         CloseButton(content);
     }
 
-    static partial void Dialog8(GameObject content)
+    static void Dialog8(GameObject content)
     {
-        Loc("Title", content.transform, 64);
+        LocalizedLabel("Title", content.transform, 64);
         CloseButton(content);
     }
 
-    static partial void Dialog18(GameObject content)
+    static void Dialog18(GameObject content)
     {
         PreSpinDialog d = content.GetComponent<PreSpinDialog>();
-        Loc("Title", content.transform, 26);
-        Loc("Message", content.transform, 69);
-        Loc("Label", Build.Button("WatchButton", content.transform, d.WatchButtonClicked).transform, 8);
+        LocalizedLabel("Title", content.transform, 26);
+        LocalizedLabel("Message", content.transform, 69);
+        LabeledButton("WatchButton", content.transform, d.WatchButtonClicked, 8);
         CloseButton(content);
     }
 
     /// <summary>The special offer: it is sold in the shop's diamonds section, which this dialog opens.</summary>
-    static partial void Dialog19(GameObject content)
+    static void Dialog19(GameObject content)
     {
-        Loc("Title", content.transform, 70);
-        Loc("Label", Build.Button("OpenShopButton", content.transform, () => MainSceneFlowControll.instance.ShowShopDialog(false)).transform, 20);
+        LocalizedLabel("Title", content.transform, 70);
+        LabeledButton("OpenShopButton", content.transform, () => MainSceneFlowControll.instance.ShowShopDialog(false), 20);
         CloseButton(content);
     }
 
-    static partial void Dialog21(GameObject content)
+    static void Dialog21(GameObject content)
     {
-        Loc("Title", content.transform, 73);
+        LocalizedLabel("Title", content.transform, 73);
         CloseButton(content);
     }
 
-    static partial void Dialog37(GameObject content)
+    static void Dialog37(GameObject content)
     {
         WelcomeBackDialog d = content.GetComponent<WelcomeBackDialog>();
-        Loc("Title", content.transform, 104);
+        LocalizedLabel("Title", content.transform, 104);
         d.rewardText = Label("Reward", content.transform);
-        Button collect = Build.Button("CollectButton", content.transform, d.CollectReward);
-        collect.onClick.AddListener(content.transform.parent.parent.GetComponent<Dialogs>().CloseDialog);
-        Loc("Label", collect.transform, 5);
+        LabeledButton("CollectButton", content.transform, d.CollectReward, 5).onClick.AddListener(DialogOf(content).CloseDialog);
     }
 
-    static partial void Dialog43(GameObject content)
+    static void Dialog43(GameObject content)
     {
         WatchPromotionDialog d = content.GetComponent<WatchPromotionDialog>();
-        Loc("Title", content.transform, 112);
-        d.balanceText = Loc("Subtitle", content.transform, 216);
-        Loc("Label", Build.Button("WatchButton", content.transform, d.WatchButtonClicked).transform, 8);
-        Loc("Label", Build.Button("CloseButton", content.transform, d.ClosePromoDialog).transform, 1);
+        LocalizedLabel("Title", content.transform, 112);
+        d.balanceText = LocalizedLabel("Subtitle", content.transform, 216);
+        LabeledButton("WatchButton", content.transform, d.WatchButtonClicked, 8);
+        LabeledButton("CloseButton", content.transform, d.ClosePromoDialog, 1);
     }
 }
 

@@ -7,49 +7,48 @@ using UnityEngine.UI;
 
 static partial class Scenes
 {
-    static partial void LobbyEconomy(Transform canvas, MainSceneFlowControll flow)
+    static void LobbyEconomy(Transform canvas, MainSceneFlowControll flow)
     {
         Transform shopSection = canvas.GetComponentInChildren<ShopSectionController>(true).transform;
-        Loc("Label", Build.Button<bool>("ShopButton", shopSection, flow.ShowShopDialog, true).transform, 20);
-        Loc("Label", Build.Button("PiggyBankButton", flow.screensController.screens[1].transform, flow.ShowPiggyBankDialog).transform, 27);
+        LocalizedLabel("Label", Build.Button<bool>("ShopButton", shopSection, flow.ShowShopDialog, true).transform, 20);
+        LabeledButton("PiggyBankButton", flow.screensController.screens[1].transform, flow.ShowPiggyBankDialog, 27);
     }
 
-    /// <summary>A pack button: its amount and price labels.</summary>
     static (Text amount, Text price) Pack(string name, Transform parent, UnityAction<int> buy, int slot)
     {
         Button b = Build.Button(name, parent, buy, slot);
         return (Label("Amount", b.transform), Label("Price", b.transform));
     }
 
-    static partial void Dialog6(GameObject content)
+    static void Dialog6(GameObject content)
     {
         PiggyBankDialog d = content.GetComponent<PiggyBankDialog>();
         d.piggyItemInapp = GameAssets.premiumInapps[6];
         d.piggyAnimator = Build.Obj<Animator>("Piggy", content.transform);
         d.dialogWrap = Build.Obj("Wrap", content.transform);
         Transform w = d.dialogWrap.transform;
-        Loc("Title", w, 27);
-        Loc("Message", w, 61);
-        Loc("CoinsLabel", w, 32);
+        LocalizedLabel("Title", w, 27);
+        LocalizedLabel("Message", w, 61);
+        LocalizedLabel("CoinsLabel", w, 32);
         d.coinsInBankText = Label("Coins", w);
-        Loc("DiamondsLabel", w, 33);
+        LocalizedLabel("DiamondsLabel", w, 33);
         d.diamondsInBankText = Label("Diamonds", w);
         d.priceText = Label("Price", w);
-        Loc("Label", Build.Button("BreakButton", w, d.BreakPiggyBankClicked).transform, 62);
-        Loc("Label", Build.Button("CloseButton", w, d.ClosePiggyDialog).transform, 1);
+        LabeledButton("BreakButton", w, d.BreakPiggyBankClicked, 62);
+        LabeledButton("CloseButton", w, d.ClosePiggyDialog, 1);
     }
 
     /// <summary>The shop: coin packs for diamonds with the video offer, diamond packs and the special offer.</summary>
-    static partial void Dialog9(GameObject content)
+    static void Dialog9(GameObject content)
     {
         ShopDialog d = content.GetComponent<ShopDialog>();
         Transform c = content.transform;
         d.coinsInApps = GameAssets.coinsInApps;
         d.diamondsInApps = GameAssets.diamondsInApps;
         d.firebaseConfigSo = GameAssets.firebaseConfig;
-        Loc("Title", c, 20);
-        Loc("Label", Build.Button<bool>("CoinsTab", c, d.EnableSection, true).transform, 32);
-        Loc("Label", Build.Button<bool>("DiamondsTab", c, d.EnableSection, false).transform, 33);
+        LocalizedLabel("Title", c, 20);
+        LocalizedLabel("Label", Build.Button<bool>("CoinsTab", c, d.EnableSection, true).transform, 32);
+        LocalizedLabel("Label", Build.Button<bool>("DiamondsTab", c, d.EnableSection, false).transform, 33);
 
         d.coinsSection = Build.Obj("CoinsSection", c);
         Transform coins = Build.Obj("Packs", d.coinsSection.transform).transform;
@@ -60,14 +59,14 @@ static partial class Scenes
             price.text = d.coinsInApps[i].GetPrice().ToString();
         }
         d.videoAdsActive = Build.Obj("VideoAds", d.coinsSection.transform, false);
-        Loc("Label", Build.Button("VideoButton", d.videoAdsActive.transform, d.PlayVideoAds).transform, 8);
+        LabeledButton("VideoButton", d.videoAdsActive.transform, d.PlayVideoAds, 8);
         d.videoAdsInactive = Build.Obj("VideoAdsInactive", d.coinsSection.transform, false);
         d.coinsParticles = Enumerable.Range(0, 7).Select(i => Build.Obj("CoinsParticles" + i, c, false)).ToArray();
 
         d.diamondsSection = Build.Obj("DiamondsSection", c, false);
         Transform diamonds = Build.Obj("Packs", d.diamondsSection.transform).transform;
         d.specialOfferSection = Build.Obj("SpecialOffer", d.diamondsSection.transform, false);
-        Loc("Title", d.specialOfferSection.transform, 70);
+        LocalizedLabel("Title", d.specialOfferSection.transform, 70);
         d.oldPriceSpecialText = Label("OldPrice", d.specialOfferSection.transform);
         d.diamondsPricesTexts = Enumerable.Range(0, 7).Select(i =>
         {
@@ -75,41 +74,41 @@ static partial class Scenes
             amount.text = d.diamondsInApps[i].GetAmount().ToString();
             return price;
         }).ToArray();
-        Loc("Label", Build.Button("CloseButton", c, d.CloseShop).transform, 1);
+        LabeledButton("CloseButton", c, d.CloseShop, 1);
     }
 
-    static partial void Dialog12(GameObject content)
+    static void Dialog12(GameObject content)
     {
         TopUpMissingCoinsDialog d = content.GetComponent<TopUpMissingCoinsDialog>();
         d.coinsInApps = GameAssets.coinsInApps;
-        Loc("Title", content.transform, 66);
-        d.balanceText = Loc("Subtitle", content.transform, 201);
+        LocalizedLabel("Title", content.transform, 66);
+        d.balanceText = LocalizedLabel("Subtitle", content.transform, 201);
         (d.amount1Text, d.price1Text) = Pack("FirstPack", content.transform, d.BuyCoins, 0);
         (d.amount2Text, d.price2Text) = Pack("SecondPack", content.transform, d.BuyCoins, 1);
         d.freeCoinsText = Label("FreeCoins", content.transform);
-        Loc("Label", Build.Button("MoreOptionsButton", content.transform, d.MoreOptions).transform, 20);
-        Loc("Label", Build.Button("CloseButton", content.transform, d.CloseMissingCoinsDialog).transform, 1);
+        LabeledButton("MoreOptionsButton", content.transform, d.MoreOptions, 20);
+        LabeledButton("CloseButton", content.transform, d.CloseMissingCoinsDialog, 1);
     }
 
-    static partial void Dialog13(GameObject content)
+    static void Dialog13(GameObject content)
     {
         TopUpMissingDiamondsDialog d = content.GetComponent<TopUpMissingDiamondsDialog>();
         d.diamondsInApps = GameAssets.diamondsInApps;
-        Loc("Title", content.transform, 67);
-        d.balanceText = Loc("Subtitle", content.transform, 202);
+        LocalizedLabel("Title", content.transform, 67);
+        d.balanceText = LocalizedLabel("Subtitle", content.transform, 202);
         (d.amount1Text, d.price1Text) = Pack("FirstPack", content.transform, d.BuyDiamonds, 0);
         (d.amount2Text, d.price2Text) = Pack("SecondPack", content.transform, d.BuyDiamonds, 1);
-        Loc("Label", Build.Button("MoreOptionsButton", content.transform, d.MoreOptions).transform, 20);
-        Loc("Label", Build.Button("CloseButton", content.transform, d.CloseMissingDiamondsDialog).transform, 1);
+        LabeledButton("MoreOptionsButton", content.transform, d.MoreOptions, 20);
+        LabeledButton("CloseButton", content.transform, d.CloseMissingDiamondsDialog, 1);
     }
 
     /// <summary>The free pass: a video for entry to the room the entry dialog shows (dialog 10).</summary>
-    static partial void Dialog34(GameObject content)
+    static void Dialog34(GameObject content)
     {
         PreFreePassDialog d = content.GetComponent<PreFreePassDialog>();
         d.preGameplayDialog = content.transform.parent.parent.parent.GetComponentInChildren<PreGameplayDialog>(true);
-        Loc("Title", content.transform, 29);
-        Loc("Message", content.transform, 200);
-        Loc("Label", Build.Button("WatchButton", content.transform, d.WatchButtonClicked).transform, 8);
+        LocalizedLabel("Title", content.transform, 29);
+        LocalizedLabel("Message", content.transform, 200);
+        LabeledButton("WatchButton", content.transform, d.WatchButtonClicked, 8);
     }
 }

@@ -6,17 +6,17 @@ using UnityEngine.UI;
 
 static partial class Scenes
 {
-    static partial void LobbyLeaderboard(Transform canvas, MainSceneFlowControll flow)
+    static void LobbyLeaderboard(Transform canvas, MainSceneFlowControll flow)
     {
         Transform screen = flow.leaderboardObject.transform;
         LeaderbordController controller = canvas.GetComponentInChildren<LeaderbordController>(true);
         CustomStickyContent sticky = controller.stickyController;
         LeaderboardDialog dialog = flow.leaderboardObject.AddComponent<LeaderboardDialog>();
         dialog.sticky = sticky;
-        Loc("Label", Build.Button("BackButton", screen, flow.CloseLeaderboardDialog).transform, 10);
+        LabeledButton("BackButton", screen, flow.CloseLeaderboardDialog, 10);
         sticky.upperBorderObject = Build.Obj("UpperBorder", screen).transform;
 
-        RectTransform header = Loc("Header", sticky.transform, 23, true).GetComponent<RectTransform>();
+        RectTransform header = LocalizedLabel("Header", sticky.transform, 23, true).GetComponent<RectTransform>();
         controller.personsListItems = Enumerable.Range(0, 20).Select(i => PersonRow("Row" + i, sticky.transform, true)).ToArray();
         sticky.listItems = controller.personsListItems.Select(r => r.transform).ToArray();
         sticky.groups = new[] { new StickyGroup { headerObject = header, children = sticky.listItems.Select(t => (RectTransform)t).ToList() } };
@@ -41,31 +41,24 @@ static partial class Scenes
         row.avatarImage.gameObject.AddComponent<Animator>();
         row.nameText = Label("Name", row.transform);
         row.scoreText = Label("Score", row.transform);
-        row.crowns = Enumerable.Range(0, 4).Select(k => Crown(k, row.transform)).ToArray();
+        row.crowns = Enumerable.Range(0, 4).Select(k => Label("Crown" + k, row.transform, k < 3 ? "👑" : "").gameObject).ToArray();
         row.frames = Enumerable.Range(0, 4).Select(k => Build.Obj("Frame" + k, row.transform)).ToArray();
         foreach (GameObject g in row.crowns.Concat(row.frames)) g.SetActive(false);
         return row.gameObject;
     }
 
-    static GameObject Crown(int tier, Transform row)
-    {
-        Text crown = Label("Crown" + tier, row);
-        crown.text = tier < 3 ? "👑" : "";
-        return crown.gameObject;
-    }
-
     /// <summary>Last week's result: the place and the reward (coins, and diamonds for the first place).</summary>
-    static partial void Dialog41(GameObject content)
+    static void Dialog41(GameObject content)
     {
         LastWeekResultsDialog d = content.GetComponent<LastWeekResultsDialog>();
-        Loc("Title", content.transform, 110);
+        LocalizedLabel("Title", content.transform, 110);
         d.placeOnLeaderboardText = Label("Place", content.transform);
-        Loc("PrizeLabel", content.transform, 34);
+        LocalizedLabel("PrizeLabel", content.transform, 34);
         d.rewardHolder = Build.Obj("Coins", content.transform).GetComponent<RectTransform>();
-        Loc("Label", d.rewardHolder, 32);
+        LocalizedLabel("Label", d.rewardHolder, 32);
         d.coinsRewardText = Label("Amount", d.rewardHolder);
         d.diamondsObject = Build.Obj("Diamonds", content.transform);
-        Loc("Label", d.diamondsObject.transform, 33);
+        LocalizedLabel("Label", d.diamondsObject.transform, 33);
         d.diamondsRewardText = Label("Amount", d.diamondsObject.transform);
         CloseButton(content);
     }

@@ -1,8 +1,8 @@
 // Scene 2: the lobby. Its dialogs are built from the table below in DialogsController's index order;
 // each dialog is "<Name>" (Dialogs, DialogScript) / "Holder" (Animator, FullDialogHolderController) /
 // "Content" (the dialog's own script, two levels below the Dialogs object as the dialogs' code expects).
-// A dialog's contents are added by `static partial void DialogN(GameObject content)`, written in the
-// file of its area; a dialog without one gets only blank placeholders (Build.FillBlanks).
+// A dialog's contents are added by its fill, `DialogN(GameObject content)` in the file of its area;
+// a dialog without one gets only blank placeholders (Build.FillBlanks).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -10,23 +10,28 @@ using UnityEngine.UI;
 
 static partial class Scenes
 {
-    static readonly (string name, Type script)[] lobbyDialogs =
+    static readonly (string name, Type script, Action<GameObject> fill)[] lobbyDialogs =
     {
-        ("Dialog0", null), ("Dialog1", null), ("KnowTheRulesDialog", typeof(KnowTheRulesDialog)), ("ShortRulesDialog", typeof(ShortRulesDialog)),
-        ("DailyBonusDialog", typeof(DailyBonusRetentionDialog)), ("FourHoursBonusDialog", null), ("PiggyBankDialog", typeof(PiggyBankDialog)),
-        ("GamesPlayedDialog", null), ("DailyQuestDialog", null), ("ShopDialog", typeof(ShopDialog)), ("PreGameplayDialog", typeof(PreGameplayDialog)),
-        ("Dialog11", null), ("TopUpMissingCoinsDialog", typeof(TopUpMissingCoinsDialog)), ("TopUpMissingDiamondsDialog", typeof(TopUpMissingDiamondsDialog)),
-        ("ProfilePageDialog", typeof(ProfilePageDialog)), ("MiniGameDialog", null), ("SettingsDialog", typeof(SettingsDialog)), ("Dialog17", null),
-        ("PreSpinDialog", typeof(PreSpinDialog)), ("SpecialOfferDialog", null), ("ConnectionLostDialog", typeof(ConnectionLostDialog)),
-        ("LevelUpDialog", null), ("AchievementsDialog", typeof(AchievementsDialog)), ("LanguageDialog", typeof(LanguageDialog)),
-        ("LegalAndSupportDialog", typeof(LegalAndSupportDialog)), ("Dialog25", null), ("QuitDialog", typeof(QuitDialog)),
-        ("SocialOptionsDialog", typeof(SocialOptionsDialog)), ("SocialLogInFormDialog", typeof(SocialLogInFormDialog)),
-        ("SocialSignUpFormDialog", typeof(SocialSignUpFormDialog)), ("SocialRecoverFormDialog", typeof(SocialRecoverFormDialog)),
-        ("LogInAsGuestDialog", typeof(LogInAsGuestDialog)), ("LogInLoaderDialog", typeof(LogInLoaderDialog)), ("FakeLoaderDialog", typeof(FakeLoaderDialog)),
-        ("PreFreePassDialog", typeof(PreFreePassDialog)), ("LockedRoomDialog", null), ("ChooseProgressDialog", typeof(ChooseProgressDialog)),
-        ("WelcomeBackDialog", typeof(WelcomeBackDialog)), ("Rate1Dialog", typeof(Rate1Dialog)), ("RateYesDialog", typeof(RateYesDialog)),
-        ("RateNoDialog", typeof(RateNoDialog)), ("LastWeekResultsDialog", typeof(LastWeekResultsDialog)), ("WinMatchesDialog", null),
-        ("WatchPromotionDialog", typeof(WatchPromotionDialog)),
+        ("Dialog0", null, null), ("Dialog1", null, null), ("KnowTheRulesDialog", typeof(KnowTheRulesDialog), Dialog2),
+        ("ShortRulesDialog", typeof(ShortRulesDialog), Dialog3), ("DailyBonusDialog", typeof(DailyBonusRetentionDialog), Dialog4),
+        ("FourHoursBonusDialog", null, Dialog5), ("PiggyBankDialog", typeof(PiggyBankDialog), Dialog6), ("GamesPlayedDialog", null, Dialog7),
+        ("DailyQuestDialog", null, Dialog8), ("ShopDialog", typeof(ShopDialog), Dialog9), ("PreGameplayDialog", typeof(PreGameplayDialog), Dialog10),
+        ("Dialog11", null, null), ("TopUpMissingCoinsDialog", typeof(TopUpMissingCoinsDialog), Dialog12),
+        ("TopUpMissingDiamondsDialog", typeof(TopUpMissingDiamondsDialog), Dialog13), ("ProfilePageDialog", typeof(ProfilePageDialog), Dialog14),
+        ("MiniGameDialog", null, null), ("SettingsDialog", typeof(SettingsDialog), Dialog16), ("Dialog17", null, null),
+        ("PreSpinDialog", typeof(PreSpinDialog), Dialog18), ("SpecialOfferDialog", null, Dialog19),
+        ("ConnectionLostDialog", typeof(ConnectionLostDialog), Dialog20), ("LevelUpDialog", null, Dialog21),
+        ("AchievementsDialog", typeof(AchievementsDialog), null), ("LanguageDialog", typeof(LanguageDialog), Dialog23),
+        ("LegalAndSupportDialog", typeof(LegalAndSupportDialog), Dialog24), ("Dialog25", null, null), ("QuitDialog", typeof(QuitDialog), Dialog26),
+        ("SocialOptionsDialog", typeof(SocialOptionsDialog), Dialog27), ("SocialLogInFormDialog", typeof(SocialLogInFormDialog), Dialog28),
+        ("SocialSignUpFormDialog", typeof(SocialSignUpFormDialog), Dialog29), ("SocialRecoverFormDialog", typeof(SocialRecoverFormDialog), Dialog30),
+        ("LogInAsGuestDialog", typeof(LogInAsGuestDialog), Dialog31), ("LogInLoaderDialog", typeof(LogInLoaderDialog), Dialog32),
+        ("FakeLoaderDialog", typeof(FakeLoaderDialog), Dialog33), ("PreFreePassDialog", typeof(PreFreePassDialog), Dialog34),
+        ("LockedRoomDialog", null, Dialog35), ("ChooseProgressDialog", typeof(ChooseProgressDialog), Dialog36),
+        ("WelcomeBackDialog", typeof(WelcomeBackDialog), Dialog37), ("Rate1Dialog", typeof(Rate1Dialog), Dialog38),
+        ("RateYesDialog", typeof(RateYesDialog), Dialog39), ("RateNoDialog", typeof(RateNoDialog), Dialog40),
+        ("LastWeekResultsDialog", typeof(LastWeekResultsDialog), Dialog41), ("WinMatchesDialog", null, null),
+        ("WatchPromotionDialog", typeof(WatchPromotionDialog), Dialog43),
     };
 
     static void Lobby()
@@ -58,8 +63,7 @@ static partial class Scenes
         leaderboard.textKontainerDays7 = days[6];
         leaderboard.textKontainerHours = GameAssets.Text(160);
         leaderboard.textKontainerMinutes = GameAssets.Text(161);
-        leaderboard.leaderboardButton = Build.Button("LeaderboardButton", topBar, flow.ShowLeaderboardDialog, false).gameObject;
-        Loc("Label", leaderboard.leaderboardButton.transform, 23);
+        leaderboard.leaderboardButton = LabeledButton("LeaderboardButton", topBar, flow.ShowLeaderboardDialog, 23, false).gameObject;
         leaderboard.timeLeftText = Label("TimeLeft", leaderboard.leaderboardButton.transform);
         leaderboard.stickyController = Build.Obj<CustomStickyContent>("LeaderboardList", flow.leaderboardObject.transform);
         MainOverlayController overlay = Build.Obj<MainOverlayController>("MainOverlay", canvas);
@@ -70,7 +74,7 @@ static partial class Scenes
         dialogs.dimObject = Build.Obj("Dim", dialogs.transform);
         dialogs.dimObject.AddComponent<Animator>();
         dialogs.dimObject.AddComponent<MainDimController>();
-        dialogs.dialogs = lobbyDialogs.Select((d, i) => Dialog(i, d.name, d.script, dialogs.transform)).ToArray();
+        dialogs.dialogs = lobbyDialogs.Select(d => Dialog(d.name, d.script, d.fill, dialogs.transform)).ToArray();
 
         flow.screensController = screens;
         flow.dialogsController = dialogs;
@@ -82,21 +86,15 @@ static partial class Scenes
         flow.shopDialog = dialogs.dialogs[9].GetComponentInChildren<ShopDialog>(true);
         flow.firstHandCasino = Build.Obj("FirstHandCasino", screens.screens[1].transform, false);
         flow.freePassObject = Build.Obj("FreePass", pan.effectsObjects[7].transform);
-        Loc("Label", flow.freePassObject.transform, 29);
+        LocalizedLabel("Label", flow.freePassObject.transform, 29);
         flow.waitBackground = Build.Obj("WaitBackground", canvas, false);
         flow.playfabWaitingLoader = Build.Obj("PlayfabWaitingLoader", canvas, false);
-        Loc("Label", flow.playfabWaitingLoader.transform, 19);
+        LocalizedLabel("Label", flow.playfabWaitingLoader.transform, 19);
         flow.behindSplash = Build.Obj("BehindSplash", canvas);
         flow.forwardSplash = Build.Obj("ForwardSplash", canvas, false);
-        LobbyAccounts(canvas, flow); LobbySettings(canvas, flow); LobbyEconomy(canvas, flow);
-        LobbyBonuses(canvas, flow); LobbyLeaderboard(canvas, flow); LobbyServices(canvas, flow);
+        LobbySettings(canvas, flow); LobbyEconomy(canvas, flow); LobbyBonuses(canvas, flow); LobbyLeaderboard(canvas, flow);
         Build.FillBlanks(canvas.gameObject);
     }
-
-    // The lobby's objects outside the dialogs, written in the file of each area.
-    static partial void LobbyAccounts(Transform canvas, MainSceneFlowControll flow); static partial void LobbySettings(Transform canvas, MainSceneFlowControll flow);
-    static partial void LobbyEconomy(Transform canvas, MainSceneFlowControll flow); static partial void LobbyBonuses(Transform canvas, MainSceneFlowControll flow);
-    static partial void LobbyLeaderboard(Transform canvas, MainSceneFlowControll flow); static partial void LobbyServices(Transform canvas, MainSceneFlowControll flow);
 
     /// <summary>A room of the carousel: SetRoomData's children in the order it tints them (0 and 8 sprites,
     /// 3 the title), its effects and the Button that opens the room.</summary>
@@ -123,157 +121,98 @@ static partial class Scenes
         effects.roomDataSetter = data;
         effects.effectsController = Build.Obj("Effects", room);
         effects.closedSign = Build.Obj("ClosedSign", room, false);
-        Loc("Label", effects.closedSign.transform, 38);
+        LocalizedLabel("Label", effects.closedSign.transform, 38);
         Build.Button("RoomButton" + index, room, flow.ShowPreGameplayDialog, index);
         return effects;
     }
 
     static void Balances(Transform parent)
     {
-        Loc("Coins", parent, 32);
+        LocalizedLabel("Coins", parent, 32);
         Label("CoinsAmount", parent).gameObject.AddComponent<CoinsTextListener>();
-        Loc("Diamonds", parent, 33);
+        LocalizedLabel("Diamonds", parent, 33);
         Label("DiamondsAmount", parent).gameObject.AddComponent<DiamondsTextListener>();
     }
 
-    static Dialogs Dialog(int index, string name, Type script, Transform parent)
+    static Dialogs Dialog(string name, Type script, Action<GameObject> fill, Transform parent)
     {
-        Dialogs dialog = Build.Obj<Dialogs>(name, parent, false);
+        Transform holder = DialogHolder(name, parent);
+        Dialogs dialog = holder.parent.GetComponent<Dialogs>();
         dialog.controllDim = true;
         dialog.gameObject.AddComponent<DialogScript>();
-        GameObject holder = Build.Obj("Holder", dialog.transform);
-        Build.Event(holder.AddComponent<Animator>(), "CloseDialog", 0.3f, "DialogDidClose");
-        holder.AddComponent<FullDialogHolderController>();
-        GameObject content = Build.Obj("Content", holder.transform);
+        GameObject content = Build.Obj("Content", holder);
         if (script != null) content.AddComponent(script);
-        FillDialog(index, content);
+        fill?.Invoke(content);
         return dialog;
     }
 
-    /// <summary>A "CloseButton" that closes the dialog the content belongs to.</summary>
-    internal static Button CloseButton(GameObject content)
-    {
-        Button close = Build.Button("CloseButton", content.transform, content.transform.parent.parent.GetComponent<Dialogs>().CloseDialog);
-        Loc("Label", close.transform, 1);
-        return close;
-    }
+    static Dialogs DialogOf(GameObject content) { return content.transform.parent.parent.GetComponent<Dialogs>(); }
+    static Transform Content(Dialogs dialog) { return dialog.transform.GetChild(0).GetChild(0); }
 
-    /// <summary>A label showing interface text `id` (Localization/Interface), refreshed by LocalizeMe when the language changes.</summary>
-    internal static Text Loc(string name, Transform parent, int id, bool big = false)
-    {
-        Text text = Build.Label(name, parent);
-        text.font = big ? GameAssets.standardFontBig : GameAssets.standardFont;
-        text.gameObject.AddComponent<LocalizeMe>().textKontainer = GameAssets.Text(id);
-        return text;
-    }
-
-    /// <summary>A plain label (set by the dialog's code) with the standard font.</summary>
-    internal static Text Label(string name, Transform parent)
-    {
-        Text text = Build.Label(name, parent);
-        text.font = GameAssets.standardFont;
-        return text;
-    }
-
-    static void FillDialog(int i, GameObject c)
-    {
-        switch (i)
-        {
-            case 0: Dialog0(c); break; case 1: Dialog1(c); break; case 2: Dialog2(c); break; case 3: Dialog3(c); break;
-            case 4: Dialog4(c); break; case 5: Dialog5(c); break; case 6: Dialog6(c); break; case 7: Dialog7(c); break;
-            case 8: Dialog8(c); break; case 9: Dialog9(c); break; case 10: Dialog10(c); break; case 11: Dialog11(c); break;
-            case 12: Dialog12(c); break; case 13: Dialog13(c); break; case 14: Dialog14(c); break; case 15: Dialog15(c); break;
-            case 16: Dialog16(c); break; case 17: Dialog17(c); break; case 18: Dialog18(c); break; case 19: Dialog19(c); break;
-            case 20: Dialog20(c); break; case 21: Dialog21(c); break; case 22: Dialog22(c); break; case 23: Dialog23(c); break;
-            case 24: Dialog24(c); break; case 25: Dialog25(c); break; case 26: Dialog26(c); break; case 27: Dialog27(c); break;
-            case 28: Dialog28(c); break; case 29: Dialog29(c); break; case 30: Dialog30(c); break; case 31: Dialog31(c); break;
-            case 32: Dialog32(c); break; case 33: Dialog33(c); break; case 34: Dialog34(c); break; case 35: Dialog35(c); break;
-            case 36: Dialog36(c); break; case 37: Dialog37(c); break; case 38: Dialog38(c); break; case 39: Dialog39(c); break;
-            case 40: Dialog40(c); break; case 41: Dialog41(c); break; case 42: Dialog42(c); break; case 43: Dialog43(c); break;
-        }
-    }
-
-    static partial void Dialog0(GameObject content); static partial void Dialog1(GameObject content); static partial void Dialog2(GameObject content);
-    static partial void Dialog3(GameObject content); static partial void Dialog4(GameObject content); static partial void Dialog5(GameObject content);
-    static partial void Dialog6(GameObject content); static partial void Dialog7(GameObject content); static partial void Dialog8(GameObject content);
-    static partial void Dialog9(GameObject content); static partial void Dialog10(GameObject content); static partial void Dialog11(GameObject content);
-    static partial void Dialog12(GameObject content); static partial void Dialog13(GameObject content); static partial void Dialog14(GameObject content);
-    static partial void Dialog15(GameObject content); static partial void Dialog16(GameObject content); static partial void Dialog17(GameObject content);
-    static partial void Dialog18(GameObject content); static partial void Dialog19(GameObject content); static partial void Dialog20(GameObject content);
-    static partial void Dialog21(GameObject content); static partial void Dialog22(GameObject content); static partial void Dialog23(GameObject content);
-    static partial void Dialog24(GameObject content); static partial void Dialog25(GameObject content); static partial void Dialog26(GameObject content);
-    static partial void Dialog27(GameObject content); static partial void Dialog28(GameObject content); static partial void Dialog29(GameObject content);
-    static partial void Dialog30(GameObject content); static partial void Dialog31(GameObject content); static partial void Dialog32(GameObject content);
-    static partial void Dialog33(GameObject content); static partial void Dialog34(GameObject content); static partial void Dialog35(GameObject content);
-    static partial void Dialog36(GameObject content); static partial void Dialog37(GameObject content); static partial void Dialog38(GameObject content);
-    static partial void Dialog39(GameObject content); static partial void Dialog40(GameObject content); static partial void Dialog41(GameObject content);
-    static partial void Dialog42(GameObject content); static partial void Dialog43(GameObject content);
+    static Button CloseButton(GameObject content) { return LabeledButton("CloseButton", content.transform, DialogOf(content).CloseDialog, 1); }
 
     // ---- the dialogs the launch, the guest login and the lobby's navigation use ----
 
     /// <summary>Room entry: the room's title, fee and reward.</summary>
-    static partial void Dialog10(GameObject content)
+    static void Dialog10(GameObject content)
     {
         PreGameplayDialog d = content.GetComponent<PreGameplayDialog>();
-        Loc("Title", content.transform, 65);
+        LocalizedLabel("Title", content.transform, 65);
         d.roomSettings = GameAssets.rooms;
-        d.roomNameTexts = Enumerable.Range(0, 8).Select(i => Loc("RoomName" + i, content.transform, 45 + i).gameObject).ToArray();
-        Loc("EntryLabel", content.transform, 36);
+        d.roomNameTexts = Enumerable.Range(0, 8).Select(i => LocalizedLabel("RoomName" + i, content.transform, 45 + i).gameObject).ToArray();
+        LocalizedLabel("EntryLabel", content.transform, 36);
         d.enterText = Label("Entry", content.transform);
-        Loc("PrizeLabel", content.transform, 34);
+        LocalizedLabel("PrizeLabel", content.transform, 34);
         d.rewardText = Label("Prize", content.transform);
-        d.normalButton = Build.Button("PlayButton", content.transform, d.PlayButtonClicked).gameObject;
-        Loc("Label", d.normalButton.transform, 6);
-        d.freePassButton = Build.Button("FreePassButton", content.transform, content.transform.root.GetComponentInChildren<MainSceneFlowControll>().ShowPreFreePassDialog, false).gameObject;
-        Loc("Label", d.freePassButton.transform, 29);
+        d.normalButton = LabeledButton("PlayButton", content.transform, d.PlayButtonClicked, 6).gameObject;
+        d.freePassButton = LabeledButton("FreePassButton", content.transform, content.transform.root.GetComponentInChildren<MainSceneFlowControll>().ShowPreFreePassDialog, 29, false).gameObject;
         CloseButton(content);
     }
 
-    static partial void Dialog20(GameObject content)
+    static void Dialog20(GameObject content)
     {
         ConnectionLostDialog d = content.GetComponent<ConnectionLostDialog>();
-        Loc("Title", content.transform, 71);
-        Loc("Message", content.transform, 72);
-        Loc("Label", Build.Button("TryAgainButton", content.transform, d.TryAgain).transform, 9);
+        LocalizedLabel("Title", content.transform, 71);
+        LocalizedLabel("Message", content.transform, 72);
+        LabeledButton("TryAgainButton", content.transform, d.TryAgain, 9);
     }
 
     /// <summary>Log-in benefits (a guest's second session): the social account or go on as a guest.</summary>
-    static partial void Dialog31(GameObject content)
+    static void Dialog31(GameObject content)
     {
         LogInAsGuestDialog d = content.GetComponent<LogInAsGuestDialog>();
-        d.warningText = Loc("Message", content.transform, 100);
+        d.warningText = LocalizedLabel("Message", content.transform, 100);
         d.iconsForButton = AccountIcons(Build.Button("AccountButton", content.transform, d.LogInWithFB).transform);
         d.accountTypeTexts = d.iconsForButton.Select(icon => icon.transform.GetChild(0).GetComponent<Text>()).ToArray();
-        Loc("Label", Build.Button("GuestButton", content.transform, d.LogInAsGuest).transform, 87);
+        LabeledButton("GuestButton", content.transform, d.LogInAsGuest, 87);
     }
 
     /// <summary>The first log-in screen. It has no closing animation: the lobby's entry reads its
     /// logInDialogActive flag on the frame after it closes.</summary>
-    static partial void Dialog32(GameObject content)
+    static void Dialog32(GameObject content)
     {
         LogInLoaderDialog d = content.GetComponent<LogInLoaderDialog>();
-        content.transform.parent.parent.GetComponent<Dialogs>().playAnimation = false;
-        Loc("Title", content.transform, 80);
+        DialogOf(content).playAnimation = false;
+        LocalizedLabel("Title", content.transform, 80);
         d.iconsForButton = AccountIcons(Build.Button("AccountButton", content.transform, d.LogInWithAccount).transform);
-        d.guestButton = Build.Button("GuestButton", content.transform, d.LogInAsGuest, false).gameObject;
-        Loc("Label", d.guestButton.transform, 87);
+        d.guestButton = LabeledButton("GuestButton", content.transform, d.LogInAsGuest, 87, false).gameObject;
     }
 
     /// <summary>The log-in dialogs' account button icons: 0 VK, 1 Facebook, 2 e-mail (inactive until the dialog picks one).</summary>
-    internal static GameObject[] AccountIcons(Transform button)
+    static GameObject[] AccountIcons(Transform button)
     {
         return new[] { 89, 88, 90 }.Select((id, k) =>
         {
             GameObject icon = Build.Obj("Icon" + k, button, false);
-            Loc("Label", icon.transform, id);
+            LocalizedLabel("Label", icon.transform, id);
             return icon;
         }).ToArray();
     }
 
-    static partial void Dialog35(GameObject content)
+    static void Dialog35(GameObject content)
     {
-        Loc("Title", content.transform, 37);
-        Loc("Message", content.transform, 102);
+        LocalizedLabel("Title", content.transform, 37);
+        LocalizedLabel("Message", content.transform, 102);
         CloseButton(content);
     }
 }

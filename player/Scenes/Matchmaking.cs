@@ -30,8 +30,12 @@ static partial class Scenes
     /// <summary>Scene 0 imports the fake people; a match scene started directly imports them itself.</summary>
     static void ImportFakePeopleWhenStartedHere()
     {
-        if (GameAssets.fakePeople.listOfPeople.Count > 0) return;
-        FakePeopleImporter people = Build.Obj<FakePeopleImporter>("FakePeopleImporter");
+        if (GameAssets.fakePeople.listOfPeople.Count == 0) ImportFakePeople(null);
+    }
+
+    static void ImportFakePeople(Transform parent)
+    {
+        FakePeopleImporter people = Build.Obj<FakePeopleImporter>("FakePeopleImporter", parent);
         people.listSO = GameAssets.fakePeople;
         people.assetFromRes = Resources.Load<TextAsset>("FakePeople");
     }
@@ -40,27 +44,23 @@ static partial class Scenes
     {
         var m = new MatchmakingRefs();
         m.ui = Build.Obj("Canvas").transform;
-        m.onFire = Build.Obj<OnFireController>("OnFireController", m.ui);
-        m.onFire.playerOnFire = Build.Label("PlayerOnFire", m.onFire.transform, "On fire").gameObject;
-        m.onFire.enemyOnFire = Build.Label("EnemyOnFire", m.onFire.transform, "On fire").gameObject;
-        m.onFire.playerOnFire.SetActive(false);
-        m.onFire.enemyOnFire.SetActive(false);
+        m.onFire = OnFire(m.ui);
 
         m.wheelScreen = Build.Obj("WheelScreen", m.ui);
-        MatchText("FindingOpponent", m.wheelScreen.transform, 135);
+        LocalizedLabel("FindingOpponent", m.wheelScreen.transform, 135);
         WheelSpinnerAndStopper wheel = Build.Obj<WheelSpinnerAndStopper>("WheelSpinnerAndStopper", m.wheelScreen.transform);
         wheel.wheel = Build.Obj("Wheel", wheel.transform).transform;
         wheel.foundPlayerAvatar = Build.Obj<Image>("FoundPlayerAvatar", wheel.wheel);
 
         GameObject net = Build.Obj("NetworkManager");
         m.network = net.AddComponent<MyCustomNetworkManager>();
-        m.network.m_ClientText = Build.Label("ClientText", net.transform);
-        m.network.m_ServerText = Build.Label("ServerText", net.transform);
+        m.network.m_ClientText = Label("ClientText", net.transform);
+        m.network.m_ServerText = Label("ServerText", net.transform);
         m.hostJoin = net.AddComponent<HostJoinControll>();
         m.hostJoin.wheelSpinnerAndStopper = wheel;
         m.hostJoin.fakePeople = GameAssets.fakePeople;
-        m.hostJoin.timerText = Build.Label("TimerText", m.wheelScreen.transform);
-        typeof(HostJoinControll).GetField("status", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m.hostJoin, Build.Label("Status", m.wheelScreen.transform));
+        m.hostJoin.timerText = Label("TimerText", m.wheelScreen.transform);
+        typeof(HostJoinControll).GetField("status", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m.hostJoin, Label("Status", m.wheelScreen.transform));
         m.hostJoin.helperKeys = Build.Obj("HelperKeys", m.ui);
         Build.Button("HostTheGame", m.hostJoin.helperKeys.transform, m.hostJoin.HostTheGame);
         Build.Button("JoinTheGame", m.hostJoin.helperKeys.transform, m.hostJoin.JoinTheGame);
@@ -74,8 +74,8 @@ static partial class Scenes
         m.cards.unknownPlayerSprite = new Sprite();
         Transform me = Build.Obj("MyProfile", m.wheelScreen.transform).transform;
         m.cards.avatarImage = Build.Obj<Image>("MyAvatar", me);
-        m.cards.myName = Build.Label("MyName", me);
-        m.cards.myLevel = Build.Label("MyLevel", me);
+        m.cards.myName = Label("MyName", me);
+        m.cards.myLevel = Label("MyLevel", me);
         m.cards.myFlag = Build.Obj<Image>("MyFlag", me);
         return m;
     }
@@ -84,7 +84,7 @@ static partial class Scenes
     {
         Table table = BuildTable(18);
         CardControllerScript cards = m.cards;
-        GameObject waitLoader = MatchText("WaitLoader", m.ui, 19).gameObject;
+        GameObject waitLoader = LocalizedLabel("WaitLoader", m.ui, 19).gameObject;
         waitLoader.SetActive(false);
         cards.waitLoader = m.network.waitLoader = waitLoader;
 
@@ -123,25 +123,22 @@ static partial class Scenes
         clock.playerTimeAlertAnimator = Build.Obj<Animator>("PlayerTimeAlert", m.ui);
 
         Transform buttons = Build.Obj("MatchButtons", m.ui).transform;
-        cards.buttonTake = MatchButton("TakeButton", buttons, null, 128, false);
+        cards.buttonTake = LabeledButton("TakeButton", buttons, null, 128, false, label: "Text").gameObject;
         cards.buttonTake.GetComponent<Button>().onClick.AddListener(cards.buttonTake.AddComponent<ButtonTake>().UserClickedOnMe);
-        cards.buttonPass = MatchButton("PassButton", buttons, null, 129, false);
+        cards.buttonPass = LabeledButton("PassButton", buttons, null, 129, false, label: "Text").gameObject;
         cards.buttonPass.GetComponent<Button>().onClick.AddListener(cards.buttonPass.AddComponent<ButtonPass>().UserClickedOnMe);
-        cards.buttonGive = MatchButton("GiveButton", buttons, null, 130, false);
+        cards.buttonGive = LabeledButton("GiveButton", buttons, null, 130, false, label: "Text").gameObject;
         cards.buttonGive.GetComponent<Button>().onClick.AddListener(cards.buttonGive.AddComponent<ButtonGive>().UserClickedOnMe);
 
         Transform me = Build.Obj("PlayerProfile", m.ui).transform;
         Build.Button("PlayerAvatar", me, cards.UserClickedOnSelf).gameObject.AddComponent<Image>();
         cards.activeColor = Color.white;
         cards.inactiveColor = Color.gray;
-        cards.playerChatOptions = Build.Obj("PlayerChatOptions", Build.Obj<Animator>("ChatOptionsPanel", me).transform);
-        cards.chatTexts = new Text[5];
-        for (int i = 0; i < 5; i++)
-            cards.chatTexts[i] = MatchText("Text", Build.Button<int>("ChatOption" + i, cards.playerChatOptions.transform, cards.SendChatMessage, i).transform, playerChatTexts[i]);
+        cards.playerChatOptions = ChatOptions(me, cards.SendChatMessage, out cards.chatTexts);
         cards.playerMessages = ChatBubbles("PlayerMessage", me);
         Transform enemy = Build.Obj("EnemyProfile", m.ui).transform;
-        cards.enemyName = Build.Label("EnemyName", enemy);
-        cards.enemyLevel = Build.Label("EnemyLevel", enemy);
+        cards.enemyName = Label("EnemyName", enemy);
+        cards.enemyLevel = Label("EnemyLevel", enemy);
         cards.enemyFlagImage = Build.Obj<Image>("EnemyFlag", enemy);
         cards.enemyAvatarImage = Build.Obj<Image>("EnemyAvatar", enemy);
         cards.enemyMessages = ChatBubbles("EnemyMessage", enemy);
@@ -150,13 +147,9 @@ static partial class Scenes
         Transform left = MatchDialog("OpponentLeftDialog", m.ui, 137);
         OpponentLeftDialog leftScript = Build.Obj<OpponentLeftDialog>("Body", left);
         leftScript.winLoseDialog = cards.winLoseDialog;
-        MatchButton("OkButton", left, leftScript.OkButtonClicked, 0);
+        LabeledButton("OkButton", left, leftScript.OkButtonClicked, 0, label: "Text");
         cards.enemyLeftDialog = left.parent.gameObject;
-        Transform wrong = MatchDialog("SomethingWrongDialog", m.ui, 138);
-        SomethingIsWrongDialog wrongScript = Build.Obj<SomethingIsWrongDialog>("Body", wrong);
-        wrongScript.winLoseDialog = cards.winLoseDialog;
-        MatchButton("OkButton", wrong, wrongScript.OkButtonClicked, 0);
-        cards.playerLeftDialog = wrong.parent.gameObject;
+        cards.playerLeftDialog = SomethingWrongDialog(m.ui, cards.winLoseDialog);
 
         BuildMatchSettings(m.ui);
     }
@@ -171,7 +164,7 @@ static partial class Scenes
             bubbles[i] = Build.Obj(name + i, parent, false);
             EnableSingleChild variants = Build.Obj<EnableSingleChild>("Variants", Build.Obj("Bubble", bubbles[i].transform).transform);
             variants.onlyDisableChildren = true;
-            for (int v = 0; v < 2; v++) MatchText("Variant" + v, variants.transform, playerChatTexts[i]).gameObject.SetActive(false);
+            for (int v = 0; v < 2; v++) LocalizedLabel("Variant" + v, variants.transform, playerChatTexts[i]).gameObject.SetActive(false);
         }
         return bubbles;
     }

@@ -41,9 +41,9 @@ static partial class Scenes
             for (int i = 0; i < 13; i++) Build.Obj<SpriteRenderer>("Sprite" + i, s).sprite = new Sprite();
         }
         cards.buttonPass = Build.Obj("ButtonPass", t, false);
-        Build.Label("Label", cards.buttonPass.transform, "Pass");
+        Label("Label", cards.buttonPass.transform, "Pass");
         cards.buttonTake = Build.Obj("ButtonTake", t, false);
-        Build.Label("Label", cards.buttonTake.transform, "Take");
-        cards.gameStatusText = Build.Label("GameStatus", t);
+        Label("Label", cards.buttonTake.transform, "Take");
+        cards.gameStatusText = Label("GameStatus", t);
     }
 }

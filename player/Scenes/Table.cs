@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.BezierCurvedParticlesFlow;
 using UnityEngine;
-using UnityEngine.UI;
 
 static partial class Scenes
 {
@@ -33,7 +32,7 @@ static partial class Scenes
 
         t.cardHolder = Build.Obj<Initial3DCardHolder>("Initial3DCardHolder", root);
         t.cardHolder.transform.position = new Vector3(-3.5f, 0.5f, 0);
-        t.cardHolder.cardsLeftText = Build.Label("CardsLeft", Build.Obj("CardsLeftCounter", root).transform);
+        t.cardHolder.cardsLeftText = Label("CardsLeft", Build.Obj("CardsLeftCounter", root).transform);
         var lists = new List<Transform>[4];
         for (int suit = 0; suit < 4; suit++)
         {
@@ -83,7 +82,7 @@ static partial class Scenes
         Transform icons = Build.Obj("TrumpIcons", root).transform;
         t.trumpIcons = new GameObject[4];
         for (int suit = 0; suit < 4; suit++)
-            t.trumpIcons[suit] = Build.Label("Trump" + suitNames[suit], icons, suitNames[suit]).gameObject;
+            t.trumpIcons[suit] = Label("Trump" + suitNames[suit], icons, suitNames[suit]).gameObject;
         foreach (GameObject icon in t.trumpIcons) icon.SetActive(false);
         return t;
     }
@@ -126,14 +125,5 @@ static partial class Scenes
         Transform p = Build.Obj(name, parent).transform;
         p.position = new Vector3(x, y, 0);
         return p;
-    }
-
-    /// <summary>A localized label: Text with the standard font and LocalizeMe on text line `id`.</summary>
-    static Text MatchText(string name, Transform parent, int id, bool big = false)
-    {
-        Text text = Build.Obj<Text>(name, parent);
-        text.font = big ? GameAssets.standardFontBig : GameAssets.standardFont;
-        text.gameObject.AddComponent<LocalizeMe>().textKontainer = GameAssets.Text(id);
-        return text;
     }
 }

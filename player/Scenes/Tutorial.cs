@@ -31,15 +31,15 @@ static partial class Scenes
         flow.adutAnimator = table.cardHolder.clubsTransforms[6].GetComponent<Animator>();
 
         Transform texts = Build.Obj("TutorialTexts", ui).transform;
-        cards.intro1Text = MatchText("Intro1", texts, 218).gameObject;
-        cards.intro2Text = MatchText("Intro2", texts, 219).gameObject;
-        cards.intro3Text = MatchText("Intro3", texts, 220).gameObject;
+        cards.intro1Text = LocalizedLabel("Intro1", texts, 218).gameObject;
+        cards.intro2Text = LocalizedLabel("Intro2", texts, 219).gameObject;
+        cards.intro3Text = LocalizedLabel("Intro3", texts, 220).gameObject;
         cards.intro2Text.SetActive(false);
         cards.intro3Text.SetActive(false);
         flow.stepObjects = new List<GameObject>();
         for (int i = 0; i < 24; i++)
         {
-            GameObject step = i == 19 ? Build.Obj("Step19", texts) : MatchText("Step" + i, texts, i < 19 ? 162 + i : 161 + i).gameObject;
+            GameObject step = i == 19 ? Build.Obj("Step19", texts) : LocalizedLabel("Step" + i, texts, i < 19 ? 162 + i : 161 + i).gameObject;
             step.SetActive(false);
             flow.stepObjects.Add(step);
         }
@@ -47,18 +47,18 @@ static partial class Scenes
         for (int i = 0; i < 9; i++) flow.cardEffectObjects.Add(Build.Obj("CardEffect" + i, ui, false));
 
         Transform buttons = Build.Obj("TutorialButtons", ui).transform;
-        cards.passButton = MatchButton("PassButton", buttons, cards.PassClicked, 129, false);
+        cards.passButton = LabeledButton("PassButton", buttons, cards.PassClicked, 129, false, label: "Text").gameObject;
         cards.passButton.GetComponent<Button>().onClick.AddListener(flow.PlayerClickedPass);
-        cards.takeButton = MatchButton("TakeButton", buttons, cards.TakeClicked, 128, false);
+        cards.takeButton = LabeledButton("TakeButton", buttons, cards.TakeClicked, 128, false, label: "Text").gameObject;
         cards.takeButton.GetComponent<Button>().onClick.AddListener(flow.PlayerClickedTake);
-        flow.give1button = MatchButton("Give1Button", buttons, flow.Give1Clicked, 130, false);
-        flow.give2button = MatchButton("Give2Button", buttons, flow.Give2Clicked, 130, false);
-        flow.pass2button = MatchButton("Pass2Button", buttons, flow.Pass2Clicked, 129, false);
+        flow.give1button = LabeledButton("Give1Button", buttons, flow.Give1Clicked, 130, false, label: "Text").gameObject;
+        flow.give2button = LabeledButton("Give2Button", buttons, flow.Give2Clicked, 130, false, label: "Text").gameObject;
+        flow.pass2button = LabeledButton("Pass2Button", buttons, flow.Pass2Clicked, 129, false, label: "Text").gameObject;
 
         Transform quit = MatchDialog("QuitTutorialDialog", ui, 79);
         QuitTutorialDialog quitScript = quit.parent.gameObject.AddComponent<QuitTutorialDialog>();
-        MatchButton("QuitYesButton", quit, quitScript.QuitToMainMenu, 2);
-        MatchButton("QuitNoButton", quit, quit.parent.GetComponent<Dialogs>().CloseDialog, 3);
+        LabeledButton("QuitYesButton", quit, quitScript.QuitToMainMenu, 2, label: "Text");
+        LabeledButton("QuitNoButton", quit, quit.parent.GetComponent<Dialogs>().CloseDialog, 3, label: "Text");
         flow.quitTutorialDialog = quit.parent.gameObject;
 
         BuildWinLose(ui, out flow.winloseDialog, false, true);

@@ -1,6 +1,5 @@
 // Stand-in for Facebook.MiniJSON: JSON text to and from Dictionary<string, object>, List<object>,
 // string, long, double, bool and null. The VK plugin's MiniJSON uses the same.
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Encodings.Web;
 using System.Text.Json;

@@ -8,14 +8,11 @@ namespace UnityEngine
     {
         internal readonly string className;
         internal readonly object target;
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public AndroidJavaObject(string className, object target) { this.className = className; this.target = target; }
 
         public void Call(string methodName, params object[] args) { Java.Call(this, methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Convert<T>(Java.Call(this, methodName, args)); }
-        public void CallStatic(string methodName, params object[] args) { Java.CallStatic(className, methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return Convert<T>(Java.CallStatic(className, methodName, args)); }
-        public T Get<T>(string fieldName) { return Convert<T>(Java.GetStatic(className, fieldName)); }
         public T GetStatic<T>(string fieldName) { return Convert<T>(Java.GetStatic(className, fieldName)); }
         public void Dispose() { }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
         public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return text; }
     }
 
@@ -22,41 +21,24 @@ namespace UnityEngine
     {
         public int width { get; protected set; }
         public int height { get; protected set; }
-        public FilterMode filterMode;
-        public TextureWrapMode wrapMode;
     }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
-        public void SetPixel(int x, int y, Color c) { }
-        public Color GetPixel(int x, int y) { return Color.clear; }
-        public void Apply() { }
-        public byte[] EncodeToPNG() { return Png.Blank(width, height); }
-        public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture;
-        public Rect rect;
-        public Vector2 pivot;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f)); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            return new Sprite { name = texture != null ? texture.name : "" };
         }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
     }
 
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
     public class Font : Object { }
-    public class Mesh : Object { }
     public class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
@@ -64,18 +46,10 @@ namespace UnityEngine
     }
     public class Material : Object
     {
-        public Shader shader;
-        public Color color = Color.white;
         public Texture mainTexture;
         public HideFlags hideFlags;
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
-        public void SetFloat(string name, float value) { }
+        public Material(Shader shader) { }
         public void SetFloat(int id, float value) { }
-        public void SetColor(string name, Color value) { }
-        public void SetTexture(string name, Texture value) { }
-        public void SetInt(string name, int value) { }
-        public float GetFloat(string name) { return 0f; }
     }
 
     public static class Resources
@@ -110,49 +84,33 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { English = 10, Russian = 30, Ukrainian = 37, Unknown = 43 }
+    public enum RuntimePlatform { Android = 11, WebGLPlayer = 17 }
 
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static int targetFrameRate = -1;
         public static bool runInBackground;
-        public static string version { get { return "1.0"; } }
-        public static string identifier { get { return "com.game.durak"; } }
         public static string dataPath { get { return Path.Combine(EngineLoop.DataFolder, "Data"); } }
-        public static string persistentDataPath { get { return EngineLoop.DataFolder; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         /// <summary>False while the start has cut the device's internet (`net off`).</summary>
         public static bool online = true;
-        public static NetworkReachability internetReachability { get { return online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; } }
         public static void Quit() { Debug.Log("Application.Quit"); EngineLoop.quitRequested = true; }
-        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3, AutoRotation = 5 }
 
     public static class Screen
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-        public static float dpi { get { return 420f; } }
         public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-        public static bool fullScreen = true;
     }
 
     public static class SystemInfo
     {
         public static string deviceModel { get { return "Stand-in Phone"; } }
-        public static string deviceName { get { return "stand-in"; } }
         public static string operatingSystem { get { return "Android OS 10 / API-29"; } }
-        public static string deviceUniqueIdentifier { get { return AndroidDevice.Id; } }
     }
 
     /// <summary>The device's id, created once and kept in PLAYER_DATA.</summary>
@@ -172,7 +130,6 @@ namespace UnityEngine
     public static class ScreenCapture
     {
         /// <summary>Writes a blank PNG of the screen's size: nothing is rendered.</summary>
-        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
         public static void CaptureScreenshot(string filename, int superSize)
         {
             string dir = Path.GetDirectoryName(Path.GetFullPath(filename));

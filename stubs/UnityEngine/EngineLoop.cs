@@ -35,8 +35,6 @@ namespace UnityEngine
 
         class InvokeEntry { public MonoBehaviour owner; public string method; public float time, rate; public int frame; }
 
-        public static int ActiveScene { get { return activeScene; } }
-
         /// <summary>The device's folder (PLAYER_DATA): PlayerPrefs, ids, accounts.</summary>
         public static string DataFolder
         {
@@ -251,7 +249,6 @@ namespace UnityEngine
                 co.waiting = y;
                 co.frame = frameCount;
                 if (y is WaitForSeconds w) co.resumeAt = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime wr) co.resumeAt = Time.realtimeSinceStartup + wr.waitTime;
                 return;
             }
         }
@@ -262,7 +259,6 @@ namespace UnityEngine
             if (y is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame || co.frame >= frameCount) return false;
             if (y is WaitForSeconds) return Time.time >= co.resumeAt;
-            if (y is WaitForSecondsRealtime) return Time.realtimeSinceStartup >= co.resumeAt;
             if (y is CustomYieldInstruction cy) return !cy.keepWaiting;
             if (y is AsyncOperation op) return op.isDone;
             if (y is Coroutine other) return other.done;
@@ -289,10 +285,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour mb, string method)
         {
             invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(i => i.owner == mb && (method == null || i.method == method));
         }
         static void RunInvokes()
         {
@@ -455,7 +447,7 @@ namespace UnityEngine
         }
 
         // ---------------- Instantiate ----------------
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Tuple<Vector3, Quaternion> pose)
+        internal static Object Clone(Object original, Transform parent)
         {
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
             var map = new Dictionary<object, object>();
@@ -475,8 +467,7 @@ namespace UnityEngine
                     if (pair.Key is Component from && !(pair.Key is Transform)) CopyFields(from, (Component)pair.Value, map);
                     else if (pair.Key is Transform ft) CopyFields(ft, (Transform)pair.Value, map);
                 root.name = src.name + "(Clone)";
-                if (parent != null) root.transform.SetParent(parent, worldStays);
-                if (pose != null) { root.transform.position = pose.Item1; root.transform.rotation = pose.Item2; }
+                if (parent != null) root.transform.SetParent(parent, false);
             }
             finally { suppress--; }
             if (!building && root.activeInHierarchy) ActiveChanged(root, true);

@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     {
         // Not readonly: Instantiate copies the listeners a prefab was built with, bound to the copy.
         internal List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() { calls.Clear(); }
-        public int GetPersistentEventCount() { return calls.Count; }
         protected void Call(params object[] args)
         {
             foreach (Delegate d in calls.ToList())
@@ -41,25 +39,15 @@ namespace UnityEngine.Events
         public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
         public void Invoke(T0 arg0) { Call(arg0); }
     }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { calls.Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { Call(arg0, arg1); }
-    }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name { get { return "Scene" + buildIndex; } }
-        public bool isLoaded { get { return true; } }
     }
 
     /// <summary>Loading a scene destroys the current one's objects (not the kept ones) at the end of
@@ -67,23 +55,20 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCountInBuildSettings { get { return 6; } }
         public static void LoadScene(int sceneBuildIndex) { EngineLoop.RequestScene(sceneBuildIndex); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { EngineLoop.RequestScene(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return EngineLoop.RequestSceneAsync(sceneBuildIndex); }
-        public static Scene GetActiveScene() { return new Scene { buildIndex = EngineLoop.ActiveScene }; }
         internal static void RaiseLoaded(int index) { sceneLoaded?.Invoke(new Scene { buildIndex = index }, LoadSceneMode.Single); }
     }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData { }
-    public class PointerEventData : BaseEventData { public Vector2 position; }
-    public class EventSystem : Behaviour { public static EventSystem current; public bool IsPointerOverGameObject() { return false; } }
+    // TalonController imports this namespace and uses nothing from it.
+    public class EventSystem : Behaviour { }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface ILocalUser { string userName { get; } }
+    // AchievementsController imports this namespace and uses nothing from it.
+    public interface ILocalUser { }
 }

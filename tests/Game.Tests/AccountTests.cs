@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
+using static Scripts;
 
 public class AccountTests
 {
@@ -14,8 +15,6 @@ public class AccountTests
     /// <summary>Launches, then goes from the first log-in dialog (e-mail icon) through the options dialog to the button given.</summary>
     static string Options(string button, string first = "") { return "wait 10\n" + first + "tap AccountButton\nwait 1\ntap " + button + "\nwait 1\n"; }
 
-    static string[] Shows(string output) { return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray(); }
-
     static PlayerRun WithServer(params string[] accounts)
     {
         var run = new PlayerRun();
@@ -23,11 +22,7 @@ public class AccountTests
         return run;
     }
 
-    static JsonNode Prefs(PlayerRun run) { return JsonNode.Parse(File.ReadAllText(Path.Combine(run.data, "prefs.json")))["string"]; }
-
-    static JsonArray Accounts(PlayerRun run) { return JsonNode.Parse(File.ReadAllText(Path.Combine(run.server, "playfab.json")))["accounts"].AsArray(); }
-
-    static JsonNode Account(PlayerRun run, string key, string value) { return Accounts(run).First(a => (string)a[key] == value); }
+    static JsonNode Account(PlayerRun run, string key, string value) { return run.Accounts().First(a => (string)a[key] == value); }
 
     [Fact]
     public void EmailSignUpMakesAnAccountAndLogsIn()
@@ -37,7 +32,7 @@ public class AccountTests
             "tap ProfileButton\nwait 1\nshow\nquit\n");
         Assert.Contains("New Account Registered", output);
         Assert.Contains("ProfilePageDialog/Holder/Content/PlayerName: Ivan", Shows(output)[0]);
-        JsonNode prefs = Prefs(run);
+        JsonNode prefs = run.Prefs()["string"];
         Assert.Equal("LoggedInViaMail", (string)prefs["LoggedInViaMail"]);
         Assert.Equal("ivan@mail.com", (string)prefs["userEmail"]);
         Assert.Equal("secret1", (string)prefs["userPassword"]);
@@ -59,7 +54,7 @@ public class AccountTests
         Assert.Contains("Log In Successful", next);
         Assert.Contains("FakeLoaderDialog/Holder/Content/Message: Loading your progress...", shows[0]);
         Assert.Contains("TopBar/CoinsAmount: 4321", shows[1]);
-        Assert.Single(Accounts(run));
+        Assert.Single(run.Accounts());
         Assert.DoesNotContain("Exception:", output + next);
     }
 
@@ -135,9 +130,9 @@ public class AccountTests
         Assert.Contains("TopBar/CoinsAmount: 4321", shows[0]);
         Assert.Contains("SettingsDialog/Holder/Content/SettingsSection/ConnectButton/Label: Connect", shows[1]);
         Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
-        Assert.NotNull(Prefs(run)["customPlayerID"]);
-        Assert.Null(Prefs(run)["LoggedInViaMail"]);
-        Assert.Equal(2, Accounts(run).Count);
+        Assert.NotNull(run.Prefs()["string"]["customPlayerID"]);
+        Assert.Null(run.Prefs()["string"]["LoggedInViaMail"]);
+        Assert.Equal(2, run.Accounts().Count);
         Assert.DoesNotContain("Exception:", output);
     }
 
@@ -167,7 +162,7 @@ public class AccountTests
         Assert.Contains("EmailRecoverError: 1001", output);
         Assert.Contains("SocialRecoverFormDialog/Holder/Content/Error/ErrorText: Error 0  lokalizuj ovo", shows[6]);
         Assert.DoesNotContain("Repeated calls rejected", output);
-        Assert.Single(Accounts(run));
+        Assert.Single(run.Accounts());
         Assert.DoesNotContain("Exception:", output);
     }
 }

@@ -1,18 +1,9 @@
 using System.IO;
-using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
+using static Scripts;
 
 public class BootLobbyTests
 {
-    const string GuestLogin = "wait 10\ntap GuestButton\nwait 10\n";
-
-    /// <summary>What each `show` of the run printed, in order.</summary>
-    static string[] Shows(string output)
-    {
-        return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-    }
-
     [Fact]
     public void FirstLaunchLogsInAsGuestAndShowsTheLobby()
     {
@@ -34,8 +25,7 @@ public class BootLobbyTests
     [Fact]
     public void SecondLaunchLogsInByItself()
     {
-        var run = new PlayerRun();
-        run.Run(GuestLogin + "quit\n");
+        PlayerRun run = PlayerRun.GuestLoggedInOnce();
         string output = run.Run("wait 10\nshow\ntap GuestButton\nwait 3\nshow\nquit\n");
         string[] shows = Shows(output);
         Assert.Contains("ima zapamcen custom", output);
@@ -44,8 +34,8 @@ public class BootLobbyTests
         Assert.Contains("prikazuje main ekran", output);
         Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
         Assert.DoesNotContain("LogInAsGuestDialog", shows[1]);
-        Assert.Equal(2, (int)JsonNode.Parse(File.ReadAllText(Path.Combine(run.data, "prefs.json")))["int"]["sessionPrefsKey"]);
-        Assert.Single(JsonNode.Parse(File.ReadAllText(Path.Combine(run.server, "playfab.json")))["accounts"].AsArray());
+        Assert.Equal(2, (int)run.Prefs()["int"]["sessionPrefsKey"]);
+        Assert.Single(run.Accounts());
         Assert.DoesNotContain("Exception:", output);
     }
 
@@ -64,8 +54,7 @@ public class BootLobbyTests
     [Fact]
     public void LobbyOpensRoomsQuitAndLockedRoomDialogs()
     {
-        var run = new PlayerRun();
-        run.Run(GuestLogin + "quit\n");
+        PlayerRun run = PlayerRun.GuestLoggedInOnce();
         string output = run.Run(GuestLogin + "tap RoomButton1\nwait 1\nshow\ntap CloseButton\nwait 1\nkey Escape\nwait 1\nkey Escape\nwait 1\n" +
             "tap RoomButton0\nwait 1\nshow\nquit\n");
         string[] shows = Shows(output);

@@ -1,43 +1,35 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static MatchPlayer;
+using static Scripts;
 
 /// <summary>Matchmaking with the bot fallback, the match against the bot and its result (scenes 3 and 4).</summary>
 public class BotMatchTests
 {
-    static int Count(string output, string text) { return output.Split('\n').Count(l => l.Contains(text)); }
-
-    /// <summary>A new guest in the lobby closes the rules prompt and enters room 1 (fee 250 of the 1000 coins,
-    /// reward 475); no one answers the matchmaking.</summary>
-    static readonly string[] toRoom1 = { "wait 12", "tap GuestButton", "wait 10", "key Escape", "wait 1", "tap RoomButton1", "wait 2", "tap PlayButton" };
-
-    static string Show(Session s) { return string.Join("\n", s.Send("show")); }
-
     [Fact]
     public void NoOpponentInTheSearchTimeStartsTheBotMatch()
     {
-        string[] people = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "src", "Resources", "FakePeople.csv")).Select(l => l.Split(',')[0]).ToArray();
-        using (var s = new Session(0, "1"))
+        using (var s = new Session(new PlayerRun(), "1"))
         {
-            foreach (string command in toRoom1) s.Send(command);
+            s.SendScript(ToRoom1);
             s.Send("wait 14");
-            string searching = Show(s);
+            string searching = s.Show();
             UntilFirstTurn(s);
-            string match = Show(s);
+            string match = s.Show();
             string output = s.Output;
             Assert.DoesNotContain("Exception:", output);
             Assert.Contains("Canvas/WheelScreen/FindingOpponent: Finding an opponent...", searching);
             Assert.Contains("Canvas/WheelScreen/TimerText: 00:0", searching);
             Assert.True(output.IndexOf("no opponent found, starting bot") > output.IndexOf("TimerText: 00:0"));
             Assert.True(output.IndexOf("FoundPlayer") < output.IndexOf("WheelDidStop") && output.IndexOf("WheelDidStop") < output.LastIndexOf("SetStardDeck"));
-            Assert.Contains(Regex.Match(match, "Canvas/EnemyProfile/EnemyName: (.+)").Groups[1].Value, people);
+            Assert.Contains(Regex.Match(match, "Canvas/EnemyProfile/EnemyName: (.+)").Groups[1].Value, FakePeople());
             Assert.InRange(int.Parse(Regex.Match(match, "Canvas/EnemyProfile/EnemyLevel: (\\d+)").Groups[1].Value), 10, 39);
         }
     }
@@ -46,17 +38,18 @@ public class BotMatchTests
     public void FullMatchPlayedByTapsPaysTheWinAndReturnsToTheLobby()
     {
         // Seed 45 deals a match that the taps below win, with every kind of move on the way.
-        using (Session s = UntilFirstTurn(new Session(0, "45"), toRoom1))
+        using (Session s = UntilFirstTurn(new Session(new PlayerRun(), "45"), ToRoom1))
         {
+            s.SendScript(SayHello);
             List<string> done = PlayByTaps(s);
             string chat = s.Output;
             s.Send("wait 8");
-            string result = Show(s);
+            string result = s.Show();
             s.Send("tap ExitButton");
             s.Send("wait 8");
-            string lobby = Show(s);
+            string lobby = s.Show();
             s.Send("tap ProfileButton");
-            string profile = Show(s);
+            string profile = s.Show();
             string output = s.Output;
             Assert.DoesNotContain("Exception:", output);
             Assert.Superset(new HashSet<string> { "lead", "pair", "suit defence", "trump defence", "take", "pass", "give", "add" }, new HashSet<string>(done));
@@ -74,9 +67,9 @@ public class BotMatchTests
             Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 1225", lobby);
             Assert.Contains("ProfilePageDialog/Holder/Content/Wins: 1", profile);
             Assert.Contains("ProfilePageDialog/Holder/Content/BestWinStreak: 1", profile);
-            JsonElement account = s.Account();
-            Assert.Equal(475, account.GetProperty("statistics").GetProperty("Durak Weekly Leaderboard").GetProperty("0").GetInt32());
-            Assert.True(int.Parse(account.GetProperty("userData").GetProperty("piggyCoins").GetString()) > 0);
+            JsonNode account = s.run.Account();
+            Assert.Equal(475, (int)account["statistics"]["Durak Weekly Leaderboard"]["0"]);
+            Assert.True(int.Parse((string)account["userData"]["piggyCoins"]) > 0);
         }
     }
 
@@ -84,8 +77,9 @@ public class BotMatchTests
     public void IllegalMovesAreRefused()
     {
         // Seed 13 deals a match in which all three illegal moves come up.
-        using (Session s = UntilFirstTurn(new Session(0, "13"), toRoom1))
+        using (Session s = UntilFirstTurn(new Session(new PlayerRun(), "13"), ToRoom1))
         {
+            s.SendScript(SayHello);
             List<string> done = PlayByTaps(s, true);
             string output = s.Output;
             Assert.DoesNotContain("Exception:", output);
@@ -100,13 +94,13 @@ public class BotMatchTests
     [Fact]
     public void ThreeTimeOutsInARowLoseTheMatchOnce()
     {
-        using (Session s = UntilFirstTurn(new Session(0, "1"), toRoom1))
+        using (Session s = UntilFirstTurn(new Session(new PlayerRun(), "1"), ToRoom1))
         {
             s.Send("wait 40");
-            string wrong = Show(s);
+            string wrong = s.Show();
             s.Send("tap OkButton");
             s.Send("wait 12");
-            string result = Show(s);
+            string result = s.Show();
             string output = s.Output;
             Assert.DoesNotContain("Exception:", output);
             // The clock plays for the player: the first card on the empty talon, then a pass; the third time-out loses.
@@ -115,20 +109,20 @@ public class BotMatchTests
             Assert.Contains("numberOfConsecutivePenalties: 3\nizgubio si jer si debil", output);
             Assert.Contains("Canvas/SomethingWrongDialog/Holder/Title: Something went wrong.", wrong);
             Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/LoseLetters: You lost", result);
-            Assert.Equal("1", s.Account().GetProperty("userData").GetProperty("playerTotalLoses").GetString());
+            Assert.Equal("1", (string)s.run.Account()["userData"]["playerTotalLoses"]);
         }
     }
 
     [Fact]
     public void LosingTheConnectionEndsTheMatch()
     {
-        using (Session s = UntilFirstTurn(new Session(0, "1"), toRoom1))
+        using (Session s = UntilFirstTurn(new Session(new PlayerRun(), "1"), ToRoom1))
         {
             s.Send("net off");
             s.Send("wait 4");
-            string waiting = Show(s);
+            string waiting = s.Show();
             s.Send("wait 6");
-            string wrong = Show(s);
+            string wrong = s.Show();
             string output = s.Output;
             Assert.DoesNotContain("Exception:", output);
             Assert.Contains("DisconnectedFromInternet", output);
@@ -143,26 +137,26 @@ public class BotMatchTests
     [Fact]
     public void QuittingByTheQuitDialogCountsALoss()
     {
-        using (Session s = UntilFirstTurn(new Session(0, "1"), toRoom1))
+        using (Session s = UntilFirstTurn(new Session(new PlayerRun(), "1"), ToRoom1))
         {
             s.Send("tap SettingsButton");
             s.Send("tap LeaveButton");
-            string asked = Show(s);
+            string asked = s.Show();
             s.Send("key Escape");
             s.Send("wait 1");
-            string closed = Show(s);
+            string closed = s.Show();
             s.Send("tap SettingsButton");
             s.Send("tap LeaveButton");
             s.Send("tap QuitYesButton");
             s.Send("wait 8");
-            string lobby = Show(s);
+            string lobby = s.Show();
             string output = s.Output;
             Assert.DoesNotContain("Exception:", output);
             Assert.Contains("Canvas/QuitDialog/Holder/Title: Leave the game?", asked);
             Assert.DoesNotContain("Canvas/QuitDialog", closed);
             Assert.Contains("QuitToMainMenu\nAndroid: LogEventOnAppsFlyer(games_played_1)", output);
             Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 750", lobby);
-            Assert.Equal("1", s.Account().GetProperty("userData").GetProperty("playerTotalLoses").GetString());
+            Assert.Equal("1", (string)s.run.Account()["userData"]["playerTotalLoses"]);
         }
     }
 
@@ -365,172 +359,11 @@ public class BotMatchTests
         }
     }
 
-    /// <summary>The player run command by command: each answer is what the program printed for it.</summary>
-    sealed class Session : IDisposable
+    /// <summary>Runs the script, then lets the game run until the player's first turn of the match.</summary>
+    static Session UntilFirstTurn(Session s, string script = "")
     {
-        readonly Process process;
-        public readonly List<string> log = new List<string>();
-        int sync;
-
-        public readonly string server;
-
-        public Session(int scene, string seed)
-        {
-            var run = new PlayerRun();
-            server = run.server;
-            process = run.Start(scene, seed);
-        }
-
-        public string Output { get { return string.Join("\n", log); } }
-
-        /// <summary>The player's account as the PlayFab stand-in keeps it in the server folder.</summary>
-        public JsonElement Account() { return JsonDocument.Parse(File.ReadAllText(Path.Combine(server, "playfab.json"))).RootElement.GetProperty("accounts")[0]; }
-
-        public void Tap(IEnumerable<string> cards) { foreach (string card in cards) Send("tap CardInstance" + card); }
-
-        public List<string> Send(string command)
-        {
-            sync++;
-            process.StandardInput.Write(command + "\n#sync" + sync + "\n");
-            process.StandardInput.Flush();
-            var lines = new List<string>();
-            for (string line; (line = process.StandardOutput.ReadLine()) != null && line != "> #sync" + sync;) lines.Add(line);
-            log.AddRange(lines);
-            return lines;
-        }
-
-        public void Dispose()
-        {
-            process.StandardInput.Write("quit\n");
-            process.StandardInput.Close();
-            log.AddRange(process.StandardOutput.ReadToEnd().Split('\n'));
-            process.WaitForExit(30000);
-            process.Dispose();
-        }
-    }
-
-    /// <summary>Plays the match by taps from what `show` and the log print, as a user would: it leads with its
-    /// lowest card and the others of that value, beats the first unbeaten card with its lowest card that beats
-    /// it or takes, adds a card of a value on the table or passes, and gives once the bot has taken; it says
-    /// hello at the start. With probes it first tries each illegal move once (a lower card of the suit on
-    /// defence, more attacking cards than the bot holds, two values at once) and stops when all were tried.</summary>
-    static List<string> PlayByTaps(Session s, bool probe = false)
-    {
-        var done = new List<string>();
-        s.Send("tap PlayerAvatar");
-        s.Send("tap ChatOption3");
-        s.Send("show");
-        s.Send("wait 2");
-        s.Send("show");
-        int mark = 0;
-        for (int step = 0; step < 400; step++)
-        {
-            if (s.log.Any(l => l.Contains("Celebrate") || l.Contains("Moan") || l.Contains("Draw??") || l.Contains("izgubio si"))) break;
-            if (s.log.LastOrDefault(l => l == "PlayerStartedTurn" || l == "EnemyStartedTurn") != "PlayerStartedTurn") { s.Send("wait 0.5"); continue; }
-            var t = new TableView(s.Send("show"));
-            List<string> since = s.log.Skip(mark).ToList();
-            mark = s.log.Count;
-            List<List<string>> undefended = t.talon.Where(g => g.Count == 1).ToList();
-            if (t.hand.Count == 0) { s.Send("wait 0.5"); continue; }
-            bool give = since.Contains("ukljuci give dugme") || (undefended.Count > 0 && since.Any(l => l.Contains("Bot se brani---klik na take")));
-            if (probe)
-            {
-                string lower = undefended.Count > 0 && !give && !done.Contains("lower") ? t.hand.FirstOrDefault(c =>
-                    TableView.Suit(c) == TableView.Suit(undefended[0][0]) && TableView.Value(c) < TableView.Value(undefended[0][0])) : null;
-                if (lower != null)
-                {
-                    s.Tap(new[] { lower, undefended[0][0], lower });
-                    done.Add("lower");
-                }
-                if (undefended.Count == 0 || give)
-                {
-                    IEnumerable<int> allowed = t.talon.Count > 0 ? t.talon.SelectMany(g => g).Select(TableView.Value) : t.hand.Select(TableView.Value);
-                    List<string> over = done.Contains("over") ? null : allowed.Select(v => t.hand.Where(c => TableView.Value(c) == v).ToList())
-                        .FirstOrDefault(cs => cs.Count > 0 && cs.Count + undefended.Count > t.enemyCards);
-                    string other = t.talon.Count == 0 && !done.Contains("values") ? t.hand.FirstOrDefault(c => TableView.Value(c) != TableView.Value(t.hand[0])) : null;
-                    foreach (List<string> cards in new[] { over, other == null ? null : new List<string> { t.hand[0], other } })
-                    {
-                        if (cards == null) continue;
-                        s.Tap(cards);
-                        s.Send("tap TalonCollider");
-                        s.Tap(cards);
-                        done.Add(cards == over ? "over" : "values");
-                    }
-                }
-                if (done.Contains("lower") && done.Contains("over") && done.Contains("values")) break;
-            }
-            if (t.talon.Count == 0)
-            {
-                string lead = t.hand.OrderBy(t.Rank).First();
-                List<string> cards = t.hand.Where(c => TableView.Value(c) == TableView.Value(lead) && (!t.IsTrump(c) || t.IsTrump(lead))).Take(t.enemyCards).ToList();
-                s.Tap(cards);
-                done.Add(cards.Count > 1 ? "pair" : "lead");
-                s.Send("tap TalonCollider");
-            }
-            else if (give) { s.Send("tap GiveButton"); done.Add("give"); }
-            else if (undefended.Count > 0)
-            {
-                string attack = undefended[0][0];
-                string beat = t.hand.Where(c => t.Beats(c, attack)).OrderBy(t.Rank).FirstOrDefault();
-                if (beat == null) { s.Send("tap TakeButton"); done.Add("take"); continue; }
-                s.Tap(new[] { beat, attack });
-                done.Add(t.IsTrump(beat) && !t.IsTrump(attack) ? "trump defence" : "suit defence");
-            }
-            else
-            {
-                string add = t.hand.FirstOrDefault(c => !t.IsTrump(c) && t.talon.SelectMany(g => g).Any(o => TableView.Value(o) == TableView.Value(c)));
-                if (add == null || t.enemyCards == 0) { s.Send("tap PassButton"); done.Add("pass"); continue; }
-                s.Tap(new[] { add });
-                s.Send("tap TalonCollider");
-                done.Add("add");
-            }
-        }
-        return done;
-    }
-
-    /// <summary>Runs the commands, then lets the game run until the player's first turn of the match.</summary>
-    static Session UntilFirstTurn(Session s, params string[] commands)
-    {
-        foreach (string command in commands) s.Send(command);
+        s.SendScript(script);
         for (int i = 0; i < 120 && !s.log.Contains("PlayerStartedTurn"); i++) s.Send("wait 0.5");
         return s;
-    }
-
-    /// <summary>What `show` prints of the table: the own hand, the opponent's card count, the talon's
-    /// slots (attacking card first) and the trump suit.</summary>
-    sealed class TableView
-    {
-        public readonly List<string> hand = new List<string>();
-        public readonly List<List<string>> talon = new List<List<string>>();
-        public int enemyCards;
-        public string trump;
-
-        public TableView(IEnumerable<string> show)
-        {
-            var slots = new Dictionary<string, List<string>>();
-            foreach (string line in show)
-            {
-                Match m;
-                if ((m = Regex.Match(line, "^  Table/HandHolderPlayer/CardInstance(.+)/Face")).Success) hand.Add(m.Groups[1].Value);
-                else if (line.StartsWith("  Table/HandHolderEnemy/")) enemyCards++;
-                else if ((m = Regex.Match(line, "^  Table/TalonCollider/Talon/(Slot\\d+)/CardInstance(.+)/Face")).Success)
-                {
-                    if (!slots.ContainsKey(m.Groups[1].Value)) talon.Add(slots[m.Groups[1].Value] = new List<string>());
-                    slots[m.Groups[1].Value].Add(m.Groups[2].Value);
-                }
-                else if ((m = Regex.Match(line, "^  Table/TrumpIcons/Trump(\\w+):")).Success) trump = m.Groups[1].Value;
-            }
-        }
-
-        static readonly string[] names = { "Jack", "Queen", "King", "Ace" };
-        public static int Value(string card) { string v = card.Split(' ')[0]; int i = Array.IndexOf(names, v); return i >= 0 ? 11 + i : int.Parse(v); }
-        public static string Suit(string card) { return card.Substring(card.LastIndexOf(' ') + 1); }
-        public bool IsTrump(string card) { return Suit(card) == trump; }
-        /// <summary>Lowest first, trumps after the rest.</summary>
-        public int Rank(string card) { return (IsTrump(card) ? 100 : 0) + Value(card); }
-        public bool Beats(string card, string attack)
-        {
-            return Suit(card) == Suit(attack) ? Value(card) > Value(attack) : IsTrump(card);
-        }
     }
 }

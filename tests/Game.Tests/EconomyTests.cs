@@ -1,35 +1,13 @@
-using System;
-using System.IO;
-using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
+using static Scripts;
 
 /// <summary>Balances, shop, top-ups, room entry, free pass and piggy bank in the lobby (jobs 18-21, 29, 33).</summary>
 public class EconomyTests
 {
-    const string GuestLogin = "wait 10\ntap GuestButton\nwait 10\n";
-
-    static string[] Shows(string output)
-    {
-        return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-    }
-
-    /// <summary>The player's account in the PlayFab stand-in's saved state, changed as the title's admin would.</summary>
-    static JsonNode Account(PlayerRun run, Action<JsonNode> edit = null)
-    {
-        string path = Path.Combine(run.server, "playfab.json");
-        JsonNode state = JsonNode.Parse(File.ReadAllText(path));
-        if (edit != null)
-        {
-            edit(state["accounts"][0]);
-            File.WriteAllText(path, state.ToJsonString());
-        }
-        return state["accounts"][0];
-    }
-
     static void AssertBalance(PlayerRun run, int coins, int diamonds)
     {
-        JsonNode currencies = Account(run)["currencies"];
+        JsonNode currencies = run.Account()["currencies"];
         Assert.Equal(coins, (int)currencies["CO"]);
         Assert.Equal(diamonds, (int)currencies["DI"]);
     }
@@ -37,9 +15,8 @@ public class EconomyTests
     [Fact]
     public void ShopSellsCoinPacksForDiamonds()
     {
-        var run = new PlayerRun();
-        run.Run(GuestLogin + "quit\n");
-        Account(run, a => a["currencies"]["DI"] = 300);
+        PlayerRun run = PlayerRun.GuestLoggedInOnce();
+        run.EditAccount(a => a["currencies"]["DI"] = 300);
         string output = run.Run(GuestLogin + "tap ShopButton\nwait 1\ntap CoinsPack0\nwait 2\ntap CoinsPack1\nwait 3\nshow\ntap CoinsPack4\nwait 1\nshow\nquit\n");
         string[] shows = Shows(output);
         Assert.Contains("TopBar/CoinsAmount: 10000", shows[0]);
@@ -69,9 +46,8 @@ public class EconomyTests
     [Fact]
     public void RoomEntryTakesTheFeeOrOffersTopUps()
     {
-        var run = new PlayerRun();
-        run.Run(GuestLogin + "quit\n");
-        Account(run, a => a["currencies"]["DI"] = 2);
+        PlayerRun run = PlayerRun.GuestLoggedInOnce();
+        run.EditAccount(a => a["currencies"]["DI"] = 2);
         string output = run.Run(GuestLogin + "tap RoomButton5\nwait 1\ntap PlayButton\nwait 1\nshow\ntap MoreOptionsButton\nwait 1\nshow\n" +
             "tap CloseButton\nwait 1\ntap CloseButton\nwait 1\ntap RoomButton6\nwait 1\ntap PlayButton\nwait 1\nshow\n" +
             "tap CloseButton\nwait 1\ntap CloseButton\nwait 1\ntap RoomButton1\nwait 1\ntap PlayButton\nwait 3\nshow\nquit\n");
@@ -113,9 +89,8 @@ public class EconomyTests
     [Fact]
     public void PiggyBankShowsItsSharesAndBreakingIsAnUnpaidPurchase()
     {
-        var run = new PlayerRun();
-        run.Run(GuestLogin + "quit\n");
-        Account(run, a => { a["userData"]["piggyCoins"] = "96"; a["userData"]["piggyDiamonds"] = "1"; });
+        PlayerRun run = PlayerRun.GuestLoggedInOnce();
+        run.EditAccount(a => { a["userData"]["piggyCoins"] = "96"; a["userData"]["piggyDiamonds"] = "1"; });
         string output = run.Run(GuestLogin + "tap PiggyBankButton\nwait 1\nshow\ntap BreakButton\nwait 8\nshow\nquit\n");
         string[] shows = Shows(output);
         Assert.Contains("PiggyBankDialog/Holder/Content/Wrap/Coins: 96", shows[0]);
@@ -125,7 +100,7 @@ public class EconomyTests
         Assert.Contains("PiggyBankDialog/Holder/Content/Wrap/Coins: 96", shows[1]);
         Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
         AssertBalance(run, 1000, 5);
-        Assert.Equal("96", (string)Account(run)["userData"]["piggyCoins"]);
+        Assert.Equal("96", (string)run.Account()["userData"]["piggyCoins"]);
         Assert.DoesNotContain("Exception:", output);
     }
 }

@@ -1,38 +1,30 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using Xunit;
+using static MatchPlayer;
+using static Scripts;
 
 /// <summary>The weekly leaderboard (job 32) and last week's reward (dialog 41). Each run first logs in
 /// as a guest, then puts the other players into the PlayFab stand-in's saved state with their scores.</summary>
 public class LeaderboardTests
 {
     const string Stat = "Durak Weekly Leaderboard";
-    const string GuestLogin = "wait 10\ntap GuestButton\nwait 5\n";
-
-    static string[] Shows(string output)
-    {
-        return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-    }
+    const string ShortGuestLogin = "wait 10\ntap GuestButton\nwait 5\n";
 
     /// <summary>A run whose player has logged in once; then the board holds `others` players scoring
     /// 1000, 960, 920, … and the player's own score, in the statistic's `version`, reset at `reset`.</summary>
     static PlayerRun Board(int others, int playerScore, int version, DateTime reset)
     {
         var run = new PlayerRun();
-        run.Run(GuestLogin + "quit\n");
-        string file = Path.Combine(run.server, "playfab.json");
-        JsonNode state = JsonNode.Parse(File.ReadAllText(file));
-        state["statistics"][Stat] = new JsonObject { ["version"] = version, ["nextReset"] = reset.ToString("yyyy-MM-ddTHH:mm:ssZ") };
-        JsonArray accounts = state["accounts"].AsArray();
-        accounts[0]["statistics"] = Scores(version, playerScore);
-        for (int i = 0; i < others; i++)
-            accounts.Add(new JsonObject { ["playFabId"] = "P" + i, ["displayName"] = "Player" + i, ["avatarUrl"] = "localAvatar" + i % 4, ["countryCode"] = "RU", ["statistics"] = Scores(version, 1000 - 40 * i) });
-        File.WriteAllText(file, state.ToJsonString());
+        run.Run(ShortGuestLogin + "quit\n");
+        run.EditServerState(state =>
+        {
+            state["statistics"][Stat] = new JsonObject { ["version"] = version, ["nextReset"] = reset.ToString("yyyy-MM-ddTHH:mm:ssZ") };
+            JsonArray accounts = state["accounts"].AsArray();
+            accounts[0]["statistics"] = Scores(version, playerScore);
+            for (int i = 0; i < others; i++)
+                accounts.Add(new JsonObject { ["playFabId"] = "P" + i, ["displayName"] = "Player" + i, ["avatarUrl"] = "localAvatar" + i % 4, ["countryCode"] = "RU", ["statistics"] = Scores(version, 1000 - 40 * i) });
+        });
         return run;
     }
 
@@ -42,7 +34,7 @@ public class LeaderboardTests
     public void BoardOfTwentyFiveShowsTopTwentyOwnPlaceAndCountdown()
     {
         PlayerRun run = Board(24, 500, 0, DateTime.UtcNow.AddSeconds(630));
-        string output = run.Run(GuestLogin + "show\ntap LeaderboardButton\nwait 2\nshow\nwait 60\nshow\ntap BackButton\nwait 1\nshow\nquit\n");
+        string output = run.Run(ShortGuestLogin + "show\ntap LeaderboardButton\nwait 2\nshow\nwait 60\nshow\ntap BackButton\nwait 1\nshow\nquit\n");
         string[] shows = Shows(output);
         Assert.Contains("TopBar/LeaderboardButton/TimeLeft: 10 min left", shows[0]);
         string list = "LobbyCanvas/Leaderboard/LeaderboardList/";
@@ -60,27 +52,21 @@ public class LeaderboardTests
         Assert.DoesNotContain("Exception:", output);
     }
 
-    /// <summary>Plays the match against the bot by taps with BotMatchTests' player, in this run's process.</summary>
     [Fact]
     public void WonMatchRaisesTheScoreByTheCoinsWon()
     {
         PlayerRun run = Board(24, 0, 0, DateTime.UtcNow.AddDays(3));
-        Type sessionType = typeof(BotMatchTests).GetNestedType("Session", BindingFlags.NonPublic);
-        object session = RuntimeHelpers.GetUninitializedObject(sessionType);
-        sessionType.GetField("process", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(session, run.Start(0, "4"));
-        sessionType.GetField("log", BindingFlags.Public | BindingFlags.Instance).SetValue(session, new List<string>());
-        MethodInfo send = sessionType.GetMethod("Send");
-        List<string> Send(string command) { return (List<string>)send.Invoke(session, new object[] { command }); }
-        using ((IDisposable)session)
+        using (var s = new Session(run, "4"))
         {
-            foreach (string command in (GuestLogin + "tap LeaderboardButton\nwait 2").Split('\n')) Send(command);
-            string before = string.Join("\n", Send("show"));
-            foreach (string command in "tap BackButton\ntap RoomButton1\nwait 1\ntap PlayButton".Split('\n')) Send(command);
-            for (int i = 0; i < 60 && !Send("wait 1").Contains("SetStardDeck"); i++) { }
-            typeof(BotMatchTests).GetMethod("PlayByTaps", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { session, false });
-            foreach (string command in "wait 8\ntap ExitButton\nwait 10\ntap LeaderboardButton\nwait 2".Split('\n')) Send(command);
-            string after = string.Join("\n", Send("show"));
-            string output = string.Join("\n", (List<string>)sessionType.GetField("log").GetValue(session));
+            s.SendScript(ShortGuestLogin + "tap LeaderboardButton\nwait 2");
+            string before = s.Show();
+            s.SendScript("tap BackButton\ntap RoomButton1\nwait 1\ntap PlayButton");
+            for (int i = 0; i < 60 && !s.Send("wait 1").Contains("SetStardDeck"); i++) { }
+            s.SendScript(SayHello);
+            PlayByTaps(s);
+            s.SendScript("wait 8\ntap ExitButton\nwait 10\ntap LeaderboardButton\nwait 2");
+            string after = s.Show();
+            string output = s.Output;
             Assert.Contains("Celebrate", output);
             Assert.Contains("LobbyCanvas/Leaderboard/PlayerRow/Place: 25.", before);
             Assert.Contains("LobbyCanvas/Leaderboard/LeaderboardList/Row14/Score: 475", after);
@@ -93,7 +79,7 @@ public class LeaderboardTests
     public void FewerThanTwentyPlayersKeepTheButtonHidden()
     {
         PlayerRun run = Board(18, 500, 0, DateTime.UtcNow.AddDays(3));
-        string output = run.Run(GuestLogin + "show\nquit\n");
+        string output = run.Run(ShortGuestLogin + "show\nquit\n");
         Assert.Contains("broj ljudi u listi: 19", output);
         Assert.Contains("nema 20 na listi", output);
         Assert.DoesNotContain("LeaderboardButton", Shows(output)[0]);
@@ -104,7 +90,7 @@ public class LeaderboardTests
     public void LastWeeksTopTwentyPlaceIsRewardedOnce()
     {
         PlayerRun run = Board(24, 850, 3, DateTime.UtcNow.AddHours(-1));
-        string output = run.Run(GuestLogin + "show\ntap CloseButton\nwait 2\nquit\n");
+        string output = run.Run(ShortGuestLogin + "show\ntap CloseButton\nwait 2\nquit\n");
         string shown = Shows(output)[0];
         string dialog = "LobbyCanvas/Dialogs/LastWeekResultsDialog/Holder/Content/";
         Assert.Contains("currentLeaderboardVersion: 4", output);
@@ -115,7 +101,7 @@ public class LeaderboardTests
         Assert.Contains("TopBar/CoinsAmount: 21000", shown);
         Assert.DoesNotContain("Exception:", output);
 
-        output = run.Run(GuestLogin + "show\nquit\n");
+        output = run.Run(ShortGuestLogin + "show\nquit\n");
         Assert.Contains("lastAwardedLeaderboard: 3", output);
         Assert.DoesNotContain("LastWeekResultsDialog", Shows(output)[0]);
         Assert.Contains("TopBar/CoinsAmount: 21000", Shows(output)[0]);

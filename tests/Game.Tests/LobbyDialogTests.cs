@@ -1,31 +1,20 @@
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
+using static MatchPlayer;
+using static Scripts;
 
 /// <summary>The lobby's settings, language, profile, rate, legal and quit dialogs (jobs 5-9).</summary>
 public class LobbyDialogTests
 {
-    const string GuestLogin = "wait 10\ntap GuestButton\nwait 10\n";
     const string Dialogs = "LobbyCanvas/Dialogs/";
-
-    static string[] Shows(string output)
-    {
-        return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
-    }
 
     /// <summary>A returning guest whose PlayFab user data holds these stats, as another device left them.</summary>
     static PlayerRun Returning(string userData)
     {
-        var run = new PlayerRun();
-        run.Run(GuestLogin + "quit\n");
-        string file = Path.Combine(run.server, "playfab.json");
-        JsonNode server = JsonNode.Parse(File.ReadAllText(file));
-        server["accounts"][0]["userData"] = JsonNode.Parse(userData);
-        File.WriteAllText(file, server.ToJsonString());
+        PlayerRun run = PlayerRun.GuestLoggedInOnce();
+        run.EditAccount(account => account["userData"] = JsonNode.Parse(userData));
         return run;
     }
 
@@ -92,77 +81,6 @@ public class LobbyDialogTests
         Assert.DoesNotContain("Exception:", output);
     }
 
-    /// <summary>The player run command by command; each answer is what the program printed for it.</summary>
-    sealed class Session : System.IDisposable
-    {
-        readonly Process process;
-        public readonly List<string> log = new List<string>();
-        int sync;
-
-        public Session(PlayerRun run, string seed) { process = run.Start(0, seed); }
-
-        public List<string> Send(string command)
-        {
-            process.StandardInput.Write(command + "\n#sync" + ++sync + "\n");
-            process.StandardInput.Flush();
-            var lines = new List<string>();
-            for (string line; (line = process.StandardOutput.ReadLine()) != null && line != "> #sync" + sync;) lines.Add(line);
-            log.AddRange(lines);
-            return lines;
-        }
-
-        public string Show() { return string.Join("\n", Send("show")); }
-
-        public void Dispose()
-        {
-            process.StandardInput.Write("quit\n");
-            process.StandardInput.Close();
-            log.AddRange(process.StandardOutput.ReadToEnd().Split('\n'));
-            process.WaitForExit(30000);
-            process.Dispose();
-        }
-    }
-
-    static readonly string[] faces = { "Jack", "Queen", "King", "Ace" };
-    static int Value(string card) { string v = card.Split(' ')[0]; int i = System.Array.IndexOf(faces, v); return i >= 0 ? 11 + i : int.Parse(v); }
-    static string Suit(string card) { return card.Substring(card.LastIndexOf(' ') + 1); }
-
-    /// <summary>Plays bot matches in room 1 from the lobby until one is won (leads its lowest card, beats with the
-    /// lowest card that can or takes, passes, gives when the bot took) and goes back to the lobby.</summary>
-    static void WinABotMatch(Session s)
-    {
-        for (int match = 0; match < 4; match++)
-        {
-            int mark = s.log.Count;
-            foreach (string command in new[] { "tap RoomButton1", "wait 1", "tap PlayButton", "wait 25" }) s.Send(command);
-            string end = null;
-            for (int step = 0; step < 400 && end == null; step++)
-            {
-                List<string> since = s.log.Skip(mark).ToList();
-                end = since.FirstOrDefault(l => l == "Celebrate" || l == "Moan" || l == "Draw??" || l.Contains("izgubio si"));
-                if (end != null || since.LastOrDefault(l => l == "PlayerStartedTurn" || l == "EnemyStartedTurn") != "PlayerStartedTurn") { s.Send("wait 0.5"); continue; }
-                List<string> show = s.Send("show");
-                List<string> hand = show.Select(l => Regex.Match(l, "^  Table/HandHolderPlayer/CardInstance(.+)/Face").Groups[1].Value).Where(c => c != "").ToList();
-                var slots = show.Select(l => Regex.Match(l, "^  Table/TalonCollider/Talon/(Slot\\d+)/CardInstance(.+)/Face")).Where(m => m.Success)
-                    .GroupBy(m => m.Groups[1].Value, m => m.Groups[2].Value).ToList();
-                string trump = show.Select(l => Regex.Match(l, "^  Table/TrumpIcons/Trump(\\w+):").Groups[1].Value).FirstOrDefault(t => t != "");
-                System.Func<string, int> rank = c => (Suit(c) == trump ? 100 : 0) + Value(c);
-                string attack = slots.Where(g => g.Count() == 1).Select(g => g.First()).FirstOrDefault();
-                string beat = attack == null ? null : hand.Where(c => Suit(c) == Suit(attack) ? Value(c) > Value(attack) : Suit(c) == trump).OrderBy(rank).FirstOrDefault();
-                if (hand.Count == 0) s.Send("wait 0.5");
-                else if (show.Any(l => l.Contains("MatchButtons/GiveButton/"))) s.Send("tap GiveButton");
-                else if (slots.Count == 0) { s.Send("tap CardInstance" + hand.OrderBy(rank).First()); s.Send("tap TalonCollider"); }
-                else if (beat != null) { s.Send("tap CardInstance" + beat); s.Send("tap CardInstance" + attack); }
-                else if (attack != null) s.Send("tap TakeButton");
-                else if (show.Any(l => l.Contains("MatchButtons/PassButton/"))) s.Send("tap PassButton");
-                else s.Send("wait 0.5");
-            }
-            foreach (string command in new[] { "wait 8", "tap ExitButton", "wait 10" }) s.Send(command);
-            if (end == "Celebrate") return;
-        }
-        Assert.Fail("no match won");
-    }
-
     [Fact]
     public void RateDialogAfterTheThirdWinLeadsToRatingOrFeedback()
     {
@@ -172,8 +90,7 @@ public class LobbyDialogTests
             var s = new Session(run, "3");
             using (s)
             {
-                foreach (string command in GuestLogin.Trim().Split('\n')) s.Send(command);
-                WinABotMatch(s);
+                Assert.Equal("Celebrate", PlayFromTheLobby(s, end => end == "Celebrate"));
                 Assert.Contains(Dialogs + "Rate1Dialog/Holder/Content/Title: Do you like the game?", s.Show());
                 if (likes)
                 {

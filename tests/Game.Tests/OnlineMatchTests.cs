@@ -1,40 +1,38 @@
-using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
+using static Scripts;
 
 /// <summary>The online match (scene 3, job 37): two player processes on one PlayFab and matchmaking server
 /// enter room 1 (fee 250 of the 1000 coins, reward 475), one hosts, the other joins.</summary>
 public class OnlineMatchTests
 {
-    static readonly string[] toRoom1 = { "wait 12", "tap GuestButton", "wait 10", "key Escape", "wait 1", "tap RoomButton1", "wait 2", "tap PlayButton", "wait 1" };
-
     [Fact]
     public void TwoDevicesMeetRelayTheirMovesAndAgreeOnTheEnd()
     {
         string server = PlayerRun.NewFolder("server");
-        using (var host = new Device(server, "1"))
-        using (var guest = new Device(server, "2"))
+        using (var host = new Session(new PlayerRun(server), "1"))
+        using (var guest = new Session(new PlayerRun(server), "2"))
         {
             Meet(host, guest);
             string h = host.Show(), g = guest.Show();
             List<string> hostHand = Cards(h, "HandHolderPlayer"), guestHand = Cards(g, "HandHolderPlayer");
-            string trump = Regex.Match(h, "Table/TrumpIcons/Trump(\\w+):").Groups[1].Value;
+            var table = new TableView(h.Split('\n'));
+            string trump = table.trump;
 
             // The host leads its lowest card; seeds 1 and 2 deal the guest a card that beats it.
-            string lead = hostHand.OrderBy(c => Rank(c, trump)).First();
+            string lead = hostHand.OrderBy(table.Rank).First();
             host.Send("tap CardInstance" + lead);
             host.Send("tap TalonCollider");
             host.Send("tap SortButton");
             Both(host, guest, 2);
             string attacked = guest.Show();
             // The guest selects its card, then selects and deselects another before tapping the talon (issue 13).
-            string beat = guestHand.Where(c => Suit(c) == Suit(lead) ? Value(c) > Value(lead) : Suit(c) == trump).OrderBy(c => Rank(c, trump)).First();
+            string beat = guestHand.Where(c => table.Beats(c, lead)).OrderBy(table.Rank).First();
             string other = guestHand.First(c => c != beat);
-            foreach (string card in new[] { beat, other, other, lead }) guest.Send("tap CardInstance" + card);
+            guest.Tap(new[] { beat, other, other, lead });
             guest.Send("tap PlayerAvatar");
             guest.Send("tap ChatOption3");
             Both(host, guest, 1);
@@ -42,10 +40,10 @@ public class OnlineMatchTests
 
             for (int i = 0; i < 200 && !(Ended(host) && Ended(guest)); i++) Both(host, guest, 0.5f);
             Both(host, guest, 8);
-            Device winner = host.Output.Contains("Celebrate") ? host : guest, loser = winner == host ? guest : host;
+            Session winner = host.Output.Contains("Celebrate") ? host : guest, loser = winner == host ? guest : host;
             string won = winner.Show(), lost = loser.Show();
 
-            foreach (Device d in new[] { host, guest })
+            foreach (Session d in new[] { host, guest })
             {
                 Assert.DoesNotContain("Exception:", d.Output);
                 Assert.True(d.Output.IndexOf("FoundPlayer") < d.Output.IndexOf("WheelDidStop"));
@@ -85,8 +83,8 @@ public class OnlineMatchTests
     public void TheOtherSideWinsWhenOneLeavesMidMatch()
     {
         string server = PlayerRun.NewFolder("server");
-        using (var host = new Device(server, "1"))
-        using (var guest = new Device(server, "2"))
+        using (var host = new Session(new PlayerRun(server), "1"))
+        using (var guest = new Session(new PlayerRun(server), "2"))
         {
             Meet(host, guest);
             foreach (string command in new[] { "tap SettingsButton", "tap LeaveButton", "tap QuitYesButton" }) guest.Send(command);
@@ -108,70 +106,31 @@ public class OnlineMatchTests
     }
 
     /// <summary>Both enter room 1; the host opens a match, the guest joins it, and both run until the deal is done.</summary>
-    static void Meet(Device host, Device guest)
+    static void Meet(Session host, Session guest)
     {
-        foreach (string command in toRoom1) { host.Send(command); guest.Send(command); }
+        foreach (string command in (ToRoom1 + "wait 1").Split('\n')) { host.Send(command); guest.Send(command); }
         host.Send("tap HostTheGame");
         guest.Send("tap JoinTheGame");
         Both(host, guest, 10);
     }
 
     /// <summary>Runs both devices in turns of half a second, leaving time for what one sent to reach the other.</summary>
-    static void Both(Device a, Device b, float seconds)
+    static void Both(Session a, Session b, float seconds)
     {
         for (float t = 0; t < seconds; t += 0.5f)
-            foreach (Device d in new[] { a, b })
+            foreach (Session d in new[] { a, b })
             {
                 d.Send("wait 0.5");
                 Thread.Sleep(20);
             }
     }
 
-    static bool Ended(Device d) { return d.Output.Contains("Celebrate") || d.Output.Contains("Moan"); }
-    static string Json(Device d) { return Regex.Match(d.Output, "jsonData: (.+)").Groups[1].Value; }
-    static string Field(Device d, string name) { return Regex.Match(Json(d), "\"" + name + "\":\"?([^\",]+)").Groups[1].Value; }
+    static bool Ended(Session d) { return d.Output.Contains("Celebrate") || d.Output.Contains("Moan"); }
+    static string Json(Session d) { return Regex.Match(d.Output, "jsonData: (.+)").Groups[1].Value; }
+    static string Field(Session d, string name) { return Regex.Match(Json(d), "\"" + name + "\":\"?([^\",]+)").Groups[1].Value; }
 
     static List<string> Cards(string show, string holder)
     {
         return Regex.Matches(show, "Table/" + holder + "/CardInstance(.+)/Face").Select(m => m.Groups[1].Value).ToList();
-    }
-
-    static readonly string[] faces = { "Jack", "Queen", "King", "Ace" };
-    static int Value(string card) { string v = card.Split(' ')[0]; int i = Array.IndexOf(faces, v); return i >= 0 ? 11 + i : int.Parse(v); }
-    static string Suit(string card) { return card.Substring(card.LastIndexOf(' ') + 1); }
-    static int Rank(string card, string trump) { return (Suit(card) == trump ? 100 : 0) + Value(card); }
-
-    /// <summary>A player process fed command by command: each answer is what it printed for the command.</summary>
-    sealed class Device : IDisposable
-    {
-        readonly Process process;
-        readonly List<string> log = new List<string>();
-        int sync;
-
-        public Device(string server, string seed) { process = new PlayerRun(server).Start(0, seed); }
-
-        public string Output { get { return string.Join("\n", log); } }
-
-        public string Show() { return string.Join("\n", Send("show")); }
-
-        public List<string> Send(string command)
-        {
-            sync++;
-            process.StandardInput.Write(command + "\n#sync" + sync + "\n");
-            process.StandardInput.Flush();
-            var lines = new List<string>();
-            for (string line; (line = process.StandardOutput.ReadLine()) != null && line != "> #sync" + sync;) lines.Add(line);
-            log.AddRange(lines);
-            return lines;
-        }
-
-        public void Dispose()
-        {
-            process.StandardInput.Write("quit\n");
-            process.StandardInput.Close();
-            process.StandardOutput.ReadToEnd();
-            process.WaitForExit(30000);
-            process.Dispose();
-        }
     }
 }

@@ -3,12 +3,11 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
+using static Scripts;
 
 /// <summary>The three earlier versions of the game, each started as its own scene.</summary>
 public class PrototypeTests
 {
-    static int Count(string output, string text) { return output.Split('\n').Count(l => l.Contains(text)); }
-
     static void Clean(string output)
     {
         Assert.DoesNotContain("Exception:", output);

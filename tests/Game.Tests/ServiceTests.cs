@@ -3,19 +3,15 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Scripts;
 
 /// <summary>Device and services (jobs 39-45): notifications, analytics, ads, installed apps, time, screenshot, importers.</summary>
 public class ServiceTests
 {
-    const string Guest = "wait 10\ntap GuestButton\nwait 10\n";
-    const string BotMatch = "tap RoomButton1\nwait 1\ntap PlayButton\nwait 25\n";
     const string LeaveMatch = "tap SettingsButton\nwait 1\ntap LeaveButton\nwait 1\ntap QuitYesButton\nwait 5\n";
-
-    static string[] Shows(string output) { return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray(); }
 
     static string Between(string output, string from, string to) { return output.Split("> " + from + "\n")[1].Split("> " + to + "\n")[0]; }
 
@@ -47,7 +43,7 @@ public class ServiceTests
     public void AnalyticsEventsReachTheAndroidSide()
     {
         PlayerRun run = WithVk();
-        string output = run.Run("wait 10\ntap AccountButton\nwait 10\n" + BotMatch + LeaveMatch + "quit\n");
+        string output = run.Run("wait 10\ntap AccountButton\nwait 10\n" + BotMatchInRoom1 + LeaveMatch + "quit\n");
         Assert.Single(Regex.Matches(output, @"Android: LogEventOnAppsFlyer\(first_open\)"));
         Assert.Contains("Android: LogEarnCurrency(coins, 500)", output);
         Assert.Contains("Android: LogSpentCurrency(coins, enterRoom, 250)", output);
@@ -61,7 +57,7 @@ public class ServiceTests
     [Fact]
     public void InterstitialAfterMatchOpensTheNativeAdUntilItsCloseButton()
     {
-        string output = new PlayerRun().Run(Guest + BotMatch + LeaveMatch + "show\ntap CloseNativeButton\nwait 1\nshow\nquit\n");
+        string output = new PlayerRun().Run(GuestLogin + BotMatchInRoom1 + LeaveMatch + "show\ntap CloseNativeButton\nwait 1\nshow\nquit\n");
         string[] shows = Shows(output);
         Assert.Contains("Android: ShowInterstitial(game_over)", output);
         Assert.Contains("Android: LogNormalEventEverywhere(nt_game_over_imp)", output);
@@ -121,9 +117,9 @@ public class ServiceTests
     public void TimeInGameSurvivesANewRunAndInternetTimeFallsBackToPlayFab()
     {
         var run = new PlayerRun();
-        string output = run.Run(Guest + "quit\n");
-        float first = (float)JsonNode.Parse(File.ReadAllText(Path.Combine(run.data, "prefs.json")))["float"]["prefsKeyForTimeInGame"];
-        Match shown = Regex.Match(run.Run(Guest + "tap ProfileButton\nwait 1\nshow\nquit\n"), @"ProfilePageDialog/Holder/Content/TimeInGame: (\d+):(\d+)");
+        string output = run.Run(GuestLogin + "quit\n");
+        float first = (float)run.Prefs()["float"]["prefsKeyForTimeInGame"];
+        Match shown = Regex.Match(run.Run(GuestLogin + "tap ProfileButton\nwait 1\nshow\nquit\n"), @"ProfilePageDialog/Holder/Content/TimeInGame: (\d+):(\d+)");
         Assert.True(first >= 10 && int.Parse(shown.Groups[1].Value) * 60 + int.Parse(shown.Groups[2].Value) >= first + 20, first + " then " + shown.Value);
         Match time = Regex.Match(output, @"Issues in connection\nAlternativeDateTime method\n(.*\n)*?Issues in connection alternative\n(.*\n)*?PlayFabDateTime: (.*)\n");
         Assert.True(time.Success);
@@ -144,10 +140,9 @@ public class ServiceTests
     [Fact]
     public void ImportersFillTheFakePeopleAndTheCountryNames()
     {
-        string output = new PlayerRun().Run(Guest + "tap ProfileButton\nwait 1\nshow\ntap CloseButton\nwait 1\n" + BotMatch + "show\nquit\n");
-        string[] people = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "FakePeople.csv")).Select(l => l.Split(',')[0]).ToArray();
+        string output = new PlayerRun().Run(GuestLogin + "tap ProfileButton\nwait 1\nshow\ntap CloseButton\nwait 1\n" + BotMatchInRoom1 + "show\nquit\n");
         string enemy = Regex.Match(Shows(output)[1], @"Canvas/EnemyProfile/EnemyName: (.*)").Groups[1].Value;
-        Assert.Contains(enemy, people);
+        Assert.Contains(enemy, FakePeople());
         Assert.Contains("PlayFab Country Code: US\nPlayFab Country: United States", output);
         Assert.Contains("ProfilePageDialog/Holder/Content/Country: United States", Shows(output)[0]);
         Assert.DoesNotContain("Exception:", output);

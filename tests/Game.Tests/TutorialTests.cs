@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Scripts;
 
 public class TutorialTests
 {
@@ -43,7 +44,7 @@ public class TutorialTests
     public void EscapeInTheTutorialQuitsToTheLobby()
     {
         string output = new PlayerRun().Run(ToRulesPrompt + "tap NoButton\nwait 15\nkey Escape\nwait 1\nshow\ntap QuitYesButton\nwait 8\nshow\nquit\n");
-        string[] shows = output.Split("> show\n").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("Canvas/QuitTutorialDialog/Holder/Title: Do you want to quit?", shows[0]);
         Assert.Contains("QuitTutorialToMainMenu", output);
         Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 1000", shows[1]);

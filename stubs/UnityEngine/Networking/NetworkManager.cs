@@ -254,7 +254,7 @@ namespace UnityEngine.Networking
         public virtual void OnStopHost() { }
     }
 
-    public enum SceneChangeOption { StayInOnlineScene, SwitchToOfflineScene }
+    public enum SceneChangeOption { StayInOnlineScene }
 
     public class NetworkMigrationManager : MonoBehaviour
     {

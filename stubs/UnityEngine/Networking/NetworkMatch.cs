@@ -13,8 +13,8 @@ using UnityEngine.Networking.Types;
 
 namespace UnityEngine.Networking.Types
 {
-    public enum NetworkID : ulong { Invalid = ulong.MaxValue }
-    public enum NodeID : ushort { Invalid = 0 }
+    public enum NetworkID : ulong { }
+    public enum NodeID : ushort { }
 }
 
 namespace UnityEngine.Networking.Match
@@ -31,7 +31,6 @@ namespace UnityEngine.Networking.Match
     {
         public NetworkID networkId { get; internal set; }
         public string name { get; internal set; }
-        public int maxSize { get; internal set; }
         public int currentSize { get; internal set; }
     }
 
@@ -61,7 +60,7 @@ namespace UnityEngine.Networking.Match
             List<MatchInfoSnapshot> list = OpenMatches.Change(table => table.matches
                 .Where(m => m.listed && m.port != 0 && m.name.Contains(matchNameFilter))
                 .Skip(startPageNumber * resultPageSize).Take(resultPageSize)
-                .Select(m => new MatchInfoSnapshot { networkId = (NetworkID)m.id, name = m.name, maxSize = m.size, currentSize = m.members })
+                .Select(m => new MatchInfoSnapshot { networkId = (NetworkID)m.id, name = m.name, currentSize = m.members })
                 .ToList());
             Answer(() => callback(true, "", list));
         }

@@ -89,11 +89,10 @@ namespace UnityEngine.Networking
         /// <summary>The remote clients.</summary>
         internal static readonly List<NetworkConnection> connections = new List<NetworkConnection>();
         internal static uint nextNetId = 1;
-        static readonly Dictionary<short, NetworkMessageDelegate> handlers = new Dictionary<short, NetworkMessageDelegate>();
         static TcpListener listener;
         static int nextConnectionId = 1;
 
-        public static void RegisterHandler(short msgType, NetworkMessageDelegate handler) { handlers[msgType] = handler; }
+        public static void RegisterHandler(short msgType, NetworkMessageDelegate handler) { }
 
         /// <summary>Listens on the loopback address (port 0: a free one) and returns the port.</summary>
         internal static int Listen(NetworkManager owner, int port)
@@ -140,20 +139,10 @@ namespace UnityEngine.Networking
 
     public class MessageBase { }
 
+    // The stand-in's server sends no messages (no error ever reaches a registered handler), so none is made.
     public class NetworkMessage
     {
-        public short msgType;
-        public NetworkConnection conn;
-        readonly MessageBase message;
-
-        internal NetworkMessage(short msgType, NetworkConnection conn, MessageBase message)
-        {
-            this.msgType = msgType;
-            this.conn = conn;
-            this.message = message;
-        }
-
-        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() { return message as TMsg; }
+        public TMsg ReadMessage<TMsg>() where TMsg : MessageBase, new() { return null; }
     }
 
     public class MsgType
@@ -161,7 +150,7 @@ namespace UnityEngine.Networking
         public const short Error = 34;
     }
 
-    public enum NetworkError { Ok, Timeout }
+    public enum NetworkError { }
 
     // A class here, so that `using UnityEngine.Networking;` lets the game write NetworkSystem.ErrorMessage.
     public static class NetworkSystem
