@@ -64,6 +64,7 @@ public class BotMatchTests
             Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/Reward: 470", result);
             Assert.Contains("OnAddedInGameCurrency: CO balance: 1225", output);
             Assert.Contains("Successfully updated user stats piggy", output);
+            Assert.Contains("Android: LogEventOnAppsFlyer(games_won_1)", output);
             Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 1225", lobby);
             Assert.Contains("ProfilePageDialog/Holder/Content/Wins: 1", profile);
             Assert.Contains("ProfilePageDialog/Holder/Content/BestWinStreak: 1", profile);
