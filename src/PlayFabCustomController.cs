@@ -289,8 +289,8 @@ public class PlayFabCustomController : MonoBehaviour
         if (result.NewlyCreated)
         {
             DidLogIn();
-            UserIsNewlyCreated(); /// daj mu 500 novca 
             NewUserOnVK();
+            UserIsNewlyCreated(); /// daj mu 500 novca 
             LogCustomEvent(CustomEventNames.First_Time_LogIn_With_VK);
         }
         else
@@ -1366,9 +1366,9 @@ public class PlayFabCustomController : MonoBehaviour
         Debug.Log("OnLoginSuccessFB " + playerID);
         if (result.NewlyCreated)
         {
-            UserIsNewlyCreated();
             Debug.Log("New User Created with fb account");
             FirstLogInToFacebook();
+            UserIsNewlyCreated();
             DidLogIn();
             LogCustomEvent(CustomEventNames.First_Time_LogIn_With_FB);
         }
@@ -1731,8 +1731,8 @@ public class PlayFabCustomController : MonoBehaviour
         UpdatePlayerStatistics("Durak Weekly Leaderboard", 1, 0);
         GetPlayerProfileLocation(playerID);
         DidLogIn();
-        UserIsNewlyCreated();
         CopyLocalDataToNewAccount();
+        UserIsNewlyCreated();
         LogCustomEvent(CustomEventNames.First_Time_LogIn_With_Email);
     }
 
