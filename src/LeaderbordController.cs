@@ -186,7 +186,6 @@ public class LeaderbordController : MonoBehaviour {
         // any data to load.
         if (playfabControll.isLogOnPlayfab) {
             LoggedInOnPlayfab();
-            playfabControll.SetCurrentTimeOnLeaderboard();
         }
 	}
 
@@ -196,6 +195,7 @@ public class LeaderbordController : MonoBehaviour {
 
         playfabControll.GetCustomLeaderboardTop100(leaderboardID);
         playfabControll.GetCustomLeaderboardAroundPlayer(leaderboardID);
+        playfabControll.SetCurrentTimeOnLeaderboard();
     }
 
     /// <summary>
