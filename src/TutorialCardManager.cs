@@ -443,6 +443,7 @@ public class TutorialCardManager : MonoBehaviour
     /// </summary>
     void CardDraged(Transform card)
     {
+        cardIsSelected = false;
         Debug.Log("CardDraged: " + card.name);
         if(card.name == "CardInstanceJack of Diamonds")
         {
