@@ -39,6 +39,9 @@ public class AccountTests
         Assert.Equal("Ivan", (string)prefs["userNickname"]);
         Assert.Null(prefs["customPlayerID"]);
         Assert.Equal("Ivan", (string)Account(run, "email", "ivan@mail.com")["displayName"]);
+        // The device's 1000 coins plus the new account's 500, counted once.
+        Assert.Contains("TopBar/CoinsAmount: 1500", Shows(output)[0]);
+        Assert.Equal(1500, (int)Account(run, "email", "ivan@mail.com")["currencies"]["CO"]);
         Assert.DoesNotContain("Exception:", output);
     }
 
@@ -89,10 +92,13 @@ public class AccountTests
         {
             Assert.Contains("Android: LogEarnCurrency(coins, 500)", output);
             Assert.Contains("OnAddedInGameCurrency: CO balance: 1500", output);
+            Assert.Contains("TopBar/CoinsAmount: 1500", Shows(output).Last());
             Assert.DoesNotContain("Exception:", output);
         }
         Assert.Equal("Olga", (string)Account(facebook, "facebookId", "100200300400500")["displayName"]);
         Assert.Equal("Pavel", (string)Account(vk, "customId", "vkId777000111")["displayName"]);
+        Assert.Equal(1500, (int)Account(facebook, "facebookId", "100200300400500")["currencies"]["CO"]);
+        Assert.Equal(1500, (int)Account(vk, "customId", "vkId777000111")["currencies"]["CO"]);
     }
 
     [Fact]

@@ -50,6 +50,10 @@ public class LeaderboardTests
         Assert.Contains("TopBar/LeaderboardButton/TimeLeft: 9 min left", shows[2]);
         Assert.DoesNotContain("LobbyCanvas/Leaderboard/", shows[3]);
         Assert.DoesNotContain("Exception:", output);
+
+        // A new device's first launch logs in from the lobby and has the countdown too.
+        string first = new PlayerRun(run.server).Run(ShortGuestLogin + "show\nquit\n");
+        Assert.Matches(@"TopBar/LeaderboardButton/TimeLeft: \d+ min left", Shows(first)[0]);
     }
 
     [Fact]

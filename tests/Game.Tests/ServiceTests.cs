@@ -25,6 +25,15 @@ public class ServiceTests
     [Fact]
     public void NotificationsScheduledOnPauseCancelledOnResumeNoneWhenOff()
     {
+        // A guest's first launch logs in from the lobby: the leaderboard's reset is timed all the same.
+        string guest = new PlayerRun().Run(GuestLogin + "pause\nquit\n");
+        Assert.InRange(int.Parse(Regex.Match(guest, @"daysFromLeaderboard: (-?\d+)").Groups[1].Value), 0, 7);
+        foreach (Match m in Regex.Matches(guest.Split("> pause\n")[1], @"ScheduleNotification\(.*?, \d+, (-?\d+), "))
+        {
+            int delay = int.Parse(m.Groups[1].Value);
+            Assert.True(delay > 0 && new[] { 11, 12, 13, 18, 19, 20, 21 }.Contains(DateTime.Now.AddSeconds(delay).Hour), m.Value);
+        }
+
         PlayerRun run = WithVk();
         string name = Regex.Match(run.Run("wait 10\ntap AccountButton\nwait 10\nquit\n"), @"user name is (\S+)").Groups[1].Value;
         string output = run.Run("wait 10\npause\nresume\nwait 1\ntap SettingsButton\nwait 1\ntap NotificationsButton\nwait 1\npause\nresume\nquit\n");

@@ -14,9 +14,9 @@ public class TutorialTests
     public void NoOnTheRulesPromptPlaysTheWholeTutorialAndPays50Coins()
     {
         string tutorial = "wait 26\n" + Play("Ace of Diamonds") + "wait 1\n" + Play("Jack of Diamonds") + "wait 13\n" +
-            Play("King of Hearts") + "wait 9\ntap PassButton\nwait 5\ntap TakeButton\nwait 5\n" + Play("10 of Spades") + "wait 3\n" +
+            Play("10 of Spades") + Play("King of Hearts") + "wait 9\ntap PassButton\nwait 5\ntap TakeButton\nwait 5\n" + Play("10 of Spades") + "wait 3\n" +
             Play("Jack of Spades") + "wait 5\ntap Give1Button\nwait 3\n" + Play("Queen of Spades") + "wait 2\ntap Give2Button\nwait 3\n" +
-            Play("10 of Hearts") + "wait 7\n" + Play("7 of Hearts") + "wait 4\ntap Pass2Button\nwait 6\n" + Play("Ace of Diamonds") + "wait 16\n";
+            Play("10 of Hearts") + "wait 7\n" + Play("7 of Hearts") + "wait 4\ntap Pass2Button\nwait 4\ntap TalonCollider\nwait 2\n" + Play("Ace of Diamonds") + "wait 16\n";
         // A look at the screen every second, so each short-lived step text is seen.
         tutorial = Regex.Replace(tutorial, @"wait (\d+)\n", m => string.Concat(Enumerable.Repeat("wait 1\nshow\n", int.Parse(m.Groups[1].Value))));
         string output = new PlayerRun().Run(ToRulesPrompt + "tap NoButton\n" + tutorial + "tap ExitButton\nwait 8\nshow\nquit\n");
@@ -28,6 +28,14 @@ public class TutorialTests
         Assert.Contains("Table/CardsLeftCounter/CardsLeft: 3", output);
         // The wrong card is refused: the first card played is the one asked for.
         Assert.Equal("CardInstanceJack of Diamonds", Regex.Match(output, "CardDraged: (.*)").Groups[1].Value);
+        // A tap on the table plays only the card just selected, also right after a card was played.
+        string[] moves = Regex.Matches(output, @"Card(Clicked|Draged:) (.*)").Select(m => m.Value.Replace("Draged:", "Clicked")).ToArray();
+        Assert.Equal(16, moves.Length);
+        for (int i = 0; i < moves.Length; i += 2)
+            Assert.Equal(moves[i], moves[i + 1]);
+        Assert.Contains("TutorialTexts/Step5: Now you attack. Drag the king of hearts to the table.", output);
+        Assert.Contains("TutorialTexts/Step13: Attack with the jack of spades.", output);
+        Assert.Contains("TutorialTexts/Step14: Attack with the queen of spades.", output);
         foreach (string enemy in new[] { "Slot0/CardInstance9 of Diamonds", "Slot0/CardInstance8 of Clubs", "Slot0/CardInstanceQueen of Spades",
             "Slot0/CardInstance7 of Spades", "Slot0/CardInstance7 of Clubs", "Slot1/CardInstanceQueen of Hearts", "Slot0/CardInstance8 of Diamonds" })
             Assert.Contains("Talon/" + enemy, output);
