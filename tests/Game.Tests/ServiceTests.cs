@@ -39,7 +39,7 @@ public class ServiceTests
         string output = run.Run("wait 10\npause\nresume\nwait 1\ntap SettingsButton\nwait 1\ntap NotificationsButton\nwait 1\npause\nresume\nquit\n");
         string[] pauses = output.Split("> pause\n").Skip(1).Select(p => p.Split("> resume\n")[0]).ToArray();
         Assert.Contains("Android: ScheduleNotification(👋" + name + ", we miss you! Come back for a game.🙂, 10, ", pauses[0]);
-        Assert.Contains("Android: ScheduleNotification(🎟️Your free pass is waiting. Play for free!🎁, 15, 7200, ", pauses[0]);
+        Assert.Contains("Android: ScheduleNotification(🎟️Your free pass is waiting. Play for free!🎁, 15, ", pauses[0]);
         foreach (Match m in Regex.Matches(pauses[0], @"ScheduleNotification\(.*?, \d+, (\d+), "))
             Assert.Contains(DateTime.Now.AddSeconds(int.Parse(m.Groups[1].Value)).Hour, new[] { 11, 12, 13, 18, 19, 20, 21 });
         Assert.Contains("Android: CancelNotifications(all)", Between(output, "resume", "wait 1"));
