@@ -79,29 +79,34 @@ public class OnlineMatchTests
         }
     }
 
-    [Fact]
-    public void TheOtherSideWinsWhenOneLeavesMidMatch()
+    /// <summary>The guest leaves by the quit dialog, or its device goes offline, which cuts the link as a lost
+    /// one (back online, the match stays lost); either way the host is told that its opponent left.</summary>
+    [Theory]
+    [InlineData("tap SettingsButton\ntap LeaveButton\ntap QuitYesButton", "LobbyCanvas/TopBar/CoinsAmount: 750")]
+    [InlineData("net off\nwait 1\nnet on", "Canvas/SomethingWrongDialog/Holder/Title: Something went wrong.")]
+    public void TheOtherSideWinsWhenOneLeavesMidMatch(string leave, string guestSees)
     {
         string server = PlayerRun.NewFolder("server");
         using (var host = new Session(new PlayerRun(server), "1"))
         using (var guest = new Session(new PlayerRun(server), "2"))
         {
             Meet(host, guest);
-            foreach (string command in new[] { "tap SettingsButton", "tap LeaveButton", "tap QuitYesButton" }) guest.Send(command);
+            guest.SendScript(leave);
             Both(host, guest, 1.5f);
             string checking = host.Show();
             Both(host, guest, 5.5f);
             string left = host.Show();
             host.Send("tap OkButton");
             Both(host, guest, 8);
-            string won = host.Show(), lobby = guest.Show();
+            string won = host.Show(), ended = guest.Show();
             Assert.DoesNotContain("Exception:", host.Output + guest.Output);
             Assert.Contains("OnServerDisconnect: 1", checking);
             Assert.Contains("Canvas/WaitLoader: Please wait...", checking);
             Assert.Contains("Canvas/OpponentLeftDialog/Holder/Title: Your opponent left the game.", left);
             Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/WinLetters: You won!", won);
             Assert.Contains("OnAddedInGameCurrency: CO balance: 1225", host.Output);
-            Assert.Contains("LobbyCanvas/TopBar/CoinsAmount: 750", lobby);
+            Assert.Contains(guestSees, ended);
+            Assert.Equal(new[] { 750, 1225 }, host.run.Accounts().Select(a => (int)a["currencies"]["CO"]).OrderBy(c => c));
         }
     }
 

@@ -58,6 +58,15 @@ namespace UnityEngine.Networking
             });
             thread.IsBackground = true;
             thread.Start();
+            EngineLoop.Post(WatchOnline);
+        }
+
+        /// <summary>A device that goes offline drops the link: both readers end as on a lost one.</summary>
+        void WatchOnline()
+        {
+            if (closed) return;
+            if (Application.online) EngineLoop.Post(WatchOnline);
+            else tcp.Close();
         }
 
         internal void Close()
