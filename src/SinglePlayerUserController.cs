@@ -49,14 +49,13 @@ public class SinglePlayerUserController : MonoBehaviour
         cardController.EnemyDroptDefendingCard(card, childName);
     }
 
+    // On the shared table the other seat's enemy hand is this seat's own hand, where the tap shows the selection already.
     public void SinglePlayerEnemySelectedCard(int cardIndex)
     {
-        cardController.ReceivedEnemyCardSelected(cardIndex);
     }
 
     public void SinglePlayerEnemyDeselectedCard(int cardIndex)
     {
-        cardController.ReceivedEnemyCardDeselected(cardIndex);
     }
 
     //TALON EVENTS

@@ -19,7 +19,8 @@ public class PrototypeTests
     {
         string output = new PlayerRun().Run(string.Join("\n",
             "wait 5", "tap CardInstance9ofClubs", "drag CardInstance9ofClubs TalonCollider", "wait 1",
-            "drag CardInstance10ofClubs TalonCollider", "wait 1", "tap SinglePlayerCardControllerPlayer1/ButtonPass", "wait 5",
+            "tap CardInstance10ofHearts", "tap CardInstance10ofHearts", "drag CardInstance10ofClubs TalonCollider", "wait 1",
+            "tap SinglePlayerCardControllerPlayer1/ButtonPass", "wait 5",
             "drag CardInstance10ofHearts TalonCollider", "wait 1", "tap SinglePlayerCardControllerPlayer1/ButtonTake", "wait 1",
             "tap SinglePlayerCardControllerPlayer2/ButtonGive", "wait 5",
             "drag CardInstanceJackofClubs TalonCollider", "wait 1", "drag CardInstanceQueenofClubs TalonCollider", "wait 1",
