@@ -40,10 +40,16 @@ static partial class Scenes
             Transform s = Build.Obj("Suit" + suit, cards.spritesHolder.transform).transform;
             for (int i = 0; i < 13; i++) Build.Obj<SpriteRenderer>("Sprite" + i, s).sprite = new Sprite();
         }
-        cards.buttonPass = Build.Obj("ButtonPass", t, false);
+        cards.buttonPass = Build.Button("ButtonPass", t, () => LocalPlayer().ClickedOnPass(), false).gameObject;
         Label("Label", cards.buttonPass.transform, "Pass");
-        cards.buttonTake = Build.Obj("ButtonTake", t, false);
+        cards.buttonTake = Build.Button("ButtonTake", t, () => LocalPlayer().ClickedOnTake(), false).gameObject;
         Label("Label", cards.buttonTake.transform, "Take");
         cards.gameStatusText = Label("GameStatus", t);
+    }
+
+    /// <summary>This device's own player, spawned by the network after the scene is built.</summary>
+    static PlayerControllerInstance LocalPlayer()
+    {
+        return System.Array.Find(Object.FindObjectsOfType<PlayerControllerInstance>(), p => p.isLocalPlayer);
     }
 }

@@ -106,4 +106,33 @@ public class PrototypeTests
             Assert.Contains("ManagerCards/GameStatus: Izgubio si", clientLog);
         }
     }
+
+    [Fact]
+    public void OldNetworkGameDefenderTakesAndThePassGivesItTheTable()
+    {
+        var host = new PlayerRun();
+        var client = new PlayerRun(host.server);
+        using (Process h = host.Start(8, "222"))
+        using (Process c = client.Start(8, "222"))
+        {
+            Task<string> hostOut = h.StandardOutput.ReadToEndAsync(), clientOut = c.StandardOutput.ReadToEndAsync();
+            void Send(Process p, string line) { p.StandardInput.WriteLine(line); p.StandardInput.Flush(); }
+            // The client takes the host's 7 of Clubs, the host passes; in the next attack the client answers with that card.
+            foreach (string step in new[] { "H key H", "C key C", "H tap PlayerHand/7 of Clubs", "C tap ButtonTake", "H show",
+                "H tap ButtonPass", "H tap PlayerHand/7 of Spades", "C tap PlayerHand/7 of Clubs" })
+            {
+                Send(step[0] == 'H' ? h : c, step.Substring(2));
+                for (int i = 0; i < 4; i++) { Thread.Sleep(250); Send(h, "wait 0.2"); Send(c, "wait 0.2"); }
+            }
+            Send(h, "quit");
+            Send(c, "quit");
+            Assert.True(h.WaitForExit(30000) && c.WaitForExit(30000));
+            string hostLog = hostOut.Result, clientLog = clientOut.Result;
+            Clean(hostLog);
+            Clean(clientLog);
+            Assert.Contains("ManagerCards/ButtonPass/Label: Pass", hostLog);
+            Assert.Contains("napadac nece vise da baca karte, daj karte defenderu", hostLog);
+            Assert.Contains("UserClickedOnCard: 1\nlast card was: 7 of Spades", hostLog);
+        }
+    }
 }
