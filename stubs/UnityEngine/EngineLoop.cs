@@ -381,7 +381,8 @@ namespace UnityEngine
                 }
             }
             Each("FixedUpdate");
-            foreach (Component c in lifecycle.ToList())
+            // A behaviour enabled during this pass is first updated in the next frame.
+            foreach (Component c in lifecycle.Where(x => x is Behaviour e && e.enableCalled).ToList())
             {
                 var b = c as Behaviour;
                 if (b == null || !b.enableCalled || b.destroyed) continue;

@@ -55,16 +55,17 @@ public class BootLobbyTests
     public void LobbyOpensRoomsQuitAndLockedRoomDialogs()
     {
         PlayerRun run = PlayerRun.GuestLoggedInOnce();
-        string output = run.Run(GuestLogin + "tap RoomButton1\nwait 1\nshow\ntap CloseButton\nwait 1\nkey Escape\nwait 1\nkey Escape\nwait 1\n" +
-            "tap RoomButton0\nwait 1\nshow\nquit\n");
+        string output = run.Run(GuestLogin + "tap RoomButton1\nwait 1\nshow\ntap CloseButton\nwait 1\nkey Escape\nwait 1\ntap NoButton\nwait 1\nkey Escape\nwait 1\nshow\n" +
+            "key Escape\nwait 1\ntap RoomButton0\nwait 1\nshow\nquit\n");
         string[] shows = Shows(output);
         Assert.Contains("PreGameplayDialog/Holder/Content/RoomName1: Lucky Club", shows[0]);
         Assert.Contains("PreGameplayDialog/Holder/Content/Entry: 250", shows[0]);
         Assert.Contains("PreGameplayDialog/Holder/Content/Prize: 475", shows[0]);
         Assert.Contains("prikazi quit dialog", output);
+        Assert.Contains("QuitDialog/Holder/Content/Title: Do you want to quit?", shows[1]);
         Assert.Contains("zakljucana soba", output);
-        Assert.Contains("LockedRoomDialog/Holder/Content/Message: This room opens at a higher level.", shows[1]);
-        Assert.DoesNotContain("PreGameplayDialog", shows[1]);
+        Assert.Contains("LockedRoomDialog/Holder/Content/Message: This room opens at a higher level.", shows[2]);
+        Assert.DoesNotContain("PreGameplayDialog", shows[2]);
         Assert.DoesNotContain("Exception:", output);
     }
 

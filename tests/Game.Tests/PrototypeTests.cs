@@ -40,7 +40,8 @@ public class PrototypeTests
     public void HotSeatGamePlaysByKeysUntilTheDeckRunsOut()
     {
         // Seed 21 deals diamonds as trump; "P1Take" taps PlayerOne's take button, a digit is that key.
-        string moves = "0 0 2 P1Pass 0 1 3 P2Pass 0 P1Pass 0 0 0 P2Pass 0 3 P1Pass 0 0 P2Pass 0 3 4 P1Pass 0 0 4 P1Take P2Give 0 5 4 P1Take P2Give";
+        string moves = "0 0 2 0 P1Pass 0 1 0 3 P2Pass 0 0 P1Pass 0 4 4 P1Take P2Give 0 5 P2Pass 0 0 1 1 P1Pass 0 1 P2Pass 0 2 3 P2Take P1Give 0 3 P1Pass " +
+            "0 5 5 P1Take P2Give 0 2 P2Pass 0 0 0 2 0 2 2 P2Take P1Give";
         string script = "wait 0.5\n" + string.Join("\n", moves.Split(' ').Select(m => m.Length == 1 ? "key Alpha" + m
             : "tap Player" + (m[1] == '1' ? "One" : "Two") + "/Button" + m.Substring(2))) + "\nquit\n";
         var run = new PlayerRun();
