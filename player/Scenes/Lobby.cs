@@ -6,6 +6,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 static partial class Scenes
@@ -47,6 +48,13 @@ static partial class Scenes
         pan.roomsSettings = GameAssets.rooms;
         pan.scrollBlocker = Build.Obj("ScrollBlocker", scroll.transform);
         scroll.onValueChanged.AddListener(v => pan.OnValueChanged());
+        // The rooms stand 100 apart on a view 700 wide, close to the room positions PanCameraController snaps to.
+        scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(700f, 100f);
+        EventTrigger trigger = scroll.gameObject.AddComponent<EventTrigger>();
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
+        trigger.triggers[0].callback.AddListener(e => pan.DragStarted());
+        trigger.triggers[1].callback.AddListener(e => pan.DragEnded());
         pan.effectsObjects = Enumerable.Range(0, 8).Select(i => Room(i, scroll.transform, flow)).ToArray();
 
         Transform topBar = Build.Obj("TopBar", canvas).transform;
@@ -101,6 +109,7 @@ static partial class Scenes
     static ToogleEffectsObject Room(int index, Transform parent, MainSceneFlowControll flow)
     {
         Transform room = Build.Obj("Room" + index, parent).transform;
+        room.localPosition = new Vector3(100f * index, 0f, 0f);
         SetRoomData data = room.gameObject.AddComponent<SetRoomData>();
         data.roomSettings = GameAssets.rooms[index];
         Build.Obj<SpriteRenderer>("Building", room);

@@ -102,6 +102,12 @@ namespace UnityEngine
         public static void PressKey(KeyCode k) { keysDown.Add(k); keysHeld.Add(k); }
         public static void ReleaseKey(KeyCode k) { keysUp.Add(k); keysHeld.Remove(k); }
         internal static void EndFrame() { mouseDown = false; mouseUp = false; keysDown.Clear(); keysUp.Clear(); }
+        /// <summary>True on the frame a press begins on this object or on one below it.</summary>
+        internal static bool PressedOn(Transform t)
+        {
+            for (Transform p = mouseDown && pointerTarget != null ? pointerTarget.transform : null; p != null; p = p.parent) if (p == t) return true;
+            return false;
+        }
 
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Events, UnityEngine.SceneManagement,
-// UnityEngine.EventSystems, UnityEngine.SocialPlatforms): events, scene loading through the start.
+// UnityEngine.EventSystems, UnityEngine.SocialPlatforms): events, scene loading through the start, an event
+// trigger's press and release.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,6 +66,26 @@ namespace UnityEngine.EventSystems
 {
     // TalonController imports this namespace and uses nothing from it.
     public class EventSystem : Behaviour { }
+
+    public enum EventTriggerType { PointerDown = 2, PointerUp = 3 }
+    public class BaseEventData { }
+
+    /// <summary>Raises its PointerDown entries when a press begins on its object (or one below it), its PointerUp entries at that press's release.</summary>
+    public class EventTrigger : Behaviour
+    {
+        [Serializable] public class TriggerEvent : Events.UnityEvent<BaseEventData> { }
+        [Serializable] public class Entry { public EventTriggerType eventID; public TriggerEvent callback = new TriggerEvent(); }
+        public List<Entry> triggers = new List<Entry>();
+        bool pressed;
+
+        internal override void EngineUpdate()
+        {
+            if (Input.PressedOn(transform)) { pressed = true; Raise(EventTriggerType.PointerDown); }
+            else if (pressed && !Input.GetMouseButton(0)) { pressed = false; Raise(EventTriggerType.PointerUp); }
+        }
+
+        void Raise(EventTriggerType type) { foreach (Entry e in triggers.Where(e => e.eventID == type)) e.callback.Invoke(new BaseEventData()); }
+    }
 }
 
 namespace UnityEngine.SocialPlatforms

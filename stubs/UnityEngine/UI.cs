@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI): widgets as plain data; a Button's onClick
-// is what the start's `tap` raises, an InputField's text what `type` sets.
+// is what the start's `tap` raises, an InputField's text what `type` sets, a ScrollRect pans under `drag`.
 using System;
 using UnityEngine.Events;
 
@@ -67,6 +67,16 @@ namespace UnityEngine.UI
         Vector2 position;
         Vector2 normalizedPosition { get { return position; } set { if (position != value) { position = value; onValueChanged.Invoke(value); } } }
         public float horizontalNormalizedPosition { get { return position.x; } set { normalizedPosition = new Vector2(value, position.y); } }
+        bool dragging;
+        float pressX, pressPosition;
+
+        /// <summary>A press on the view (or on what it holds) pans it while held: the pointer's travel over the view's width.</summary>
+        internal override void EngineUpdate()
+        {
+            if (Input.PressedOn(transform)) { dragging = true; pressX = Input.mousePosition.x; pressPosition = position.x; }
+            else if (!Input.GetMouseButton(0)) dragging = false;
+            else if (dragging) horizontalNormalizedPosition = Mathf.Clamp01(pressPosition + (Input.mousePosition.x - pressX) / ((RectTransform)transform).sizeDelta.x);
+        }
     }
 }
 

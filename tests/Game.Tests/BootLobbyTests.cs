@@ -55,9 +55,11 @@ public class BootLobbyTests
     public void LobbyOpensRoomsQuitAndLockedRoomDialogs()
     {
         PlayerRun run = PlayerRun.GuestLoggedInOnce();
-        string output = run.Run(GuestLogin + "tap RoomButton1\nwait 1\nshow\ntap CloseButton\nwait 1\nkey Escape\nwait 1\ntap NoButton\nwait 1\nkey Escape\nwait 1\nshow\n" +
+        string output = run.Run(GuestLogin + "drag Room6 Room4\nwait 3\ntap RoomButton1\nwait 1\nshow\ntap CloseButton\nwait 1\nkey Escape\nwait 1\ntap NoButton\nwait 1\nkey Escape\nwait 1\nshow\n" +
             "key Escape\nwait 1\ntap RoomButton0\nwait 1\nshow\nquit\n");
         string[] shows = Shows(output);
+        // The carousel starts on room 6, the best the coins allow; dragged two rooms back, it snaps to room 4.
+        Assert.Contains("closestHouseIndex: 4", output);
         Assert.Contains("PreGameplayDialog/Holder/Content/RoomName1: Lucky Club", shows[0]);
         Assert.Contains("PreGameplayDialog/Holder/Content/Entry: 250", shows[0]);
         Assert.Contains("PreGameplayDialog/Holder/Content/Prize: 475", shows[0]);
