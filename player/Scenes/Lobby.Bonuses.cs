@@ -40,7 +40,7 @@ static partial class Scenes
         played.infoText = Content(flow.dialogsController.dialogs[7]).Find("Info").GetComponent<Text>();
 
         DailyQuestBonusController quests = Build.Obj<DailyQuestBonusController>("DailyQuestBonusController", canvas);
-        quests.bonusObject = LabeledButton("DailyQuestButton", main, flow.ShowDailyQuestDialog, 25, false).gameObject;
+        quests.bonusObject = LabeledButton("DailyQuestButton", main, flow.ShowDailyQuestDialog, 25).gameObject;
 
         Build.Obj<SpecialOfferController>("SpecialOfferController", canvas);
         Transform shopIcon = canvas.GetComponentInChildren<ShopSectionController>(true).notificationIco.transform;

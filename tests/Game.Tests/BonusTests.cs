@@ -112,8 +112,9 @@ public class BonusTests
             Assert.True(strings.ContainsKey("specialOfferBanPrefsKey"));
             strings["lastQuestAddedTime"] = Moved(strings["lastQuestAddedTime"], -25);
         });
-        output = run.Run(GuestLogin + "quit\n");
+        output = run.Run(GuestLogin + "tap DailyQuestButton\nwait 1\nshow\nquit\n");
         Assert.DoesNotContain("dodaje novi quest", output);
+        Assert.Contains("DailyQuestDialog/Holder/Content/Title: Daily quest", Shows(output)[0]);
         Assert.DoesNotContain("Exception:", output);
     }
 
