@@ -72,6 +72,11 @@ static partial class Scenes
         {
             Build.Asset<ExternalAppsSO>("VK", a => { a.appName = CheckExternalApps.appList.VK; a.appBundle = "com.vkontakte.android"; }),
             Build.Asset<ExternalAppsSO>("Facebook", a => { a.appName = CheckExternalApps.appList.Facebook; a.appBundle = "com.facebook.katana"; a.appBundle2 = new[] { "com.facebook.lite" }; }),
+            Build.Asset<ExternalAppsSO>("Instagram", a => { a.appName = CheckExternalApps.appList.Instagram; a.appBundle = "com.instagram.android"; }),
+            Build.Asset<ExternalAppsSO>("Twitter", a => { a.appName = CheckExternalApps.appList.Twitter; a.appBundle = "com.twitter.android"; }),
+            Build.Asset<ExternalAppsSO>("Telegram", a => { a.appName = CheckExternalApps.appList.Telegram; a.appBundle = "org.telegram.messenger"; }),
+            Build.Asset<ExternalAppsSO>("Viber", a => { a.appName = CheckExternalApps.appList.Viber; a.appBundle = "com.viber.voip"; }),
+            Build.Asset<ExternalAppsSO>("Line", a => { a.appName = CheckExternalApps.appList.Line; a.appBundle = "jp.naver.line.android"; }),
         };
         NativeAd(Build.Obj<NativeInterstitialController>("NativeInterstitialController", m));
         Build.Obj<LocalizeCountry>("LocalizeCountry", m).countryCodesController = GameAssets.countryCodes;

@@ -108,6 +108,7 @@ public class ServiceTests
         string[] withVk = Shows(WithVk().Run(script)), without = Shows(new PlayerRun().Run(script));
         Assert.Contains("LogInLoaderDialog/Holder/Content/AccountButton/Icon0/Label: Log in with VK", withVk[0]);
         Assert.Contains("SettingsDialog/Holder/Content/SocialSection/VKButton/Label: VK", withVk[1]);
+        foreach (string app in new[] { "Instagram", "Twitter", "Telegram", "Viber", "Line" }) Assert.DoesNotContain(app + "Button", withVk[1]);
         Assert.Contains("LogInLoaderDialog/Holder/Content/AccountButton/Icon2/Label: Log in with e-mail", without[0]);
         Assert.DoesNotContain("VK", without[0] + without[1]);
         Assert.DoesNotContain("SocialTab", without[1]);
