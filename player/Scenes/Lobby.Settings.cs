@@ -1,5 +1,6 @@
 // The lobby's settings area: the settings, language, profile, rules, legal, quit and rate dialogs, the
-// top bar's settings and profile buttons, and the card deck design that follows the chosen language.
+// top bar's settings and profile buttons, and the card deck design, the rooms' titles and closed signs that
+// follow the chosen language.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,7 +18,10 @@ static partial class Scenes
         LabeledButton("ProfileButton", topBar, flow.ShowProfilePageDialog, 22);
         CardDeckDesignController deck = Build.Obj<CardDeckDesignController>("CardDeckDesign", canvas);
         deck.cardMainMaterials = GameAssets.cardMaterials;
-        flow.dialogsController.dialogs[23].GetComponentInChildren<LanguageDialog>(true).languageChangedEvent.AddListener(deck.LanguageChanged);
+        LanguageChangedEvent languageChanged = flow.dialogsController.dialogs[23].GetComponentInChildren<LanguageDialog>(true).languageChangedEvent;
+        languageChanged.AddListener(deck.LanguageChanged);
+        foreach (CasinoTitlesController titles in canvas.gameObject.GetComponentsInChildren<CasinoTitlesController>(true)) languageChanged.AddListener(titles.LanguageChanged);
+        foreach (ClosedCasinoSigns signs in canvas.gameObject.GetComponentsInChildren<ClosedCasinoSigns>(true)) languageChanged.AddListener(signs.LanguageChanged);
     }
 
     /// <summary>A caption and its value label (the value set by the dialog's code).</summary>

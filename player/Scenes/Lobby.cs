@@ -105,7 +105,8 @@ static partial class Scenes
     }
 
     /// <summary>A room of the carousel: SetRoomData's children in the order it tints them (0 and 8 sprites,
-    /// 3 the title), its effects and the Button that opens the room.</summary>
+    /// 3 the title), its effects, the Button that opens the room, and its closed sign and title in a regular
+    /// and a Russian version (ClosedCasinoSigns, CasinoTitlesController).</summary>
     static ToogleEffectsObject Room(int index, Transform parent, MainSceneFlowControll flow)
     {
         Transform room = Build.Obj("Room" + index, parent).transform;
@@ -130,8 +131,14 @@ static partial class Scenes
         effects.roomDataSetter = data;
         effects.effectsController = Build.Obj("Effects", room);
         effects.closedSign = Build.Obj("ClosedSign", room, false);
-        LocalizedLabel("Label", effects.closedSign.transform, 38);
+        Transform board = Build.Obj("Board", effects.closedSign.AddComponent<ClosedCasinoSigns>().transform).transform;
+        LocalizedLabel("Label", board, 38);
+        LocalizedLabel("RussianLabel", board, 38);
         Build.Button("RoomButton" + index, room, flow.ShowPreGameplayDialog, index);
+        CasinoTitlesController titles = room.gameObject.AddComponent<CasinoTitlesController>();
+        titles.regularTitles = new[] { title.gameObject };
+        titles.russianTitles = new[] { GameObject.Instantiate(title.gameObject, room) };
+        titles.russianTitles[0].name = "RussianTitle";
         return effects;
     }
 

@@ -53,16 +53,18 @@ public class LobbyDialogTests
         Assert.Contains(language + "RussianButton/Frame/Label: Русский", shows[0]);
         Assert.Contains(language + "UkrainianButton/Frame/Label: Українська", shows[0]);
         Assert.Contains("LobbyCanvas/TopBar/SettingsButton/Label: Настройки", shows[1]);
-        Assert.Contains("Rooms/Room0/Title: Зал новичков", shows[1]);
+        Assert.Contains("Rooms/Room0/RussianTitle: Зал новичков", shows[1]);
+        Assert.DoesNotContain("Rooms/Room0/Title:", shows[1]);
         Assert.Contains(Dialogs + "ProfilePageDialog/Holder/Content/Country: США", shows[1]);
         Assert.Contains(language + "Title: Мова", shows[2]);
         Assert.Contains("Rooms/Room0/Title: Зал новачків", shows[2]);
 
-        output = run.Run("wait 10\nshow\ntap GuestButton\nwait 10\ntap SettingsButton\nwait 1\ntap LanguageButton\nwait 1\ntap EnglishButton\nwait 1\nshow\nquit\n");
+        output = run.Run("wait 10\nshow\ntap GuestButton\nwait 10\ntap SettingsButton\nwait 1\ntap LanguageButton\nwait 1\ntap EnglishButton\nwait 1\nshow\ntap RussianButton\nwait 1\nshow\nquit\n");
         shows = Shows(output);
         Assert.Contains("GuestButton/Label: Грати як гість", shows[0]);
         Assert.Contains("LobbyCanvas/TopBar/SettingsButton/Label: Settings", shows[1]);
         Assert.Contains("Rooms/Room0/Title: Beginners' Hall", shows[1]);
+        Assert.Contains("Rooms/Room0/ClosedSign/Board/RussianLabel: Закрыто", shows[2]);
         Assert.DoesNotContain("Exception:", output);
     }
 
