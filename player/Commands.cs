@@ -120,7 +120,7 @@ static class Commands
 
     static void Key(string name)
     {
-        KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+        if (!Enum.TryParse(name, true, out KeyCode key)) { Console.Out.WriteLine("unknown key: " + name); return; }
         Input.PressKey(key);
         Program.Frame();
         Input.ReleaseKey(key);
