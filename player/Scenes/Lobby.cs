@@ -6,6 +6,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 static partial class Scenes
@@ -47,6 +48,13 @@ static partial class Scenes
         pan.roomsSettings = GameAssets.rooms;
         pan.scrollBlocker = Build.Obj("ScrollBlocker", scroll.transform);
         scroll.onValueChanged.AddListener(v => pan.OnValueChanged());
+        // The rooms stand 100 apart on a view 700 wide, close to the room positions PanCameraController snaps to.
+        scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(700f, 100f);
+        EventTrigger trigger = scroll.gameObject.AddComponent<EventTrigger>();
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerDown });
+        trigger.triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerUp });
+        trigger.triggers[0].callback.AddListener(e => pan.DragStarted());
+        trigger.triggers[1].callback.AddListener(e => pan.DragEnded());
         pan.effectsObjects = Enumerable.Range(0, 8).Select(i => Room(i, scroll.transform, flow)).ToArray();
 
         Transform topBar = Build.Obj("TopBar", canvas).transform;
@@ -97,10 +105,12 @@ static partial class Scenes
     }
 
     /// <summary>A room of the carousel: SetRoomData's children in the order it tints them (0 and 8 sprites,
-    /// 3 the title), its effects and the Button that opens the room.</summary>
+    /// 3 the title), its effects, the Button that opens the room, and its closed sign and title in a regular
+    /// and a Russian version (ClosedCasinoSigns, CasinoTitlesController).</summary>
     static ToogleEffectsObject Room(int index, Transform parent, MainSceneFlowControll flow)
     {
         Transform room = Build.Obj("Room" + index, parent).transform;
+        room.localPosition = new Vector3(100f * index, 0f, 0f);
         SetRoomData data = room.gameObject.AddComponent<SetRoomData>();
         data.roomSettings = GameAssets.rooms[index];
         Build.Obj<SpriteRenderer>("Building", room);
@@ -121,8 +131,14 @@ static partial class Scenes
         effects.roomDataSetter = data;
         effects.effectsController = Build.Obj("Effects", room);
         effects.closedSign = Build.Obj("ClosedSign", room, false);
-        LocalizedLabel("Label", effects.closedSign.transform, 38);
+        Transform board = Build.Obj("Board", effects.closedSign.AddComponent<ClosedCasinoSigns>().transform).transform;
+        LocalizedLabel("Label", board, 38);
+        LocalizedLabel("RussianLabel", board, 38);
         Build.Button("RoomButton" + index, room, flow.ShowPreGameplayDialog, index);
+        CasinoTitlesController titles = room.gameObject.AddComponent<CasinoTitlesController>();
+        titles.regularTitles = new[] { title.gameObject };
+        titles.russianTitles = new[] { GameObject.Instantiate(title.gameObject, room) };
+        titles.russianTitles[0].name = "RussianTitle";
         return effects;
     }
 
