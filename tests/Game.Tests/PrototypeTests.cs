@@ -65,8 +65,9 @@ public class PrototypeTests
         Assert.Contains("no more cards", output);
     }
 
-    [Fact]
-    public void OldNetworkGameHostAndClientPlayARoundToTheEnd()
+    /// <summary>Two scene-8 devices on one server: each step ("H ..." for the host, "C ..." for the client) is sent,
+    /// then both run a few frames; returns what each printed.</summary>
+    static (string host, string client) OldNetworkGame(params string[] steps)
     {
         var host = new PlayerRun();
         var client = new PlayerRun(host.server);
@@ -75,65 +76,47 @@ public class PrototypeTests
         {
             Task<string> hostOut = h.StandardOutput.ReadToEndAsync(), clientOut = c.StandardOutput.ReadToEndAsync();
             void Send(Process p, string line) { p.StandardInput.WriteLine(line); p.StandardInput.Flush(); }
-            void Tick(int n) { for (int i = 0; i < n; i++) { Thread.Sleep(250); Send(h, "wait 0.2"); Send(c, "wait 0.2"); } }
-            Send(h, "key H");
-            Tick(2);
-            Send(c, "key C");
-            Tick(6);
-            string[] cards = { "7 of Clubs", "Queen of Clubs", "7 of Spades", "8 of Spades", "7 of Diamonds", "10 of Hearts",
-                "10 of Spades", "King of Spades", "10 of Diamonds", "Queen of Diamonds", "King of Clubs", "Ace of Hearts" };
-            for (int i = 0; i < cards.Length; i++)
+            foreach (string step in steps)
             {
-                Send(i % 2 == 0 ? h : c, "tap PlayerHand/" + cards[i]);
-                Tick(2);
-                if (i == 0) Send(c, "show");
+                Send(step[0] == 'H' ? h : c, step.Substring(2));
+                for (int i = 0; i < (step.Contains("key C") ? 6 : 3); i++) { Thread.Sleep(250); Send(h, "wait 0.2"); Send(c, "wait 0.2"); }
             }
-            Send(h, "show");
-            Send(c, "show");
             Send(h, "quit");
             Send(c, "quit");
             Assert.True(h.WaitForExit(30000) && c.WaitForExit(30000));
-            string hostLog = hostOut.Result, clientLog = clientOut.Result;
-            Clean(hostLog);
-            Clean(clientLog);
-            Assert.Contains("igra moze da pocne", hostLog);
-            Assert.Contains("id set: ClientPlayer  1", clientLog);
-            Assert.Contains("ManagerCards/ButtonTake/Label: Take", clientLog);
-            Assert.Contains("ManagerCards/GameStatus: Ti si na potezu", clientLog);
-            Assert.Equal(6, Count(hostLog, "UserClickedOnCard: 1"));
-            Assert.Contains("user defended with adut suit", hostLog);
-            Assert.Contains("pobedio napadac", hostLog);
-            Assert.Contains("ManagerCards/GameStatus: Pobedio si", hostLog);
-            Assert.Contains("ManagerCards/GameStatus: Izgubio si", clientLog);
+            Clean(hostOut.Result);
+            Clean(clientOut.Result);
+            return (hostOut.Result, clientOut.Result);
         }
+    }
+
+    [Fact]
+    public void OldNetworkGameHostAndClientPlayARoundToTheEnd()
+    {
+        string[] cards = { "7 of Clubs", "Queen of Clubs", "7 of Spades", "8 of Spades", "7 of Diamonds", "10 of Hearts",
+            "10 of Spades", "King of Spades", "10 of Diamonds", "Queen of Diamonds", "King of Clubs", "Ace of Hearts" };
+        var steps = cards.Select((card, i) => (i % 2 == 0 ? "H" : "C") + " tap PlayerHand/" + card).ToList();
+        steps.Insert(1, "C show");
+        var (hostLog, clientLog) = OldNetworkGame(new[] { "H key H", "C key C" }.Concat(steps).Concat(new[] { "H show", "C show" }).ToArray());
+        Assert.Contains("igra moze da pocne", hostLog);
+        Assert.Contains("id set: ClientPlayer  1", clientLog);
+        Assert.Contains("ManagerCards/ButtonTake/Label: Take", clientLog);
+        Assert.Contains("ManagerCards/GameStatus: Ti si na potezu", clientLog);
+        Assert.Equal(6, Count(hostLog, "UserClickedOnCard: 1"));
+        Assert.Contains("user defended with adut suit", hostLog);
+        Assert.Contains("pobedio napadac", hostLog);
+        Assert.Contains("ManagerCards/GameStatus: Pobedio si", hostLog);
+        Assert.Contains("ManagerCards/GameStatus: Izgubio si", clientLog);
     }
 
     [Fact]
     public void OldNetworkGameDefenderTakesAndThePassGivesItTheTable()
     {
-        var host = new PlayerRun();
-        var client = new PlayerRun(host.server);
-        using (Process h = host.Start(8, "222"))
-        using (Process c = client.Start(8, "222"))
-        {
-            Task<string> hostOut = h.StandardOutput.ReadToEndAsync(), clientOut = c.StandardOutput.ReadToEndAsync();
-            void Send(Process p, string line) { p.StandardInput.WriteLine(line); p.StandardInput.Flush(); }
-            // The client takes the host's 7 of Clubs, the host passes; in the next attack the client answers with that card.
-            foreach (string step in new[] { "H key H", "C key C", "H tap PlayerHand/7 of Clubs", "C tap ButtonTake", "H show",
-                "H tap ButtonPass", "H tap PlayerHand/7 of Spades", "C tap PlayerHand/7 of Clubs" })
-            {
-                Send(step[0] == 'H' ? h : c, step.Substring(2));
-                for (int i = 0; i < 4; i++) { Thread.Sleep(250); Send(h, "wait 0.2"); Send(c, "wait 0.2"); }
-            }
-            Send(h, "quit");
-            Send(c, "quit");
-            Assert.True(h.WaitForExit(30000) && c.WaitForExit(30000));
-            string hostLog = hostOut.Result, clientLog = clientOut.Result;
-            Clean(hostLog);
-            Clean(clientLog);
-            Assert.Contains("ManagerCards/ButtonPass/Label: Pass", hostLog);
-            Assert.Contains("napadac nece vise da baca karte, daj karte defenderu", hostLog);
-            Assert.Contains("UserClickedOnCard: 1\nlast card was: 7 of Spades", hostLog);
-        }
+        // The client takes the host's 7 of Clubs, the host passes; in the next attack the client answers with that card.
+        var (hostLog, _) = OldNetworkGame("H key H", "C key C", "H tap PlayerHand/7 of Clubs", "C tap ButtonTake", "H show",
+            "H tap ButtonPass", "H tap PlayerHand/7 of Spades", "C tap PlayerHand/7 of Clubs");
+        Assert.Contains("ManagerCards/ButtonPass/Label: Pass", hostLog);
+        Assert.Contains("napadac nece vise da baca karte, daj karte defenderu", hostLog);
+        Assert.Contains("UserClickedOnCard: 1\nlast card was: 7 of Spades", hostLog);
     }
 }
