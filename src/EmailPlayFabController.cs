@@ -102,7 +102,7 @@ public class EmailPlayFabController : MonoBehaviour{
         PlayerPrefs.DeleteKey("customPlayerID");
         PlayerPrefs.SetString("LoggedInViaMail", "LoggedInViaMail");
         PlayerPrefs.SetString("userEmail", emailAdress);
-        PlayerPrefs.SetString("userPassword", password);
+        RememberLogIn();
         PlayerPrefs.SetString("userNickname", nickname);
 
         Debug.Log("New Account Registered");
@@ -199,11 +199,33 @@ public class EmailPlayFabController : MonoBehaviour{
     
     }
 
+    /// <summary>
+    /// Login with the id that the last e-mail log-in linked to the account.
+    /// </summary>
+    public void LoginWithLoginID(string user, string loginID){
+        emailAdress = user;
+        password = string.Empty;
+        LoginWithCustomIDRequest loginRequest = new LoginWithCustomIDRequest { CustomId = loginID, CreateAccount = false, TitleId = PlayFabSettings.TitleId };
+        PlayFabClientAPI.LoginWithCustomID(loginRequest, OnLoginResult, OnLoginError);
+    }
+
+    /// <summary>
+    /// Keeps the log-in for the next launch without the password: a random id is linked to the account and kept instead.
+    /// </summary>
+    void RememberLogIn(){
+        PlayerPrefs.DeleteKey("userPassword");
+        string loginID = Guid.NewGuid().ToString("N");
+        LinkCustomIDRequest linkRequest = new LinkCustomIDRequest { CustomId = loginID, ForceLink = true };
+        PlayFabClientAPI.LinkCustomID(linkRequest, result => PlayerPrefs.SetString("userLoginID", loginID), error => Debug.Log(error.ErrorMessage));
+    }
+
     void OnLoginResult(LoginResult obj){
         PlayerPrefs.DeleteKey("customPlayerID");
         PlayerPrefs.SetString("LoggedInViaMail", "LoggedInViaMail");
         PlayerPrefs.SetString("userEmail", emailAdress);
-        PlayerPrefs.SetString("userPassword", password);
+        if (password.Length > 0){
+            RememberLogIn();
+        }
         Debug.Log("Log In Successful");
         PlayFabCustomController.instance.UserLogInViaEmail(obj);
 

@@ -97,6 +97,10 @@ public class PlayFabCustomController : MonoBehaviour
                 Debug.Log("ima zapamcen custom");
                 instance.LogInWithAndroidID();
             }
+            else if (PlayerPrefs.HasKey("LoggedInViaMail") && PlayerPrefs.HasKey("userLoginID"))
+            {
+                EmailPlayFabController.instance.LoginWithLoginID(PlayerPrefs.GetString("userEmail"), PlayerPrefs.GetString("userLoginID"));
+            }
             else if (PlayerPrefs.HasKey("LoggedInViaMail"))
             {
                 string email = PlayerPrefs.GetString("userEmail");
@@ -186,6 +190,7 @@ public class PlayFabCustomController : MonoBehaviour
         PlayerPrefs.DeleteKey("UserVKID");
         PlayerPrefs.DeleteKey("UserFBID");
         PlayerPrefs.DeleteKey("LoggedInViaMail");
+        PlayerPrefs.DeleteKey("userLoginID");
         LogInWithAndroidID();
     }
 

@@ -48,6 +48,14 @@ namespace PlayFab.ClientModels
         public bool? CreateAccount;
     }
 
+    public class LinkCustomIDRequest
+    {
+        public string CustomId;
+        public bool? ForceLink;
+    }
+
+    public class LinkCustomIDResult { }
+
     public class LoginWithAndroidDeviceIDRequest
     {
         public string TitleId;

@@ -55,6 +55,18 @@ namespace PlayFab
             TitleServer.Call(false, s => TitleServer.Login(s, a => a.customId == request.CustomId, request.CreateAccount, a => a.customId = request.CustomId), resultCallback, errorCallback);
         }
 
+        /// <summary>Links the custom id to the logged-in account, in place of one it had; an account that held the id lets
+        /// it go, as ForceLink asks (the game always forces the link).</summary>
+        public static void LinkCustomID(LinkCustomIDRequest request, Action<LinkCustomIDResult> resultCallback, Action<PlayFabError> errorCallback)
+        {
+            TitleServer.Call(true, s =>
+            {
+                foreach (Account holder in s.accounts.Where(a => a.customId == request.CustomId)) holder.customId = null;
+                TitleServer.Me(s).customId = request.CustomId;
+                return new LinkCustomIDResult();
+            }, resultCallback, errorCallback);
+        }
+
         public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             TitleServer.Call(false, s => TitleServer.Login(s, a => a.androidDeviceId == request.AndroidDeviceId, request.CreateAccount, a => a.androidDeviceId = request.AndroidDeviceId), resultCallback, errorCallback);

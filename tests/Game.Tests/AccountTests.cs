@@ -24,6 +24,15 @@ public class AccountTests
 
     static JsonNode Account(PlayerRun run, string key, string value) { return run.Accounts().First(a => (string)a[key] == value); }
 
+    /// <summary>The device keeps no password, only a random id linked to the account for the next launch.</summary>
+    static void AssertLogInKeptWithoutPassword(PlayerRun run, string email)
+    {
+        Assert.DoesNotContain("secret1", File.ReadAllText(Path.Combine(run.data, "prefs.json")));
+        string loginID = (string)run.Prefs()["string"]["userLoginID"];
+        Assert.Matches("^[0-9a-f]{32}$", loginID);
+        Assert.Equal(loginID, (string)Account(run, "email", email)["customId"]);
+    }
+
     [Fact]
     public void EmailSignUpMakesAnAccountAndLogsIn()
     {
@@ -35,7 +44,7 @@ public class AccountTests
         JsonNode prefs = run.Prefs()["string"];
         Assert.Equal("LoggedInViaMail", (string)prefs["LoggedInViaMail"]);
         Assert.Equal("ivan@mail.com", (string)prefs["userEmail"]);
-        Assert.Equal("secret1", (string)prefs["userPassword"]);
+        AssertLogInKeptWithoutPassword(run, "ivan@mail.com");
         Assert.Equal("Ivan", (string)prefs["userNickname"]);
         Assert.Null(prefs["customPlayerID"]);
         Assert.Equal("Ivan", (string)Account(run, "email", "ivan@mail.com")["displayName"]);
@@ -52,6 +61,7 @@ public class AccountTests
         string output = run.Run(Options("EmailSignInButton") + LogIn + "wait 5\nshow\nquit\n");
         Assert.Contains("Log In Successful", output);
         Assert.Contains("TopBar/CoinsAmount: 4321", Shows(output)[0]);
+        AssertLogInKeptWithoutPassword(run, "ivan@mail.com");
         string next = run.Run("wait 10\nshow\ntap ContinueButton\nwait 3\nshow\nquit\n");
         string[] shows = Shows(next);
         Assert.Contains("Log In Successful", next);
@@ -138,6 +148,9 @@ public class AccountTests
         Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
         Assert.NotNull(run.Prefs()["string"]["customPlayerID"]);
         Assert.Null(run.Prefs()["string"]["LoggedInViaMail"]);
+        // The password an earlier launch kept is dropped at its log-in, and the log-out drops the linked id.
+        Assert.Null(run.Prefs()["string"]["userPassword"]);
+        Assert.Null(run.Prefs()["string"]["userLoginID"]);
         Assert.Equal(2, run.Accounts().Count);
         Assert.DoesNotContain("Exception:", output);
     }
