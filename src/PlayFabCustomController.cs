@@ -524,7 +524,11 @@ public class PlayFabCustomController : MonoBehaviour
         {
             Debug.Log("Got error getting titleData:");
             Debug.Log(error.ErrorMessage);
-            WaitAndSetDisplayNameAgain(displayName);
+            // A rejected name (taken, too short) stays rejected; only a call that did not get through is sent again.
+            if (error.HttpCode != 400)
+            {
+                WaitAndSetDisplayNameAgain(displayName);
+            }
         });
     }
 
@@ -641,6 +645,8 @@ public class PlayFabCustomController : MonoBehaviour
 
     private void PlayFabErrorCallback(PlayFabError error)
     {
+        Debug.Log(error.GenerateErrorReport());
+        logInProcessErrorEvent.Invoke();
     }
 
     public void GetCurrencybalance()
@@ -1158,7 +1164,7 @@ public class PlayFabCustomController : MonoBehaviour
                 userSettings.SetPlayerTotalLoses(int.Parse(value));
                 break;
             case "playerTotalTimeInGame":
-                CustomTimeController.instance.SetInGameTimeFromPlayfab(float.Parse(value));
+                CustomTimeController.instance.SetInGameTimeFromPlayfab(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "piggyCoins":
                 PiggyBankController.instance.SetCoins(int.Parse(value));
@@ -1464,6 +1470,7 @@ public class PlayFabCustomController : MonoBehaviour
     private void ComparePreviousData()
     {
         Debug.Log("ComparePreviousData");
+        compareTasksCompleted = 0;
         GetPlayerDataForCompaing(settingsFromFacebook);
         GetUserInventoryForComparing();
     }
@@ -1673,6 +1680,7 @@ public class PlayFabCustomController : MonoBehaviour
         {
             Debug.Log("Got error retrieving user data:");
             Debug.Log(error.ErrorMessage);
+            logInProcessErrorEvent.Invoke();
         });
     }
 
@@ -1708,7 +1716,7 @@ public class PlayFabCustomController : MonoBehaviour
                 tempSettingsSo.SetPlayerTotalLoses(int.Parse(value));
                 break;
             case "playerTotalTimeInGame":
-                tempSettingsSo.SetPlayerTimeInGame(float.Parse(value));
+                tempSettingsSo.SetPlayerTimeInGame(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "piggyCoins":
                 tempPiggyCoins = int.Parse(value);

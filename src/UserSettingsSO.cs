@@ -58,11 +58,14 @@ public class EnemySettingsSO : ScriptableObject
         Debug.Log("flagName: " + flagName);
         Debug.Log("-------------------");
 
-        // gameMaster is set only above 300 wins and is never cleared here, so a reused asset keeps
-        // an earlier true.
-        if (totalWins > 300)
+        // Same rule as the user's asset: 300 wins or more, and a reused asset is cleared below that.
+        if (totalWins >= 300)
         {
             gameMaster = true;
+        }
+        else
+        {
+            gameMaster = false;
         }
     }
 }

@@ -1,6 +1,9 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 using static Scripts;
 
@@ -183,5 +186,52 @@ public class AccountTests
         Assert.DoesNotContain("Repeated calls rejected", output);
         Assert.Single(run.Accounts());
         Assert.DoesNotContain("Exception:", output);
+    }
+
+    /// <summary>The cloud's time in game, written with a dot, is read back on a device whose culture uses a decimal comma.</summary>
+    [Fact]
+    public void CloudTimeInGameIsReadUnderADecimalCommaCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var objects = new[] { new GameObject("CustomTimeController"), new GameObject("PlayFabCustomController") };
+        foreach (GameObject o in objects) o.SetActive(false);
+        CustomTimeController.instance = objects[0].AddComponent<CustomTimeController>();
+        PlayFabCustomController playFab = objects[1].AddComponent<PlayFabCustomController>();
+        UserSettingsSO cloud = ScriptableObject.CreateInstance<UserSettingsSO>();
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+            Invoke(playFab, "ReturnedData", "playerTotalTimeInGame", "7265.5");
+            Invoke(playFab, "ReturnedDataForComparing", "playerTotalTimeInGame", "7265.5", cloud);
+            Assert.Equal(7265.5f, CustomTimeController.instance.GetTimeInGame());
+            Assert.Equal(7265.5f, cloud.GetPlayerTotalTimeInGame());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            CustomTimeController.instance = null;
+            foreach (GameObject o in objects) UnityEngine.Object.DestroyImmediate(o);
+        }
+    }
+
+    static void Invoke(object target, string method, params object[] args)
+    {
+        target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+    }
+
+    /// <summary>An opponent's profile is a master from 300 wins, as the user's own, and the asset reused for a
+    /// weaker opponent is no longer one.</summary>
+    [Fact]
+    public void OpponentProfileIsAMasterFromThreeHundredWins()
+    {
+        UserSettingsSO user = ScriptableObject.CreateInstance<UserSettingsSO>();
+        EnemySettingsSO enemy = ScriptableObject.CreateInstance<EnemySettingsSO>();
+        foreach (int wins in new[] { 300, 12, 301, 299 })
+        {
+            user.SetPlayerTotalWins(wins);
+            enemy.Initialize(user);
+            Assert.Equal(user.IsMasterPlayer(), enemy.IsMasterPlayer());
+            Assert.Equal(wins >= 300, enemy.IsMasterPlayer());
+        }
     }
 }
