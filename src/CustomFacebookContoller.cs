@@ -163,10 +163,9 @@ public class CustomFacebookContoller : MonoBehaviour {
         // The image event fires only when a texture arrives without error. Failures are silent.
         if (string.IsNullOrEmpty(result.Error) && result.Texture != null) {
 
-            Sprite mySprite = new Sprite();
             // Bottom-left pivot at 1 pixel per unit, so a 128x128 texture gives a 128x128-unit
             // sprite.
-            mySprite = Sprite.Create(result.Texture, new Rect(0, 0, result.Texture.width, result.Texture.height), new Vector2(0.0f, 0.0f), 1.0f);
+            Sprite mySprite = Sprite.Create(result.Texture, new Rect(0, 0, result.Texture.width, result.Texture.height), new Vector2(0.0f, 0.0f), 1.0f);
             PlayFabCustomController.instance.userImage = mySprite;
             PlayFabCustomController.instance.imageDownloadedEvent.Invoke();
         }

@@ -58,6 +58,11 @@ public class EmailPlayFabController : MonoBehaviour{
                     SocialSignUpFormDialog.instance.ShowError(2, 2);
                 }
             }
+            else if (pass2.Length == 0){
+                if (SocialSignUpFormDialog.instance != null){
+                    SocialSignUpFormDialog.instance.PasswordNotSameError();
+                }
+            }
 
             return;
         }

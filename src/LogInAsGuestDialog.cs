@@ -47,6 +47,10 @@ public class LogInAsGuestDialog : MonoBehaviour
     /// </summary>
     void CheckButtons()
     {
+        for (int i = 0; i < iconsForButton.Length; i++)
+        {
+            iconsForButton[i].SetActive(false);
+        }
         if (CheckExternalApps.instance != null)
         {
             if (CheckExternalApps.instance.ifAppInstalled(CheckExternalApps.appList.VK))

@@ -610,7 +610,7 @@ public class PlayFabCustomController : MonoBehaviour
 
     public void setUpImage(Texture2D photo)
     {
-        userImage = Sprite.Create(photo, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f));
+        userImage = Sprite.Create(photo, new Rect(0, 0, photo.width, photo.height), new Vector2(0.5f, 0.5f));
         imageDownloadedEvent.Invoke();
     }
 
@@ -798,7 +798,10 @@ public class PlayFabCustomController : MonoBehaviour
             tempPerson.position = listOfPeople[i].Position;
             tempPerson.statValue = listOfPeople[i].StatValue;
             tempPerson.avatarLocation = listOfPeople[i].Profile.AvatarUrl;
-            tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            if (listOfPeople[i].Profile.Locations != null && listOfPeople[i].Profile.Locations.Count > 0)
+            {
+                tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            }
             if (listOfPeople[i].PlayFabId == playerID)
             {
                 tempPerson.isLocalPerson = true;
@@ -883,7 +886,10 @@ public class PlayFabCustomController : MonoBehaviour
             tempPerson.position = listOfPeople[i].Position;
             tempPerson.statValue = listOfPeople[i].StatValue;
             tempPerson.avatarLocation = listOfPeople[i].Profile.AvatarUrl;
-            tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            if (listOfPeople[i].Profile.Locations != null && listOfPeople[i].Profile.Locations.Count > 0)
+            {
+                tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            }
             if (listOfPeople[i].PlayFabId == playerID)
             {
                 Debug.Log("found player in top 50: "+ i);
@@ -1297,7 +1303,6 @@ public class PlayFabCustomController : MonoBehaviour
             if (d.DownloadResult.error == null)
             {
                 setUpImage(d.DownloadResult.texture);
-                Destroy(d.DownloadResult.texture);
             }
         };
         DownloadRequest r = new DownloadRequest()

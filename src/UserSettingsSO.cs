@@ -423,7 +423,7 @@ public class UserSettingsSO : ScriptableObject
         totalCoinsCollected = 0;
         playerLocation = string.Empty;
         flag = null;
-        playerLocation = string.Empty;
+        playerSurname = string.Empty;
         currentLevel =1;
         currentXP =0;
         gameMaster = false;
