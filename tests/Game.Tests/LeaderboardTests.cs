@@ -51,9 +51,10 @@ public class LeaderboardTests
         Assert.DoesNotContain("LobbyCanvas/Leaderboard/", shows[3]);
         Assert.DoesNotContain("Exception:", output);
 
-        // A new device's first launch logs in from the lobby and has the countdown too.
+        // A new device's first launch logs in from the lobby, as a guest of its own, and has the countdown too.
         string first = new PlayerRun(run.server).Run(ShortGuestLogin + "show\nquit\n");
         Assert.Matches(@"TopBar/LeaderboardButton/TimeLeft: \d+ min left", Shows(first)[0]);
+        Assert.Equal(26, run.Accounts().Count);
     }
 
     [Fact]
