@@ -215,13 +215,20 @@ public class EmailPlayFabController : MonoBehaviour{
     }
 
     /// <summary>
-    /// Keeps the log-in for the next launch without the password: a random id is linked to the account and kept instead.
+    /// Keeps the log-in for the next launch without the password: the account's custom id is kept instead, and an account
+    /// without one gets a random id linked to it.
     /// </summary>
     void RememberLogIn(){
         PlayerPrefs.DeleteKey("userPassword");
-        string loginID = Guid.NewGuid().ToString("N");
-        LinkCustomIDRequest linkRequest = new LinkCustomIDRequest { CustomId = loginID, ForceLink = true };
-        PlayFabClientAPI.LinkCustomID(linkRequest, result => PlayerPrefs.SetString("userLoginID", loginID), error => Debug.Log(error.ErrorMessage));
+        PlayFabClientAPI.GetAccountInfo(new GetAccountInfoRequest(), info => {
+            if (info.AccountInfo.CustomIdInfo != null){
+                PlayerPrefs.SetString("userLoginID", info.AccountInfo.CustomIdInfo.CustomId);
+                return;
+            }
+            string loginID = Guid.NewGuid().ToString("N");
+            LinkCustomIDRequest linkRequest = new LinkCustomIDRequest { CustomId = loginID };
+            PlayFabClientAPI.LinkCustomID(linkRequest, result => PlayerPrefs.SetString("userLoginID", loginID), error => Debug.Log(error.ErrorMessage));
+        }, error => Debug.Log(error.ErrorMessage));
     }
 
     void OnLoginResult(LoginResult obj){

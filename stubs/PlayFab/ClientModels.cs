@@ -51,7 +51,6 @@ namespace PlayFab.ClientModels
     public class LinkCustomIDRequest
     {
         public string CustomId;
-        public bool? ForceLink;
     }
 
     public class LinkCustomIDResult { }
@@ -268,6 +267,12 @@ namespace PlayFab.ClientModels
     {
         public string PlayFabId;
         public UserTitleInfo TitleInfo;
+        public UserCustomIdInfo CustomIdInfo;
+    }
+
+    public class UserCustomIdInfo
+    {
+        public string CustomId;
     }
 
     public class UserTitleInfo

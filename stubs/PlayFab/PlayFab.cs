@@ -25,6 +25,8 @@ namespace PlayFab
         EmailAddressNotAvailable = 1006,
         InvalidUsername = 1007,
         InvalidPassword = 1008,
+        AccountAlreadyLinked = 1011,
+        LinkedAccountAlreadyClaimed = 1012,
         DuplicateEmail = 1046,
         NotAuthenticated = 1074,
         ServiceUnavailable = 1123,
@@ -55,14 +57,16 @@ namespace PlayFab
             TitleServer.Call(false, s => TitleServer.Login(s, a => a.customId == request.CustomId, request.CreateAccount, a => a.customId = request.CustomId), resultCallback, errorCallback);
         }
 
-        /// <summary>Links the custom id to the logged-in account, in place of one it had; an account that held the id lets
-        /// it go, as ForceLink asks (the game always forces the link).</summary>
+        /// <summary>Links the custom id to the logged-in account: refused when the account has one already, or when another
+        /// account holds the id.</summary>
         public static void LinkCustomID(LinkCustomIDRequest request, Action<LinkCustomIDResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             TitleServer.Call(true, s =>
             {
-                foreach (Account holder in s.accounts.Where(a => a.customId == request.CustomId)) holder.customId = null;
-                TitleServer.Me(s).customId = request.CustomId;
+                Account me = TitleServer.Me(s);
+                if (me.customId != null) throw new Fault(PlayFabErrorCode.AccountAlreadyLinked, "The account is already linked to a custom id");
+                if (s.accounts.Any(a => a.customId == request.CustomId)) throw new Fault(PlayFabErrorCode.LinkedAccountAlreadyClaimed, "The custom id is linked to another account");
+                me.customId = request.CustomId;
                 return new LinkCustomIDResult();
             }, resultCallback, errorCallback);
         }
@@ -149,7 +153,8 @@ namespace PlayFab
             TitleServer.Call(true, s =>
             {
                 Account a = TitleServer.Me(s);
-                return new GetAccountInfoResult { AccountInfo = new UserAccountInfo { PlayFabId = a.playFabId, TitleInfo = new UserTitleInfo { DisplayName = a.displayName } } };
+                return new GetAccountInfoResult { AccountInfo = new UserAccountInfo { PlayFabId = a.playFabId, TitleInfo = new UserTitleInfo { DisplayName = a.displayName },
+                    CustomIdInfo = a.customId == null ? null : new UserCustomIdInfo { CustomId = a.customId } } };
             }, resultCallback, errorCallback);
         }
 

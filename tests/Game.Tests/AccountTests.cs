@@ -72,6 +72,13 @@ public class AccountTests
         Assert.Contains("TopBar/CoinsAmount: 4321", shows[1]);
         Assert.Single(run.Accounts());
         Assert.DoesNotContain("Exception:", output + next);
+
+        // A second device keeps the id the account already has, and its next launch logs in too.
+        var second = new PlayerRun(run.server);
+        second.Run(Options("EmailSignInButton") + LogIn + "wait 5\nquit\n");
+        AssertLogInKeptWithoutPassword(second, "ivan@mail.com");
+        Assert.Equal((string)run.Prefs()["string"]["userLoginID"], (string)second.Prefs()["string"]["userLoginID"]);
+        Assert.Contains("TopBar/CoinsAmount: 4321", Shows(second.Run("wait 10\ntap ContinueButton\nwait 3\nshow\nquit\n"))[0]);
     }
 
     [Fact]
