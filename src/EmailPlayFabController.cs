@@ -58,6 +58,11 @@ public class EmailPlayFabController : MonoBehaviour{
                     SocialSignUpFormDialog.instance.ShowError(2, 2);
                 }
             }
+            else if (pass2.Length == 0){
+                if (SocialSignUpFormDialog.instance != null){
+                    SocialSignUpFormDialog.instance.PasswordNotSameError();
+                }
+            }
 
             return;
         }
@@ -102,7 +107,7 @@ public class EmailPlayFabController : MonoBehaviour{
         PlayerPrefs.DeleteKey("customPlayerID");
         PlayerPrefs.SetString("LoggedInViaMail", "LoggedInViaMail");
         PlayerPrefs.SetString("userEmail", emailAdress);
-        PlayerPrefs.SetString("userPassword", password);
+        RememberLogIn();
         PlayerPrefs.SetString("userNickname", nickname);
 
         Debug.Log("New Account Registered");
@@ -199,11 +204,40 @@ public class EmailPlayFabController : MonoBehaviour{
     
     }
 
+    /// <summary>
+    /// Login with the id that the last e-mail log-in linked to the account.
+    /// </summary>
+    public void LoginWithLoginID(string user, string loginID){
+        emailAdress = user;
+        password = string.Empty;
+        LoginWithCustomIDRequest loginRequest = new LoginWithCustomIDRequest { CustomId = loginID, CreateAccount = false, TitleId = PlayFabSettings.TitleId };
+        PlayFabClientAPI.LoginWithCustomID(loginRequest, OnLoginResult, OnLoginError);
+    }
+
+    /// <summary>
+    /// Keeps the log-in for the next launch without the password: the account's custom id is kept instead, and an account
+    /// without one gets a random id linked to it.
+    /// </summary>
+    void RememberLogIn(){
+        PlayerPrefs.DeleteKey("userPassword");
+        PlayFabClientAPI.GetAccountInfo(new GetAccountInfoRequest(), info => {
+            if (info.AccountInfo.CustomIdInfo != null){
+                PlayerPrefs.SetString("userLoginID", info.AccountInfo.CustomIdInfo.CustomId);
+                return;
+            }
+            string loginID = Guid.NewGuid().ToString("N");
+            LinkCustomIDRequest linkRequest = new LinkCustomIDRequest { CustomId = loginID };
+            PlayFabClientAPI.LinkCustomID(linkRequest, result => PlayerPrefs.SetString("userLoginID", loginID), error => Debug.Log(error.ErrorMessage));
+        }, error => Debug.Log(error.ErrorMessage));
+    }
+
     void OnLoginResult(LoginResult obj){
         PlayerPrefs.DeleteKey("customPlayerID");
         PlayerPrefs.SetString("LoggedInViaMail", "LoggedInViaMail");
         PlayerPrefs.SetString("userEmail", emailAdress);
-        PlayerPrefs.SetString("userPassword", password);
+        if (password.Length > 0){
+            RememberLogIn();
+        }
         Debug.Log("Log In Successful");
         PlayFabCustomController.instance.UserLogInViaEmail(obj);
 

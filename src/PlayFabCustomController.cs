@@ -97,6 +97,10 @@ public class PlayFabCustomController : MonoBehaviour
                 Debug.Log("ima zapamcen custom");
                 instance.LogInWithAndroidID();
             }
+            else if (PlayerPrefs.HasKey("LoggedInViaMail") && PlayerPrefs.HasKey("userLoginID"))
+            {
+                EmailPlayFabController.instance.LoginWithLoginID(PlayerPrefs.GetString("userEmail"), PlayerPrefs.GetString("userLoginID"));
+            }
             else if (PlayerPrefs.HasKey("LoggedInViaMail"))
             {
                 string email = PlayerPrefs.GetString("userEmail");
@@ -186,6 +190,7 @@ public class PlayFabCustomController : MonoBehaviour
         PlayerPrefs.DeleteKey("UserVKID");
         PlayerPrefs.DeleteKey("UserFBID");
         PlayerPrefs.DeleteKey("LoggedInViaMail");
+        PlayerPrefs.DeleteKey("userLoginID");
         LogInWithAndroidID();
     }
 
@@ -519,7 +524,11 @@ public class PlayFabCustomController : MonoBehaviour
         {
             Debug.Log("Got error getting titleData:");
             Debug.Log(error.ErrorMessage);
-            WaitAndSetDisplayNameAgain(displayName);
+            // A rejected name (taken, too short) stays rejected; only a call that did not get through is sent again.
+            if (error.HttpCode != 400)
+            {
+                WaitAndSetDisplayNameAgain(displayName);
+            }
         });
     }
 
@@ -601,7 +610,7 @@ public class PlayFabCustomController : MonoBehaviour
 
     public void setUpImage(Texture2D photo)
     {
-        userImage = Sprite.Create(photo, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f));
+        userImage = Sprite.Create(photo, new Rect(0, 0, photo.width, photo.height), new Vector2(0.5f, 0.5f));
         imageDownloadedEvent.Invoke();
     }
 
@@ -636,6 +645,8 @@ public class PlayFabCustomController : MonoBehaviour
 
     private void PlayFabErrorCallback(PlayFabError error)
     {
+        Debug.Log(error.GenerateErrorReport());
+        logInProcessErrorEvent.Invoke();
     }
 
     public void GetCurrencybalance()
@@ -787,7 +798,10 @@ public class PlayFabCustomController : MonoBehaviour
             tempPerson.position = listOfPeople[i].Position;
             tempPerson.statValue = listOfPeople[i].StatValue;
             tempPerson.avatarLocation = listOfPeople[i].Profile.AvatarUrl;
-            tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            if (listOfPeople[i].Profile.Locations != null && listOfPeople[i].Profile.Locations.Count > 0)
+            {
+                tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            }
             if (listOfPeople[i].PlayFabId == playerID)
             {
                 tempPerson.isLocalPerson = true;
@@ -872,7 +886,10 @@ public class PlayFabCustomController : MonoBehaviour
             tempPerson.position = listOfPeople[i].Position;
             tempPerson.statValue = listOfPeople[i].StatValue;
             tempPerson.avatarLocation = listOfPeople[i].Profile.AvatarUrl;
-            tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            if (listOfPeople[i].Profile.Locations != null && listOfPeople[i].Profile.Locations.Count > 0)
+            {
+                tempPerson.countryCode = listOfPeople[i].Profile.Locations[0].CountryCode.ToString();
+            }
             if (listOfPeople[i].PlayFabId == playerID)
             {
                 Debug.Log("found player in top 50: "+ i);
@@ -1153,7 +1170,7 @@ public class PlayFabCustomController : MonoBehaviour
                 userSettings.SetPlayerTotalLoses(int.Parse(value));
                 break;
             case "playerTotalTimeInGame":
-                CustomTimeController.instance.SetInGameTimeFromPlayfab(float.Parse(value));
+                CustomTimeController.instance.SetInGameTimeFromPlayfab(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "piggyCoins":
                 PiggyBankController.instance.SetCoins(int.Parse(value));
@@ -1286,7 +1303,6 @@ public class PlayFabCustomController : MonoBehaviour
             if (d.DownloadResult.error == null)
             {
                 setUpImage(d.DownloadResult.texture);
-                Destroy(d.DownloadResult.texture);
             }
         };
         DownloadRequest r = new DownloadRequest()
@@ -1459,6 +1475,7 @@ public class PlayFabCustomController : MonoBehaviour
     private void ComparePreviousData()
     {
         Debug.Log("ComparePreviousData");
+        compareTasksCompleted = 0;
         GetPlayerDataForCompaing(settingsFromFacebook);
         GetUserInventoryForComparing();
     }
@@ -1668,6 +1685,7 @@ public class PlayFabCustomController : MonoBehaviour
         {
             Debug.Log("Got error retrieving user data:");
             Debug.Log(error.ErrorMessage);
+            logInProcessErrorEvent.Invoke();
         });
     }
 
@@ -1703,7 +1721,7 @@ public class PlayFabCustomController : MonoBehaviour
                 tempSettingsSo.SetPlayerTotalLoses(int.Parse(value));
                 break;
             case "playerTotalTimeInGame":
-                tempSettingsSo.SetPlayerTimeInGame(float.Parse(value));
+                tempSettingsSo.SetPlayerTimeInGame(float.Parse(value, System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "piggyCoins":
                 tempPiggyCoins = int.Parse(value);

@@ -58,11 +58,14 @@ public class EnemySettingsSO : ScriptableObject
         Debug.Log("flagName: " + flagName);
         Debug.Log("-------------------");
 
-        // gameMaster is set only above 300 wins and is never cleared here, so a reused asset keeps
-        // an earlier true.
-        if (totalWins > 300)
+        // Same rule as the user's asset: 300 wins or more, and a reused asset is cleared below that.
+        if (totalWins >= 300)
         {
             gameMaster = true;
+        }
+        else
+        {
+            gameMaster = false;
         }
     }
 }
@@ -420,7 +423,7 @@ public class UserSettingsSO : ScriptableObject
         totalCoinsCollected = 0;
         playerLocation = string.Empty;
         flag = null;
-        playerLocation = string.Empty;
+        playerSurname = string.Empty;
         currentLevel =1;
         currentXP =0;
         gameMaster = false;

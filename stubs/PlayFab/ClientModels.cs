@@ -48,6 +48,13 @@ namespace PlayFab.ClientModels
         public bool? CreateAccount;
     }
 
+    public class LinkCustomIDRequest
+    {
+        public string CustomId;
+    }
+
+    public class LinkCustomIDResult { }
+
     public class LoginWithAndroidDeviceIDRequest
     {
         public string TitleId;
@@ -260,6 +267,12 @@ namespace PlayFab.ClientModels
     {
         public string PlayFabId;
         public UserTitleInfo TitleInfo;
+        public UserCustomIdInfo CustomIdInfo;
+    }
+
+    public class UserCustomIdInfo
+    {
+        public string CustomId;
     }
 
     public class UserTitleInfo

@@ -1,6 +1,9 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 using static Scripts;
 
@@ -24,6 +27,15 @@ public class AccountTests
 
     static JsonNode Account(PlayerRun run, string key, string value) { return run.Accounts().First(a => (string)a[key] == value); }
 
+    /// <summary>The device keeps no password, only a random id linked to the account for the next launch.</summary>
+    static void AssertLogInKeptWithoutPassword(PlayerRun run, string email)
+    {
+        Assert.DoesNotContain("secret1", File.ReadAllText(Path.Combine(run.data, "prefs.json")));
+        string loginID = (string)run.Prefs()["string"]["userLoginID"];
+        Assert.Matches("^[0-9a-f]{32}$", loginID);
+        Assert.Equal(loginID, (string)Account(run, "email", email)["customId"]);
+    }
+
     [Fact]
     public void EmailSignUpMakesAnAccountAndLogsIn()
     {
@@ -35,7 +47,7 @@ public class AccountTests
         JsonNode prefs = run.Prefs()["string"];
         Assert.Equal("LoggedInViaMail", (string)prefs["LoggedInViaMail"]);
         Assert.Equal("ivan@mail.com", (string)prefs["userEmail"]);
-        Assert.Equal("secret1", (string)prefs["userPassword"]);
+        AssertLogInKeptWithoutPassword(run, "ivan@mail.com");
         Assert.Equal("Ivan", (string)prefs["userNickname"]);
         Assert.Null(prefs["customPlayerID"]);
         Assert.Equal("Ivan", (string)Account(run, "email", "ivan@mail.com")["displayName"]);
@@ -52,6 +64,7 @@ public class AccountTests
         string output = run.Run(Options("EmailSignInButton") + LogIn + "wait 5\nshow\nquit\n");
         Assert.Contains("Log In Successful", output);
         Assert.Contains("TopBar/CoinsAmount: 4321", Shows(output)[0]);
+        AssertLogInKeptWithoutPassword(run, "ivan@mail.com");
         string next = run.Run("wait 10\nshow\ntap ContinueButton\nwait 3\nshow\nquit\n");
         string[] shows = Shows(next);
         Assert.Contains("Log In Successful", next);
@@ -59,6 +72,13 @@ public class AccountTests
         Assert.Contains("TopBar/CoinsAmount: 4321", shows[1]);
         Assert.Single(run.Accounts());
         Assert.DoesNotContain("Exception:", output + next);
+
+        // A second device keeps the id the account already has, and its next launch logs in too.
+        var second = new PlayerRun(run.server);
+        second.Run(Options("EmailSignInButton") + LogIn + "wait 5\nquit\n");
+        AssertLogInKeptWithoutPassword(second, "ivan@mail.com");
+        Assert.Equal((string)run.Prefs()["string"]["userLoginID"], (string)second.Prefs()["string"]["userLoginID"]);
+        Assert.Contains("TopBar/CoinsAmount: 4321", Shows(second.Run("wait 10\ntap ContinueButton\nwait 3\nshow\nquit\n"))[0]);
     }
 
     [Fact]
@@ -138,6 +158,9 @@ public class AccountTests
         Assert.Contains("TopBar/CoinsAmount: 1000", shows[1]);
         Assert.NotNull(run.Prefs()["string"]["customPlayerID"]);
         Assert.Null(run.Prefs()["string"]["LoggedInViaMail"]);
+        // The password an earlier launch kept is dropped at its log-in, and the log-out drops the linked id.
+        Assert.Null(run.Prefs()["string"]["userPassword"]);
+        Assert.Null(run.Prefs()["string"]["userLoginID"]);
         Assert.Equal(2, run.Accounts().Count);
         Assert.DoesNotContain("Exception:", output);
     }
@@ -170,5 +193,52 @@ public class AccountTests
         Assert.DoesNotContain("Repeated calls rejected", output);
         Assert.Single(run.Accounts());
         Assert.DoesNotContain("Exception:", output);
+    }
+
+    /// <summary>The cloud's time in game, written with a dot, is read back on a device whose culture uses a decimal comma.</summary>
+    [Fact]
+    public void CloudTimeInGameIsReadUnderADecimalCommaCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var objects = new[] { new GameObject("CustomTimeController"), new GameObject("PlayFabCustomController") };
+        foreach (GameObject o in objects) o.SetActive(false);
+        CustomTimeController.instance = objects[0].AddComponent<CustomTimeController>();
+        PlayFabCustomController playFab = objects[1].AddComponent<PlayFabCustomController>();
+        UserSettingsSO cloud = ScriptableObject.CreateInstance<UserSettingsSO>();
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+            Invoke(playFab, "ReturnedData", "playerTotalTimeInGame", "7265.5");
+            Invoke(playFab, "ReturnedDataForComparing", "playerTotalTimeInGame", "7265.5", cloud);
+            Assert.Equal(7265.5f, CustomTimeController.instance.GetTimeInGame());
+            Assert.Equal(7265.5f, cloud.GetPlayerTotalTimeInGame());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            CustomTimeController.instance = null;
+            foreach (GameObject o in objects) UnityEngine.Object.DestroyImmediate(o);
+        }
+    }
+
+    static void Invoke(object target, string method, params object[] args)
+    {
+        target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+    }
+
+    /// <summary>An opponent's profile is a master from 300 wins, as the user's own, and the asset reused for a
+    /// weaker opponent is no longer one.</summary>
+    [Fact]
+    public void OpponentProfileIsAMasterFromThreeHundredWins()
+    {
+        UserSettingsSO user = ScriptableObject.CreateInstance<UserSettingsSO>();
+        EnemySettingsSO enemy = ScriptableObject.CreateInstance<EnemySettingsSO>();
+        foreach (int wins in new[] { 300, 12, 301, 299 })
+        {
+            user.SetPlayerTotalWins(wins);
+            enemy.Initialize(user);
+            Assert.Equal(user.IsMasterPlayer(), enemy.IsMasterPlayer());
+            Assert.Equal(wins >= 300, enemy.IsMasterPlayer());
+        }
     }
 }
