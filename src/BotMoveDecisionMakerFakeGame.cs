@@ -576,10 +576,9 @@ public class BotMoveDecisionMakerFakeGame : MonoBehaviour
     {
         List<Transform> attackList = new List<Transform>();
         int leftMostCardIndex = 0;
-        // Card 0 seeds the minimum even when it is a trump, so the hand must not be empty. The
-        // caller checks the child count.
-        int leftMostCardValue = currentBotHand.GetCard(0).value;
-        for (int i = 1; i < currentBotHand.GetCardCount(); i++)
+        // Only non-trumps set the minimum, so a trump that comes first does not lead.
+        int leftMostCardValue = int.MaxValue;
+        for (int i = 0; i < currentBotHand.GetCardCount(); i++)
         {
             if (currentBotHand.GetCard(i).value < leftMostCardValue && currentBotHand.GetCard(i).suit != CardControllerScript.adutSuit)
             {
@@ -596,7 +595,7 @@ public class BotMoveDecisionMakerFakeGame : MonoBehaviour
                 numberOfLeftMost++;
             }
         }
-        // If no non-trump has the seeded value, card 0 leads on its own, trump or not.
+        // A hand of trumps only leads with card 0 on its own.
         if (numberOfLeftMost == 0)
         {
             attackList.Add(botHandHolder.transform.GetChild(0));
