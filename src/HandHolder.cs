@@ -65,7 +65,7 @@ public class HandHolder : MonoBehaviour
 		}
 		// Runs on every reparenting into this hand, so playable marks are recalculated 0.5 s after
 		// each change.
-		Invoke ("EnableCardsEffect", 0.5f);
+		Invoke ("RefreshCardsEffect", 0.5f);
 		}
 
 	public void EnableCardsEffect(){
@@ -121,7 +121,9 @@ public class HandHolder : MonoBehaviour
 			activePlayerMark.SetActive(!cardEffectsEnabled);
 		}
 
-		EnableCardsEffect ();
+		if(!cardEfectsSet || cardEffectsEnabled){
+			EnableCardsEffect ();
+		}
 	}
 	
 	// Update is called once per frame
