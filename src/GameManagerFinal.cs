@@ -113,7 +113,7 @@ public class GameManagerFinal : MonoBehaviour
     bool CheckForGameOver()
     {
         bool gameOver = false;
-        if (mainDeck.ReturnNumberOfUsedCards() != mainDeck.ReturnDeckSize())  // if deck is done, cannot win
+        if (mainDeck.ReturnNumberOfUsedCards() == mainDeck.ReturnDeckSize())  // a hand left empty wins only once the deck is done
         {
             if (player1Manager.myHand.GetCardCount() == 0)
             {
