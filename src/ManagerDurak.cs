@@ -271,6 +271,9 @@ public class ManagerDurak : MonoBehaviour
                 // so any value seen this round is allowed.
                 DumpCard(player, suit, value);
 
+                lastUsedCard = new Card(value, suit);
+                usedCardsInAttack.AddCard(lastUsedCard);
+
                 // After a take, the attacker keeps the turn and each added card goes straight
                 // through the take check, which may end the round. Otherwise the defender answers.
                 if (multitakeAllowed)
@@ -291,12 +294,6 @@ public class ManagerDurak : MonoBehaviour
                     RefreshActivePlayer();
 
                 }
-
-
-
-
-                lastUsedCard = new Card(value, suit);
-                usedCardsInAttack.AddCard(lastUsedCard);
             }
             else
             {
