@@ -496,6 +496,7 @@ public class SinglePlayerCardController : MonoBehaviour
         }
         else
         {
+            unselectLastCard = false;
             DropCards(name);
 
             for (int i = 0; i < selectedCards.Count; i++)
@@ -512,7 +513,8 @@ public class SinglePlayerCardController : MonoBehaviour
 
     /// <summary>
     /// Attacker: all selected cards share one value, and once the table has cards, that value must
-    /// already be on it. Defender: exactly one card, a non-empty table, and talon approval.
+    /// already be on it; they must be released over the table. Defender: exactly one card, a
+    /// non-empty table, and talon approval.
     /// </summary>
     private bool CheckIfDragSuccessful(string name)
     {
@@ -522,8 +524,9 @@ public class SinglePlayerCardController : MonoBehaviour
             bool valueIsSame = CardsAreSameValue();
             bool cardIsLess = CardsAreLessThenDefender();
             bool usedCardsBefore = UsedCardsBefore();
+            bool droppedOnTalon = name == "TalonCollider";
 
-            return valueIsSame && cardIsLess && usedCardsBefore;
+            return valueIsSame && cardIsLess && usedCardsBefore && droppedOnTalon;
         }
         else
         {
