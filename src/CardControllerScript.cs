@@ -343,7 +343,8 @@ public class CardControllerScript : MonoBehaviour
                 else
                 {
                     Debug.Log("skinuo sliku protivnika");
-                    enemySprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(.5f, .5f));
+                    Texture2D texture = www.texture;
+                    enemySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(.5f, .5f));
                 }
             }
         }
@@ -931,6 +932,7 @@ public class CardControllerScript : MonoBehaviour
         }
         else
         {
+            unselectLastCard = false;
             if (selectedCards.Count == 1)
             {
                 if (SoundManager.instance != null)

@@ -404,6 +404,7 @@ public class MatchControllFakeGame : MonoBehaviour
         }
         else
         {
+            unselectLastCard = false;
             if (selectedCards.Count == 1)
             {
                 if (SoundManager.instance != null)
