@@ -166,7 +166,7 @@ public class DurakFakeGameManager : MonoBehaviour
                     }
                     else
                     {
-                        // Every failed draw sets the flag and schedules its own game-over check.
+                        // Every failed draw sets the flag; the game-over check runs once, after the last.
                         Debug.Log("no more cards");
                         noMoreCards = true;
                         CheckGameOver();
@@ -296,6 +296,7 @@ public class DurakFakeGameManager : MonoBehaviour
 
     void CheckGameOver()
     {
+        CancelInvoke("ReallyCheckGameOver");
         Invoke("ReallyCheckGameOver", 0.5f);
     }
 

@@ -514,7 +514,7 @@ public class ManagerDurakImproved : MonoBehaviour
 
     private void CheckGameOver()
     {
-        
+        CancelInvoke("ReallyCheckGameOver");
         Invoke("ReallyCheckGameOver", 0.5f);
     }
 
