@@ -161,7 +161,6 @@ public class Deck{
 	
 
 	public bool hasJokers() {
-		// True only when the deck holds exactly 54 cards.
-		return (deck.Count == 54);
+		return deck.Exists(c => c.suit == Card.JOKER);
 	}
 }

@@ -121,8 +121,9 @@ public class SetPlayersFakeGame : MonoBehaviour
                 Debug.Log("skinuo sliku protivnika: " + url);
                 // The sprite uses the whole texture with a centered pivot. Each Create call builds
                 // a separate sprite.
-                enemyAvatarImage.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
-                botSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                Texture2D texture = www.texture;
+                enemyAvatarImage.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                botSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             }
         }
 

@@ -194,7 +194,7 @@ public class TalonControllerFakeGame : MonoBehaviour
     {
         // The defender takes the whole talon. Every card goes into the hand of whoever clicked
         // take, hands are refilled, and both take flags are cleared.
-        if (MatchControllFakeGame.enemyClickedOnTake && transform.childCount > 2)
+        if (MatchControllFakeGame.enemyClickedOnTake && ReturnNumberOfGroups() > 2)
         {
             Debug.Log("BotTookALotOfCards");
             BotMessagesFakeGame.instance.BotTookALotOfCards();
