@@ -208,6 +208,10 @@ public class BotMatchTests
         var lead = MiniTable.BotMove(true, m => m.Hand(m.enemy, (10, Diamonds), (8, Clubs), (8, Spades), (12, Spades), (6, Hearts)));
         Assert.Equal(new[] { "8 of Clubs", "8 of Spades" }, lead.Talon());
 
+        // Sorted by value, a low trump comes first; the bot still leads its lowest other card.
+        var trumpFirst = MiniTable.BotMove(true, m => m.Hand(m.enemy, (6, Hearts), (8, Spades), (9, Clubs), (12, Spades)));
+        Assert.Equal(new[] { "8 of Spades" }, trumpFirst.Talon());
+
         var suit = MiniTable.BotMove(false, m => { m.Slot((9, Spades)); m.Hand(m.enemy, (7, Diamonds), (11, Clubs), (10, Spades), (13, Spades), (7, Hearts)); });
         Assert.Equal(new[] { "9 of Spades+10 of Spades" }, suit.Talon());
 
@@ -225,7 +229,43 @@ public class BotMatchTests
         var add = MiniTable.BotMove(true, m => { m.Slot((8, Spades), (10, Spades)); m.Slot((8, Diamonds), (11, Diamonds)); m.Hand(m.enemy, (8, Clubs), (13, Diamonds)); });
         Assert.Equal(new[] { "8 of Spades+10 of Spades", "8 of Diamonds+Jack of Diamonds", "8 of Clubs" }, add.Talon());
 
-        foreach (MiniTable m in new[] { lead, suit, trump, both, take, add }) Assert.DoesNotContain("Exception:", m.log.ToString());
+        foreach (MiniTable m in new[] { lead, trumpFirst, suit, trump, both, take, add }) Assert.DoesNotContain("Exception:", m.log.ToString());
+    }
+
+    [Fact]
+    public void ACardDrawnInTheBotsTurnLeavesThePlayersHandMarkedOutOfTurn()
+    {
+        // The bot's turn turns the player's playable marks off and shows the mark; a card coming in meanwhile keeps it so.
+        var t = new MiniTable(Hearts, m => m.Hand(m.player, (6, Clubs), (9, Spades)));
+        TextWriter console = Console.Out;
+        Console.SetOut(t.log);
+        try
+        {
+            GameplayTimeController.instance.EnemyStartedTurn();
+            t.Hand(t.player, (7, Clubs));
+            for (int i = 0; i < 30; i++) EngineLoop.Frame(1f / 30);
+        }
+        finally { Console.SetOut(console); }
+        Assert.True(t.player.activePlayerMark.activeSelf);
+        Assert.DoesNotContain("Exception:", t.log.ToString());
+    }
+
+    [Fact]
+    public void AFailedDragKeepsTheSelectionAfterAnEarlierDragPlayedACard()
+    {
+        // The player beats the 9 of spades by dragging its 10 there, then the table comes back to its hand.
+        var t = new MiniTable(Hearts, m => { m.Slot((9, Spades)); m.Hand(m.player, (10, Spades), (7, Diamonds)); });
+        t.match.isPlayerAttacking = false;
+        Transform ten = t.player.transform.GetChild(0);
+        t.Input(ten);
+        t.Input(ten, "StartDragingCards", "CardDraged");
+        Transform slot = t.talon.transform.GetChild(0);
+        while (slot.childCount > 0) slot.GetChild(0).SetParent(t.player.transform);
+        // Selected by a tap and dragged onto the now empty table, the 10 is refused and stays selected.
+        t.Input(ten, "CardClicked");
+        t.Input(ten, "StartDragingCards", "CardDraged");
+        Assert.True(ten.GetComponent<CardInstanceHolder>().IsSelected());
+        Assert.DoesNotContain("Exception:", t.log.ToString());
     }
 
     /// <summary>A match table built in the test process: the talon's slots, both hands, the match and the bot
@@ -285,6 +325,9 @@ public class BotMatchTests
             match.buttonPass = Obj("PassButton");
             match.buttonTake = Obj("TakeButton");
             match.buttonGive = Obj("GiveButton");
+            match.dragingHandHolder = Obj("DragingHandHolder").AddComponent<DragingHandHolder>();
+            match.dragingHandHolder.HudCamera = Obj("HudCamera").AddComponent<Camera>();
+            match.dragingHandHolder.centerPoint = Obj("CenterPoint").transform;
             bot = Obj("BotMoveDecisionMakerFakeGame").AddComponent<BotMoveDecisionMakerFakeGame>();
             bot.talonController = talon;
             bot.botHandHolder = enemy;
@@ -314,6 +357,8 @@ public class BotMatchTests
             HandHolder hand = Obj(name).AddComponent<HandHolder>();
             hand.isPlayerHand = false;
             hand.activePlayerMark = Obj("Mark");
+            var curve = hand.bezier = Obj("Curve").AddComponent<Assets.Scripts.BezierCurvedParticlesFlow.ParticlesAnimatedBezierFlowController>();
+            curve.startPoint = curve.startHandle = curve.endHandle = curve.endPoint = curve.transform;
             return hand;
         }
 
@@ -342,6 +387,23 @@ public class BotMatchTests
         {
             return Enumerable.Range(0, talon.transform.childCount).Select(i => talon.transform.GetChild(i)).Where(s => s.gameObject.activeSelf)
                 .Select(s => string.Join("+", Enumerable.Range(0, s.childCount).Select(j => s.GetChild(j).GetComponent<CardInstanceHolder>().ReturnCard().toString()))).ToArray();
+        }
+
+        /// <summary>The match's handling of a press on the card: a tap (CardClicked) or a drag started and released
+        /// over the talon (StartDragingCards, CardDraged).</summary>
+        public void Input(Transform card, params string[] steps)
+        {
+            typeof(MatchControllFakeGame).GetField("currentCard", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(match, card);
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                if (steps.Length == 0) EngineLoop.Frame(1f / 30);
+                foreach (string step in steps)
+                    typeof(MatchControllFakeGame).GetMethod(step, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(match, step == "CardDraged" ? new object[] { "TalonCollider" } : new object[0]);
+            }
+            finally { Console.SetOut(console); }
         }
 
         /// <summary>Whether the match lets the player's selected hand cards (by index) go to the talon with a tap on it.</summary>

@@ -1,7 +1,11 @@
+using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using UnityEngine;
 using Xunit;
 using static Scripts;
 
@@ -18,7 +22,8 @@ public class PrototypeTests
     public void TwoSeatGameDealsPlaysTakesGivesAndRefillsForBothSeats()
     {
         string output = new PlayerRun().Run(string.Join("\n",
-            "wait 5", "tap CardInstance9ofClubs", "drag CardInstance9ofClubs TalonCollider", "wait 1",
+            "wait 5", "drag CardInstance9ofClubs CardInstanceQueenofClubs", "wait 1",
+            "tap CardInstance9ofClubs", "drag CardInstance9ofClubs TalonCollider", "wait 1",
             "tap CardInstance10ofHearts", "tap CardInstance10ofHearts", "drag CardInstance10ofClubs TalonCollider", "wait 1",
             "tap SinglePlayerCardControllerPlayer1/ButtonPass", "wait 5",
             "drag CardInstance10ofHearts TalonCollider", "wait 1", "tap SinglePlayerCardControllerPlayer1/ButtonTake", "wait 1",
@@ -26,6 +31,8 @@ public class PrototypeTests
             "drag CardInstanceJackofClubs TalonCollider", "wait 1", "drag CardInstanceQueenofClubs TalonCollider", "wait 1",
             "tap SinglePlayerCardControllerPlayer2/ButtonPass", "wait 5", "show", "quit"), 6);
         Clean(output);
+        // Released over its own hand, the attacking card goes back; released over the table, it is played.
+        Assert.Contains("CardDragedTo CardInstanceQueenofClubs\nkarte su iste\ntalon je prazan\nReturnCardsToHand", output);
         Assert.Contains("spustio kartu: CardInstance10ofClubs na poz: Slot0", output);
         Assert.Contains("SinglePlayerEnemyClickedTake", output);
         Assert.Contains("SinglePlayerEnemyClickedGive", output);
@@ -118,5 +125,110 @@ public class PrototypeTests
         Assert.Contains("ManagerCards/ButtonPass/Label: Pass", hostLog);
         Assert.Contains("napadac nece vise da baca karte, daj karte defenderu", hostLog);
         Assert.Contains("UserClickedOnCard: 1\nlast card was: 7 of Spades", hostLog);
+    }
+
+    /// <summary>Builds a scene in the test process, runs its first frame, then plays; returns what it printed.</summary>
+    static string RunHere(Action build, Action play)
+    {
+        var log = new StringWriter();
+        TextWriter console = Console.Out;
+        Func<int, bool> builder = EngineLoop.sceneBuilder;
+        Console.SetOut(log);
+        try
+        {
+            EngineLoop.sceneBuilder = i => { build(); return true; };
+            EngineLoop.LoadSceneNow(91);
+            EngineLoop.Frame(1f / 30);
+            play();
+        }
+        finally { Console.SetOut(console); EngineLoop.sceneBuilder = builder; }
+        return log.ToString();
+    }
+
+    static void SetField(object o, string name, object value)
+    {
+        o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+    }
+
+    static PlayerManagerFinal HotSeatSeat(string name)
+    {
+        PlayerManagerFinal seat = new GameObject(name).AddComponent<PlayerManagerFinal>();
+        seat.myTurnObject = new GameObject("MyTurnMark");
+        seat.amIAttackingObject = new GameObject("AttackingMark");
+        seat.playerControlls = new GameObject("PlayerControlls");
+        seat.buttonPass = new GameObject("ButtonPass");
+        seat.buttonTake = new GameObject("ButtonTake");
+        seat.buttonGive = new GameObject("ButtonGive");
+        return seat;
+    }
+
+    [Fact]
+    public void HotSeatGameEndsOnAnEmptyHandOnlyOnceTheDeckIsDone()
+    {
+        GameManagerFinal manager = null;
+        PlayerManagerFinal one = null, two = null;
+        bool twoAnswers = false, twoKeepsTheTurn = false;
+        RunHere(() =>
+        {
+            manager = new GameObject("GameManagerFinal").AddComponent<GameManagerFinal>();
+            new GameObject("TalonControllerFinal").AddComponent<TalonControllerFinal>();
+            manager.player1Object = (one = HotSeatSeat("PlayerOne")).gameObject;
+            manager.player2Object = (two = HotSeatSeat("PlayerTwo")).gameObject;
+        }, () =>
+        {
+            // PlayerOne attacks with its last card while the deck still holds cards: the defender answers.
+            one.myHand = new Hand();
+            manager.PlayerDropedAttackingCards();
+            twoAnswers = two.isMyTurn;
+            // With the deck done, PlayerTwo beats it with its last card: the game is over and the turn stays.
+            Deck deck = (Deck)typeof(GameManagerFinal).GetField("mainDeck", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(manager);
+            while (deck.CardsLeft() > 0) deck.DealCard();
+            two.myHand = new Hand();
+            manager.PlayerDropedDefendingCard();
+            twoKeepsTheTurn = two.isMyTurn && !one.isMyTurn;
+        });
+        Assert.True(twoAnswers);
+        Assert.True(twoKeepsTheTurn);
+    }
+
+    static Hand Cards(params (int value, int suit)[] cards)
+    {
+        var hand = new Hand();
+        foreach (var c in cards) hand.AddCard(new Card(c.value, c.suit));
+        return hand;
+    }
+
+    [Fact]
+    public void OldNetworkGameTakeThatEndsTheRoundLeavesNoValueForTheNextAttack()
+    {
+        ManagerDurak manager = null;
+        GameObject client = null;
+        string output = RunHere(() =>
+        {
+            manager = new GameObject("ManagerDurak").AddComponent<ManagerDurak>();
+            new GameObject("ServerPlayer").AddComponent<PlayerControllerInstance>();
+            client = new GameObject("ClientPlayer");
+            client.AddComponent<PlayerControllerInstance>();
+        }, () =>
+        {
+            client.name = "ClientPlayer";
+            SetField(manager, "adutSuit", Card.HEARTS);
+            SetField(manager, "handPlayerOne", Cards((7, Card.CLUBS), (7, Card.HEARTS), (9, Card.DIAMONDS), (10, Card.DIAMONDS)));
+            SetField(manager, "handPlayerTwo", Cards((11, Card.DIAMONDS), (12, Card.CLUBS), (13, Card.CLUBS), (8, Card.HEARTS), (9, Card.HEARTS), (10, Card.HEARTS)));
+            // Unshuffled, so the host's refill is the 6 to 9 of spades.
+            SetField(manager, "mainDeck", new Deck(6, false, true));
+            // The host attacks with a 7, the client takes, the host adds its other 7 and the table goes to the client.
+            manager.UserClickedOnCard(0, Card.CLUBS, 7);
+            manager.ButtonTakeClicked();
+            manager.UserClickedOnCard(0, Card.HEARTS, 7);
+            // The next round: the 10 of diamonds is beaten, and the host's new 7 of spades has no value on the table.
+            manager.UserClickedOnCard(0, Card.DIAMONDS, 10);
+            manager.UserClickedOnCard(1, Card.DIAMONDS, 11);
+            manager.UserClickedOnCard(0, Card.SPADES, 7);
+        });
+        Assert.Contains("napadac nema vise mogucnosti, daj karte defenderu", output);
+        Assert.Contains("napadac nema vise mogucnosti, odbaci karte", output);
+        Assert.Equal(1, Count(output, "user attacked with this value before"));
+        Assert.DoesNotContain("Exception:", output);
     }
 }
