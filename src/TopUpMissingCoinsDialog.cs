@@ -62,7 +62,8 @@ public class TopUpMissingCoinsDialog : MonoBehaviour {
         Debug.Log("diff: " + difference);
 
         // Starts at 1 and stops before the last index, so neither pack 0 nor the last pack is ever
-        // chosen here. If no pack qualifies, firstInapp keeps its earlier value.
+        // chosen here. If no pack qualifies, the two largest packs are offered.
+        firstInapp = coinsInApps.Length - 2;
         for (int i = 1; i < coinsInApps.Length - 1; i++) {
             if (coinsInApps[i].GetAmount() > difference) {
                 firstInapp = i;

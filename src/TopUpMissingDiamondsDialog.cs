@@ -46,10 +46,11 @@ public class TopUpMissingDiamondsDialog : MonoBehaviour {
 	void SetInapps() {
 
 		int difference = balanceNeeded - Constants.currentDiamondsAmount;
-        // Keeps the last index from 1 to Length - 3 whose amount is below the difference. If none
-        // is below it, firstInapp keeps its earlier value.
+        // Keeps the last index from 1 to Length - 3 whose previous pack is below the difference, so
+        // the first slot is the smallest pack that covers it (at most Length - 3), or pack 0.
+        firstInapp = 0;
         for (int i = 1; i < diamondsInApps.Length - 2; i++) {
-            if (difference > diamondsInApps[i].GetAmount()) {
+            if (difference > diamondsInApps[i - 1].GetAmount()) {
                 firstInapp = i;
             }
         }

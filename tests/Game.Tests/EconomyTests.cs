@@ -23,7 +23,7 @@ public class EconomyTests
         Assert.Contains("TopBar/DiamondsAmount: 240", shows[0]);
         AssertBalance(run, 10000, 240);
         Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/Subtitle: You need 500 diamonds.", shows[1]);
-        Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/FirstPack/Amount: 215", shows[1]);
+        Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/FirstPack/Amount: 550", shows[1]);
         Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/SecondPack/Amount: 1150", shows[1]);
         Assert.DoesNotContain("Exception:", output);
     }
@@ -49,6 +49,7 @@ public class EconomyTests
         PlayerRun run = PlayerRun.GuestLoggedInOnce();
         run.EditAccount(a => a["currencies"]["DI"] = 2);
         string output = run.Run(GuestLogin + "tap RoomButton5\nwait 1\ntap PlayButton\nwait 1\nshow\ntap MoreOptionsButton\nwait 1\nshow\n" +
+            "tap CoinsPack4\nwait 1\nshow\ntap CloseButton\nwait 1\n" +
             "tap CloseButton\nwait 1\ntap CloseButton\nwait 1\ntap RoomButton6\nwait 1\ntap PlayButton\nwait 1\nshow\n" +
             "tap CloseButton\nwait 1\ntap CloseButton\nwait 1\ntap RoomButton1\nwait 1\ntap PlayButton\nwait 3\nshow\nquit\n");
         string[] shows = Shows(output);
@@ -56,12 +57,14 @@ public class EconomyTests
         Assert.Contains("TopUpMissingCoinsDialog/Holder/Content/FirstPack/Amount: 7500", shows[0]);
         Assert.Contains("TopUpMissingCoinsDialog/Holder/Content/SecondPack/Amount: 18000", shows[0]);
         Assert.Contains("ShopDialog/Holder/Content/CoinsSection/Packs/CoinsPack0/Amount: 1500", shows[1]);
-        Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/Subtitle: You need 5 diamonds.", shows[2]);
-        Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/FirstPack/Amount: 10", shows[2]);
+        // 498 diamonds short, then 3: each time the first pack is the smallest that covers the shortfall.
+        Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/FirstPack/Amount: 550", shows[2]);
+        Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/Subtitle: You need 5 diamonds.", shows[3]);
+        Assert.Contains("TopUpMissingDiamondsDialog/Holder/Content/FirstPack/Amount: 10", shows[3]);
         Assert.Contains("Android: LogSpentCurrency(coins, enterRoom, 250)", output);
         Assert.Contains("idi u drugu scenu", output);
-        Assert.DoesNotContain("LobbyCanvas", shows[3]);
-        Assert.Contains("Finding an opponent", shows[3]);
+        Assert.DoesNotContain("LobbyCanvas", shows[4]);
+        Assert.Contains("Finding an opponent", shows[4]);
         AssertBalance(run, 750, 2);
         Assert.DoesNotContain("Exception:", output);
     }
