@@ -31,6 +31,14 @@ public class DailyQuestBonusController : MonoBehaviour {
         }
     }
 
+    void OnDestroy(){
+        if(CustomTimeController.instance != null) {
+            CustomTimeController.instance.TimeFetchedFromInternet.RemoveListener(TimeFetchedFromInternet);
+            CustomTimeController.instance.ConnectedToInternet.RemoveListener(ConnectedToInternet);
+            CustomTimeController.instance.DisconnectedFromInternet.RemoveListener(DisconnectedFromInternet);
+        }
+    }
+
     private void SetListenersLater(){
         if(CustomTimeController.instance != null && listenersSet == false) {
             listenersSet = true;
@@ -64,8 +72,10 @@ public class DailyQuestBonusController : MonoBehaviour {
 
     private void CheckQuests(){
         int activeQuests = PlayerPrefs.GetInt("activeQuests", 0);
-        // Three active quests is the limit. Nothing is added and the timer is left alone.
+        // Three active quests is the limit. Nothing is added and the timer is left alone, but the
+        // bonus is shown, since quests are active.
         if(activeQuests == 3){
+            bonusObject.SetActive(true);
             return;
         } else {
             if(PlayerPrefs.HasKey(prefsKey)){

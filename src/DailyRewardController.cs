@@ -42,6 +42,14 @@ public class DailyRewardController : MonoBehaviour {
         }
     }
 
+    void OnDisable(){
+        if(CustomTimeController.instance != null) {
+            CustomTimeController.instance.TimeFetchedFromInternet.RemoveListener(TimeFetchedFromInternet);
+            CustomTimeController.instance.ConnectedToInternet.RemoveListener(ConnectedToInternet);
+            CustomTimeController.instance.DisconnectedFromInternet.RemoveListener(DisconnectedFromInternet);
+        }
+    }
+
     private void SetListenersLater(){
         if(CustomTimeController.instance != null && listenersSet == false) {
             listenersSet = true;

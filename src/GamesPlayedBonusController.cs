@@ -199,8 +199,19 @@ public class GamesPlayedBonusController : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Removes the listeners too, so re-enabling the component registers them again and checks
+    /// the time, which restarts the timer cancelled here.
+    /// </summary>
     void OnDisable()
     {
+        listenersSet = false;
+        if (CustomTimeController.instance != null)
+        {
+            CustomTimeController.instance.TimeFetchedFromInternet.RemoveListener(TimeFetchedFromInternet);
+            CustomTimeController.instance.ConnectedToInternet.RemoveListener(ConnectedToInternet);
+            CustomTimeController.instance.DisconnectedFromInternet.RemoveListener(DisconnectedFromInternet);
+        }
         CancelInvoke("CheckBonus");
     }
 

@@ -89,8 +89,14 @@ public class HoursBonusController : MonoBehaviour
 
     void OnDisable()
     {
-        // Cleared here, so re-enabling the component registers the listeners again.
+        // Removed and cleared here, so re-enabling the component registers the listeners again.
         listenersSet = false;
+        if (CustomTimeController.instance != null)
+        {
+            CustomTimeController.instance.TimeFetchedFromInternet.RemoveListener(TimeFetchedFromInternet);
+            CustomTimeController.instance.ConnectedToInternet.RemoveListener(ConnectedToInternet);
+            CustomTimeController.instance.DisconnectedFromInternet.RemoveListener(DisconnectedFromInternet);
+        }
         CancelInvoke("CheckBonus");
     }
 

@@ -112,7 +112,9 @@ public class BonusTests
             Assert.True(strings.ContainsKey("specialOfferBanPrefsKey"));
             strings["lastQuestAddedTime"] = Moved(strings["lastQuestAddedTime"], -25);
         });
-        output = run.Run(GuestLogin + "tap DailyQuestButton\nwait 1\nshow\nquit\n");
+        // With three quests the button comes back after the connection does.
+        output = run.Run(GuestLogin + "net off\nwait 8\nnet on\nwait 20\ntap DailyQuestButton\nwait 1\nshow\nquit\n");
+        Assert.Contains("DisconnectedFromInternet", output);
         Assert.DoesNotContain("dodaje novi quest", output);
         Assert.Contains("DailyQuestDialog/Holder/Content/Title: Daily quest", Shows(output)[0]);
         Assert.DoesNotContain("Exception:", output);
@@ -196,6 +198,11 @@ public class BonusTests
             At(4.01);
             hours.SendMessage("CheckBonus");
             Assert.True(HoursBonusController.fourHoursBonusCollectActive && hours.collectObject.activeSelf);
+            // Destroyed while the clock lives on, as by a scene load, the bonus no longer answers it.
+            UnityEngine.Object.DestroyImmediate(bonus);
+            PlayerPrefs.DeleteKey("FourHoursCollectionTime");
+            CustomTimeController.instance.TimeFetchedFromInternet.Invoke();
+            Assert.False(PlayerPrefs.HasKey("FourHoursCollectionTime"));
 
             At(0);
             objects.Add(new GameObject("DailyRewardController"));
@@ -266,6 +273,17 @@ public class BonusTests
             s.Send("wait 3");
             Assert.Equal(coins + 500, run.Coins());
             Assert.Contains("  LobbyCanvas/Screens/MainScreen/GamesPlayedBonusController/Progress: 0/" + (weekend ? 10 : 5), s.Send("show"));
+
+            // Back from the lucky spin's screen the countdown runs on.
+            s.SendScript("tap LuckySpinButton\nwait 1\ntap WatchButton\nwait 4\ntap StopButton\nwait 15\ntap CollectButton\nwait 5\ntap CloseButton\nwait 2");
+            string Countdown() { return s.Send("show").Single(l => l.Contains("GamesPlayedBonusController/Timer/Time:")); }
+            string countdown = Countdown();
+            s.Send("wait 3");
+            Assert.NotEqual(countdown, Countdown());
+            // The lobbies left for the matches no longer answer the clock: one daily check after a reconnect.
+            int from = s.log.Count;
+            s.SendScript("net off\nwait 8\nnet on\nwait 20");
+            Assert.Single(s.log.Skip(from), l => l == "CheckTimeAndTurnBonusOn daily");
             Assert.DoesNotContain("Exception:", s.Output);
         }
     }
