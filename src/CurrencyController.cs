@@ -174,7 +174,9 @@ public class CurrencyController : MonoBehaviour {
     }
 
     public void CoinsEarnedInGame(int amount){
-        PlayFabCustomController.instance.UpdatePlayerStatistics("Durak Weekly Leaderboard", 1, amount);
+        if(PlayFabCustomController.instance != null){
+            PlayFabCustomController.instance.UpdatePlayerStatistics("Durak Weekly Leaderboard", 1, amount);
+        }
     }
 
 

@@ -174,7 +174,10 @@ public class PreGameplayDialog : MonoBehaviour {
     {
 		Debug.Log("enter room");
 
-        CustomEventsController.instance.EnteredRoom(roomToOpen);
+        if (CustomEventsController.instance != null)
+        {
+            CustomEventsController.instance.EnteredRoom(roomToOpen);
+        }
 
 		switch (roomToOpen){
            

@@ -190,7 +190,8 @@ public class WinLoseDialog : MonoBehaviour
                 else
                 {
                     Debug.Log("skinuo sliku protivnika");
-                    enemySprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                    Texture2D texture = www.texture;
+                    enemySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 }
 
             }
@@ -547,7 +548,10 @@ public class WinLoseDialog : MonoBehaviour
             CurrencyController.instance.IncreaseNumberOfCoins(amount);
 
             //DODAJEMO U LEADERBOARD
-            PlayFabCustomController.instance.UpdatePlayerStatistics("Durak Weekly Leaderboard", 1, amount);
+            if (PlayFabCustomController.instance != null)
+            {
+                PlayFabCustomController.instance.UpdatePlayerStatistics("Durak Weekly Leaderboard", 1, amount);
+            }
         }
         if (PiggyBankController.instance)
         {
@@ -777,6 +781,9 @@ public class WinLoseDialog : MonoBehaviour
             // One step per frame, so the duration depends on the frame rate.
             yield return new WaitForEndOfFrame();
         }
+        // The steps can stop short of the payout, e.g. 75 in steps of 10 ends at 70.
+        priceText.text = finalPrice.ToString();
+        RefreshPrizeTextSize();
 
         Debug.Log("zavrshio anim");
 
@@ -882,6 +889,8 @@ public class WinLoseDialog : MonoBehaviour
             }
             yield return new WaitForEndOfFrame();
         }
+        priceText.text = finalPrice.ToString();
+        RefreshPrizeTextSize();
 
         Debug.Log("zavrshio anim");
 
@@ -1024,7 +1033,10 @@ public class WinLoseDialog : MonoBehaviour
             CurrencyController.instance.IncreaseNumberOfCoins(finalPrice);
 
             //DODAJEMO U LEADERBOARD
-            PlayFabCustomController.instance.UpdatePlayerStatistics("Durak Weekly Leaderboard", 1, finalPrice);
+            if (PlayFabCustomController.instance != null)
+            {
+                PlayFabCustomController.instance.UpdatePlayerStatistics("Durak Weekly Leaderboard", 1, finalPrice);
+            }
         }
     }
 

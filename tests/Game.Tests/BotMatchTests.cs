@@ -60,8 +60,8 @@ public class BotMatchTests
             Assert.True(Count(output, "RefillHandsWithCards") >= done.Count(d => d == "pass" || d == "give"));
             Assert.Contains("Celebrate", output);
             Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/WinLetters: You won!", result);
-            // The reward counts up in steps of 10, so 475 is paid and 470 is the last step shown.
-            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/Reward: 470", result);
+            // The reward counts up in steps of 10 and ends at the 475 paid.
+            Assert.Contains("Canvas/WinLose/Panel/WinLoseDialog/Dialog/Reward: 475", result);
             Assert.Contains("OnAddedInGameCurrency: CO balance: 1225", output);
             Assert.Contains("Successfully updated user stats piggy", output);
             Assert.Contains("Android: LogEventOnAppsFlyer(games_won_1)", output);

@@ -22,6 +22,38 @@ public class EconomyClassTests
         Assert.Contains("\"PiggyCoinsAmount\": " + piggy.currentCoinsInPiggy, File.ReadAllText(Path.Combine(EngineLoop.DataFolder, "prefs.json")));
     }
 
+    /// <summary>Without the PlayFab controller (offline play) coins won still reach the balance and the
+    /// piggy bank; only the weekly leaderboard statistic is left out.</summary>
+    [Fact]
+    public void CoinsWonWithoutTheBackendStillPay()
+    {
+        Environment.SetEnvironmentVariable("PLAYER_DATA", PlayerRun.NewFolder("data"));
+        PlayerPrefs.DeleteAll();
+        PlayFabCustomController.instance = null;
+        var managers = new GameObject("Managers");
+        managers.AddComponent<CustomEventsController>();
+        CurrencyController currency = managers.AddComponent<CurrencyController>();
+        currency.userSettings = ScriptableObject.CreateInstance<UserSettingsSO>();
+        PiggyBankController piggy = managers.AddComponent<PiggyBankController>();
+        var dialog = new GameObject("WinLoseDialog");
+        dialog.SetActive(false);
+        dialog.AddComponent<WinLoseDialog>();
+        int coins = Constants.currentCoinsAmount;
+        try
+        {
+            currency.CoinsEarnedInGame(475);
+            dialog.SendMessage("AddCoins", 475);
+            Assert.Equal(coins + 475, Constants.currentCoinsAmount);
+            Assert.True(piggy.currentCoinsInPiggy > 0);
+        }
+        finally
+        {
+            UnityEngine.Object.DestroyImmediate(managers);
+            UnityEngine.Object.DestroyImmediate(dialog);
+            Constants.currentCoinsAmount = coins;
+        }
+    }
+
     [Fact]
     public void XpPastTheLevelsAmountLevelsUpOnceAndCarriesTheRest()
     {
