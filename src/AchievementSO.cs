@@ -57,14 +57,18 @@ public class AchievementSO : ScriptableObject
     }
 
     /// <summary>
-    /// Returns -1 for an inactive quest and clamps progress to 1. With zero total steps and zero
-    /// current, 0/0 gives NaN, which passes the clamp.
+    /// Returns -1 for an inactive quest and clamps progress to 1. With zero total steps, as for a
+    /// non-incremental quest, progress is 1 once completed and 0 before.
     /// </summary>
     public float GetQuestProgress()
     {
         if (isQuestActive == false)
         {
             return -1;
+        }
+        if (achievementTotalSteps == 0)
+        {
+            return achievementIsCompleted ? 1f : 0f;
         }
 
         float currentProgress = (float)achievementCurrentSteps / (float)achievementTotalSteps;

@@ -224,7 +224,7 @@ public class CustomStickyContent : MonoBehaviour {
                 }
             }
             else{
-                if (listItems[i].position.y <= 3.3f || listItems[i].position.y >= -4f){
+                if (listItems[i].position.y <= 3.3f && listItems[i].position.y >= -4f){
                     objectsEnabled[i] = true;
                     listItems[i].gameObject.SetActive(true);
                 }

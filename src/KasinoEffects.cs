@@ -36,6 +36,7 @@ public class KasinoEffects : MonoBehaviour, IEffectsController
 
     public void HideEffects()
     {
+        CancelInvoke("Lights");
         for (int i = 0; i < fountainParticle.Length; i++)
         {
             ParticleSystem.EmissionModule em = fountainParticle[i].emission;

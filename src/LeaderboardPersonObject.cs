@@ -109,7 +109,8 @@ public class LeaderboardPersonObject : MonoBehaviour
                     if (www.error == null)
                     {
                         Debug.Log("skinuo sliku protivnika");
-                        personSprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                        Texture2D texture = www.texture;
+                        personSprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
                         avatarImage.sprite = personSprite;
                         avatarImage.color = Color.white;

@@ -29,9 +29,10 @@ public class NewYearBonusController : MonoBehaviour
         // Both dates use the current year, so the window has to start and end within one calendar
         // year.
         DateTime eventStartingTime = new DateTime(currentTimeLocal.Year, eventToCheck.startingMonth, eventToCheck.startingDay);
-        DateTime eventEndingTime = new DateTime(currentTimeLocal.Year, eventToCheck.endingMonth, eventToCheck.endingDay);
+        DateTime eventEndingTime = new DateTime(currentTimeLocal.Year, eventToCheck.endingMonth, eventToCheck.endingDay).AddDays(1);
 
-        // Strict comparisons exclude the exact midnight at which the window starts.
+        // Strict comparisons exclude the exact midnight at which the window starts; the window ends
+        // at the midnight after the ending day.
         if (currentTimeLocal > eventStartingTime && currentTimeLocal < eventEndingTime)
         {
             Debug.Log("moze bonus na datum");

@@ -90,6 +90,7 @@ public class PiggyBankDialog : MonoBehaviour {
 
     private void OnDisable()
     {
+        CancelInvoke("ClosePiggyDialog");
     }
 
 

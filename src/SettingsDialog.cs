@@ -234,11 +234,12 @@ public class SettingsDialog : MonoBehaviour
 
     public void DisconnectButtonClicked( )
     {
-        if (activeLogIn == 0)
+        // Follows the stored account, as the disconnect icon does.
+        if (PlayerPrefs.HasKey("UserVKID"))
         {
             LogCustomEvent(CustomEventNames.settings_disconnect_vk);
         }
-        else if (activeLogIn == 1)
+        else if (PlayerPrefs.HasKey("UserFBID"))
         {
             LogCustomEvent(CustomEventNames.settings_disconnect_fb);
         }
@@ -570,7 +571,10 @@ public class SettingsDialog : MonoBehaviour
             details += "\n";
         }
 
-        Communication.instance.CopyTextToClipboard(details);
+        if (Communication.instance != null)
+        {
+            Communication.instance.CopyTextToClipboard(details);
+        }
 
         Debug.Log("clipboard: " + details);
     }
@@ -585,7 +589,10 @@ public class SettingsDialog : MonoBehaviour
             details += "\n";
         }
 
-        Communication.instance.DoMiscellaneousEventWithParameter(MiscellaneousEvents.ContactSupport, details);
+        if (Communication.instance != null)
+        {
+            Communication.instance.DoMiscellaneousEventWithParameter(MiscellaneousEvents.ContactSupport, details);
+        }
     }
 
 }

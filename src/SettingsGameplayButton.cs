@@ -6,7 +6,6 @@ using UnityEngine.UI;
 /// dialog.
 /// </summary>
 public class SettingsGameplayButton : MonoBehaviour {
-    [HideInInspector]
     public GameObject soundOn;
     public GameObject soundOff;
     string soundKey = "IsSoundEnabledKey";
