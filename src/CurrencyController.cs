@@ -165,7 +165,9 @@ public class CurrencyController : MonoBehaviour {
         // A cost equal to the balance is allowed and leaves zero. The spend is reported before the
         // deduction.
         if(noCoins <= Constants.currentCoinsAmount){
-            CustomEventsController.instance.CoinsSpent(itemToPurchase, noCoins);
+            if(CustomEventsController.instance != null){
+                CustomEventsController.instance.CoinsSpent(itemToPurchase, noCoins);
+            }
             DecreaseNumberOfCoins(noCoins);
             return true;
         } else {
@@ -208,7 +210,9 @@ public class CurrencyController : MonoBehaviour {
     public bool CheckDiamondsAndPurchase(string itemToPurchase, int noDiamants){
         // The cost must be covered by both diamond counters.
         if((noDiamants <= Constants.currentDiamondsAmount) && (noDiamants <= actualNumberOfDiamonds)){
-            CustomEventsController.instance.DiamondsSpent(itemToPurchase, noDiamants);
+            if(CustomEventsController.instance != null){
+                CustomEventsController.instance.DiamondsSpent(itemToPurchase, noDiamants);
+            }
             DecreaseNumberOfDiamonds(noDiamants);
             return true;
         } else {
