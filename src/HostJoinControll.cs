@@ -89,9 +89,9 @@ public class HostJoinControll : MonoBehaviour
         // Passes the result to NetworkManager, which starts hosting on the created match when
         // success is true.
         networkManager.OnMatchCreate(success, extendedInfo, matchInfo);
-        PlayerCreatedMatch(matchInfo.networkId.ToString());
         if (success)
         {
+            PlayerCreatedMatch(matchInfo.networkId.ToString());
             // Registered only after a successful create, because the server handlers exist only
             // once hosting has started.
             NetworkServer.RegisterHandler(MsgType.Error, ServerErrorHandler);
@@ -185,7 +185,8 @@ public class HostJoinControll : MonoBehaviour
         MatchStarted();
         networkManager.OnMatchJoined(success, extendedInfo, matchInfo);
         
-        PlayerJoinedMatch(matchInfo.networkId.ToString());
+        if (success)
+            PlayerJoinedMatch(matchInfo.networkId.ToString());
     }
 
     private void OnChangeGameAttributes(bool success, string extendedInfo)
@@ -227,7 +228,7 @@ public class HostJoinControll : MonoBehaviour
         joinActive = false;
 
         createActive = false;
-        
+        StopCoroutine("StartMatchMaking");
     }
     public void GuestJoinedMatch()
     {
@@ -288,8 +289,8 @@ public class HostJoinControll : MonoBehaviour
     {
     }
     /// <summary>
-    /// Calls CreateRoom every 3 seconds until gameCanStart is set. The flag is checked only after
-    /// each wait, so one more create can happen after it is set.
+    /// Calls CreateRoom every 3 seconds until a match is created or gameCanStart is set. The flag is
+    /// checked only after each wait, so one more create can happen after it is set.
     /// </summary>
     IEnumerator StartMatchMaking ()
     {
@@ -347,7 +348,8 @@ public class HostJoinControll : MonoBehaviour
                 {
                     Debug.Log("skinuo sliku protivnika");
                     // The sprite covers the whole downloaded texture with its pivot at the centre.
-                    enemySprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                    Texture2D texture = www.texture;
+                    enemySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 }
             }
         }
@@ -400,6 +402,8 @@ public class HostJoinControll : MonoBehaviour
 
     public void AutoJoin()
     {
+        StopCoroutine("StartMatchMaking");
+        CancelInvoke("TimerTick");
         StartCoroutine("StartMatchMaking");
         InvokeRepeating("TimerTick", 1f, 1f);
         helperKeys.SetActive(false);

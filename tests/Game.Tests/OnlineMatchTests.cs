@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using UnityEngine;
+using UnityEngine.Networking;
 using Xunit;
 using static Scripts;
 
@@ -137,5 +139,29 @@ public class OnlineMatchTests
     static List<string> Cards(string show, string holder)
     {
         return Regex.Matches(show, "Table/" + holder + "/CardInstance(.+)/Face").Select(m => m.Groups[1].Value).ToList();
+    }
+
+    /// <summary>A host alone creates its match once and waits for a guest; a create or a join that fails (with no
+    /// match info) is only reported.</summary>
+    [Fact]
+    public void AHostCreatesOneMatchAndAFailedCreateOrJoinIsReported()
+    {
+        string output = new PlayerRun().Run("tap HostTheGame\nwait 7\nquit\n", 3);
+        Assert.Single(Regex.Matches(output, "Creating Room: "));
+        Assert.DoesNotContain("Exception:", output);
+
+        var network = new GameObject("NetworkManager");
+        network.AddComponent<NetworkManager>();
+        HostJoinControll hostJoin = network.AddComponent<HostJoinControll>();
+        try
+        {
+            hostJoin.OnMatchCreate(false, "Request timed out", null);
+            hostJoin.OnMatchJoined(false, "Match is full", null);
+        }
+        finally
+        {
+            Object.DestroyImmediate(network);
+            HostJoinControll.instance = null;
+        }
     }
 }
