@@ -12,6 +12,7 @@ public class NativeInterstitialController : MonoBehaviour
 	string currentLocation;
 	bool isNativeAdLoaded;
 	bool isNativeAdFullyLoaded;
+	bool isNativeAdFailed;
 
 	[Header("Click Controll")]
 	public Camera HudCamera;
@@ -120,7 +121,7 @@ public class NativeInterstitialController : MonoBehaviour
 	private void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{
 		Debug.Log("Native ad failed to load: " + args.Message);
-		Invoke("RequestNativeAd", 3);
+		isNativeAdFailed = true;
 	}
 
 	private void HandleUnifiedNativeAdLoaded(object sender, UnifiedNativeAdEventArgs e)
@@ -144,8 +145,15 @@ public class NativeInterstitialController : MonoBehaviour
 		}
 
 
-		// The load handler only stores the ad and raises this flag. Icon, images, rating and texts
-		// are read here in Update instead.
+		// The load handlers run off the main thread, so they only store the ad and raise a flag. The
+		// retry after a failed load is started, and icon, images, rating and texts are read, here
+		// in Update instead.
+		if (isNativeAdFailed)
+		{
+			isNativeAdFailed = false;
+			Invoke("RequestNativeAd", 3);
+		}
+
 		if (isNativeAdLoaded)
 		{
 			Debug.Log("UCITAN OGLAS UPDATE");
@@ -235,6 +243,7 @@ public class NativeInterstitialController : MonoBehaviour
 
 	void CloseThisAd()
 	{
+		CancelInvoke("CloseThisAd");
 		Constants.nativeFullscreenShown = false;
 		nativeObject.SetActive(false);
 		isNativeAdFullyLoaded = false;

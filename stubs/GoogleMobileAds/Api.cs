@@ -1,6 +1,7 @@
 // Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api), as NativeInterstitialController uses
 // it: a native ad loads on the next frame with plain texts and blank images; while the device is
-// offline the load fails. The Register* calls accept their objects.
+// offline the load fails, and the failure is raised on the SDK's own thread, not Unity's main
+// thread. The Register* calls accept their objects.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -42,7 +43,7 @@ namespace GoogleMobileAds.Api
             {
                 if (!online)
                 {
-                    if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Network error: the device is offline" });
+                    if (OnAdFailedToLoad != null) EngineLoop.RunOnSdkThread(() => OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Network error: the device is offline" }));
                 }
                 else if (OnUnifiedNativeAdLoaded != null) OnUnifiedNativeAdLoaded(this, new UnifiedNativeAdEventArgs { nativeAd = new UnifiedNativeAd() });
             });

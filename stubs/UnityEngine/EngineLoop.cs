@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: the player loop. The start (player/) builds scenes through
 // sceneBuilder and runs Frame(); everything here follows Unity's order: Awake and OnEnable when
 // an object becomes active, Start before the first Update, Update, invokes and coroutines,
-// LateUpdate, end of frame, then destruction and scene loads.
+// LateUpdate, end of frame, then destruction and scene loads. An outside SDK's callback may run on
+// a thread of its own (RunOnSdkThread); Invoke called there throws, as off Unity's main thread.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -55,6 +56,20 @@ namespace UnityEngine
 
         /// <summary>Runs an action at the start of the next frame (answers of outside services).</summary>
         public static void Post(Action action) { lock (posted) posted.Add(action); }
+
+        [ThreadStatic] static bool sdkThread;
+        /// <summary>Runs an outside SDK's callback on a thread of its own, as an Android SDK raises it, and
+        /// waits for it; what it throws is logged, as Unity logs it.</summary>
+        public static void RunOnSdkThread(Action action)
+        {
+            var thread = new System.Threading.Thread(() =>
+            {
+                sdkThread = true;
+                try { action(); } catch (Exception e) { Debug.LogException(e); }
+            });
+            thread.Start();
+            thread.Join();
+        }
 
         // ---------------- registry ----------------
         internal static void Register(GameObject go) { go.scene = activeScene; objects.Add(go); }
@@ -280,6 +295,7 @@ namespace UnityEngine
         // ---------------- invokes ----------------
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate)
         {
+            if (sdkThread) throw new UnityException("Invoke can only be called from the main thread.");
             invokes.Add(new InvokeEntry { owner = mb, method = method, time = Time.time + time, rate = rate, frame = frameCount });
         }
         internal static void CancelInvokes(MonoBehaviour mb, string method)

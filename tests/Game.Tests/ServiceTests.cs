@@ -63,11 +63,14 @@ public class ServiceTests
         Assert.DoesNotContain("first_open", run.Run("wait 10\nquit\n"));
     }
 
+    /// <summary>Offline, the next ad fails to load on the SDK's thread; it is asked for again until the device is back online.</summary>
     [Fact]
     public void InterstitialAfterMatchOpensTheNativeAdUntilItsCloseButton()
     {
-        string output = new PlayerRun().Run(GuestLogin + BotMatchInRoom1 + LeaveMatch + "show\ntap CloseNativeButton\nwait 1\nshow\nquit\n");
+        string output = new PlayerRun().Run(GuestLogin + BotMatchInRoom1 + LeaveMatch + "show\nnet off\ntap CloseNativeButton\nwait 1\nshow\nwait 6\nnet on\nwait 4\nquit\n");
         string[] shows = Shows(output);
+        Assert.Contains("Native ad failed to load", output.Split("> net on\n")[0]);
+        Assert.Contains("Native ad  LOADED", output.Split("> net on\n")[1]);
         Assert.Contains("Android: ShowInterstitial(game_over)", output);
         Assert.Contains("Android: LogNormalEventEverywhere(nt_game_over_imp)", output);
         Assert.Contains("NativeInterstitialController/NativeAd/TittleTextNative/Text: Ad headline", shows[0]);
