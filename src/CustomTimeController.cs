@@ -76,9 +76,13 @@ public class CustomTimeController : MonoBehaviour
 
     }
 
-    private void Start()
+    private void OnEnable()
     {
         TimeFetchedFromInternet.AddListener(TimeWasFetched);
+    }
+
+    private void Start()
+    {
         SetSpentTimeInGame();
         // Only the country code key is checked. If the country name is missing, it falls back to
         // "USA".
@@ -288,6 +292,7 @@ public class CustomTimeController : MonoBehaviour
                 AlternativeDateTime();
             }
         }
+        link.Dispose();
 
     }
 
@@ -341,6 +346,7 @@ public class CustomTimeController : MonoBehaviour
                 PlayFabDateTime();
             }
         }
+        link.Dispose();
     }
 
     private void PlayFabDateTime()
@@ -451,7 +457,7 @@ public class CustomTimeController : MonoBehaviour
     private void OnDisable()
     {
         PlayerPrefs.SetFloat(prefsKeyForTimeInGame, timeInGame);
-        // Removes the listener added in Start.
+        // Removes the listener added in OnEnable.
         TimeFetchedFromInternet.RemoveListener(TimeWasFetched);
     }
 
@@ -501,6 +507,7 @@ public class CustomTimeController : MonoBehaviour
 
 
         }
+        www.Dispose();
         yield return null;
     }
 

@@ -149,7 +149,10 @@ public class MainSceneFlowControll : MonoBehaviour
 
         PlayFabCustomController.instance.returnedCurrencyStateFromPlayfab.AddListener(ReturnedCurrencyStateFromPlayfab);
 
-        CheckRetention();
+        if (CustomTimeController.instance != null)
+        {
+            CheckRetention();
+        }
 
         // Both branches end in CheckOnStart. Only the first launch ever writes the firstEntryEver
         // marker, and only its presence is read.
@@ -227,8 +230,11 @@ public class MainSceneFlowControll : MonoBehaviour
 
     private void OnDisable()
 	{
-		CustomTimeController.instance.ConnectedToInternet.RemoveListener(ConnectedToInternet);
-		CustomTimeController.instance.DisconnectedFromInternet.RemoveListener(DisconnectedFromInternet);
+        if (CustomTimeController.instance != null)
+        {
+            CustomTimeController.instance.ConnectedToInternet.RemoveListener(ConnectedToInternet);
+            CustomTimeController.instance.DisconnectedFromInternet.RemoveListener(DisconnectedFromInternet);
+        }
         PlayFabCustomController.instance.returnedCurrencyStateFromPlayfab.RemoveListener(ReturnedCurrencyStateFromPlayfab);
     }
 

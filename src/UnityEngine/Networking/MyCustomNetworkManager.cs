@@ -55,6 +55,7 @@ public class MyCustomNetworkManager : NetworkManager
             {
                 playerProblems = true;
             }
+            www.Dispose();
 
             // Keeps the loader visible for 3 more seconds after the probe finishes, before the
             // verdict.
