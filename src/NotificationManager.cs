@@ -195,6 +195,7 @@ public class NotificationManager : MonoBehaviour{
 
     void ScheduleLeaderboardResetNotification(){
 
+        daysFromLeaderboard = 7;
         if (leaderboardTimeSet){
             currentTime = initialTime.AddSeconds(Time.realtimeSinceStartup - timePassedFromStart);
             if (leaderboardEndTime > currentTime){
@@ -277,6 +278,7 @@ public class NotificationManager : MonoBehaviour{
 
     void ScheduleNotificationForRetention(){
 
+        daysFromSpecialBonus3 = 100;
         if (!PlayerPrefs.HasKey("FirstEntryTime")){
             PlayerPrefs.SetString("FirstEntryTime", GetCurrentTime().ToBinary().ToString());
         }
