@@ -150,23 +150,26 @@ public class CheckExternalApps : MonoBehaviour
     /// </summary>
     private bool IsAppInstalled(string bundleID)
     {
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
-        Debug.Log(" ********LaunchOtherApp ");
-        AndroidJavaObject launchIntent = null;
-        //if the app is installed, no errors. Else, doesn't get past next line
-        try
+        using (AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager"))
         {
-            launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
-        }
-        catch (Exception ex)
-        {
-            Debug.Log("exception" + ex.Message);
-        }
+            Debug.Log(" ********LaunchOtherApp ");
+            AndroidJavaObject launchIntent = null;
+            //if the app is installed, no errors. Else, doesn't get past next line
+            try
+            {
+                launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+            }
+            catch (Exception ex)
+            {
+                Debug.Log("exception" + ex.Message);
+            }
 
-        if (launchIntent == null)
-            return false;
-        return true;
+            if (launchIntent == null)
+                return false;
+            launchIntent.Dispose();
+            return true;
+        }
     }
 }

@@ -733,42 +733,49 @@ public class Communication : MonoBehaviour {
     }
 
     public void OpenExternalGame(string bundleID) {
-        AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject jo2 = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+        using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (AndroidJavaObject jo2 = currentActivity.Call<AndroidJavaObject>("getPackageManager")) {
 
-        Debug.Log(" ********LaunchOtherApp ");
+            Debug.Log(" ********LaunchOtherApp ");
 
-        AndroidJavaObject LaunchIntent = null;
+            AndroidJavaObject LaunchIntent = null;
 
-        try {
-            LaunchIntent = jo2.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
-            currentActivity.Call("startActivity", LaunchIntent);
-        } catch (System.Exception e) {
-            Debug.Log("exception" + e.Message);
+            try {
+                LaunchIntent = jo2.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+                currentActivity.Call("startActivity", LaunchIntent);
+            } catch (System.Exception e) {
+                Debug.Log("exception" + e.Message);
+            }
+
+            if (LaunchIntent != null) {
+                LaunchIntent.Dispose();
+            }
         }
     }
 
     public bool IsAppInstalled(string bundleID) {
-        AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject jo2 = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+        using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (AndroidJavaObject jo2 = currentActivity.Call<AndroidJavaObject>("getPackageManager")) {
 
-        Debug.Log(" ********LaunchOtherApp ");
+            Debug.Log(" ********LaunchOtherApp ");
 
-        AndroidJavaObject LaunchIntent = null;
+            AndroidJavaObject LaunchIntent = null;
 
-        try {
-            LaunchIntent = jo2.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
-        } catch (System.Exception e) {
-            Debug.Log("exception" + e.Message);
+            try {
+                LaunchIntent = jo2.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+            } catch (System.Exception e) {
+                Debug.Log("exception" + e.Message);
+            }
+
+            if (LaunchIntent == null) {
+                return false;
+            }
+
+            LaunchIntent.Dispose();
+            return true;
         }
-
-        if (LaunchIntent == null) {
-            return false;
-        }
-
-        return true;
     }
 
     public void LogEvent(string ev) {

@@ -36,8 +36,8 @@ public class CustomEventsController : MonoBehaviour
 
     private void Start()
     {
-        // The event is static and shared, so every instance that starts adds another EventFired
-        // listener to it.
+        // The event is static and shared, so every instance that starts adds its own EventFired
+        // listener to it, and removes it when destroyed.
         if(myCustomEvent == null)
         {
             myCustomEvent = new MyCustomEvent();
@@ -52,6 +52,14 @@ public class CustomEventsController : MonoBehaviour
             LogEventOnAppsFlyer("first_open");
         }
         
+    }
+
+    private void OnDestroy()
+    {
+        if (myCustomEvent != null)
+        {
+            myCustomEvent.RemoveListener(EventFired);
+        }
     }
 
     private void EventFired(string arg)
