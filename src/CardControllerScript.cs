@@ -324,7 +324,7 @@ public class CardControllerScript : MonoBehaviour
     /// </summary>
     IEnumerator DownloadAvatar(string url)
     {
-        enemySprite = new Sprite();
+        enemySprite = null;
         if (url.Contains("localAvatar"))
         {
             enemySprite = Resources.Load<Sprite>("LocalAvatars/" + url);

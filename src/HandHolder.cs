@@ -602,7 +602,7 @@ public class HandHolder : MonoBehaviour
 					if(card.suit == dropHand.GetCard(i).suit && card.value == dropHand.GetCard(i).value){
 						Debug.Log("nasao kartu: " + card.suit + " value: " + card.value);
 						temp.Add(transform.GetChild(j));
-						Sprite sprite= new Sprite();
+						Sprite sprite= null;
 						// spritesHolder children are indexed by suit; inside each, value 14 uses
 						// slot 0 and every other value uses value - 1, so 2 maps to slot 1.
 						if(card.value == 14){
@@ -631,7 +631,7 @@ public class HandHolder : MonoBehaviour
 			int suit = c1.GetSuit();
 			int value = c1.GetValue();
 			
-			Sprite sprite= new Sprite();
+			Sprite sprite= null;
 			if(value == 14){
 				sprite = spritesHolder.transform.GetChild(suit).GetChild(0).GetComponent<SpriteRenderer>().sprite;
 			}else{

@@ -325,7 +325,7 @@ public class HostJoinControll : MonoBehaviour
 
     IEnumerator DownloadBotAvatar(string url)
     {
-        Sprite enemySprite = new Sprite();
+        Sprite enemySprite = null;
 
         // Avatars named with "localAvatar", or exactly "nema", come from Resources/LocalAvatars
         // instead of being downloaded.

@@ -92,7 +92,7 @@ public class LeaderboardPersonObject : MonoBehaviour
             Debug.Log("avatar url: " + url);
             // A random 0.1-1 s wait spreads the loads of many rows apart.
             yield return new WaitForSeconds(Random.Range(0.1f, 1f));
-            Sprite personSprite = new Sprite();
+            Sprite personSprite = null;
             // Any location containing "localAvatar" loads from Resources/LocalAvatars. Anything
             // else is fetched as a URL.
             if (url.Contains("localAvatar"))

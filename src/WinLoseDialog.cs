@@ -169,7 +169,7 @@ public class WinLoseDialog : MonoBehaviour
     /// </summary>
     IEnumerator DownloadEnemySprite(string url)
     {
-        enemySprite = new Sprite();
+        enemySprite = null;
 
         if (url.Contains("localAvatar") || url == "nema")
         {

@@ -71,7 +71,7 @@ static partial class Scenes
         m.cards.enemyData = GameAssets.enemySettings;
         m.cards.wheelSpinnerAndStopper = wheel;
         m.cards.wheelScreen = m.wheelScreen;
-        m.cards.unknownPlayerSprite = new Sprite();
+        m.cards.unknownPlayerSprite = Resources.Load<Sprite>("UnknownPlayer");
         Transform me = Build.Obj("MyProfile", m.wheelScreen.transform).transform;
         m.cards.avatarImage = Build.Obj<Image>("MyAvatar", me);
         m.cards.myName = Label("MyName", me);
@@ -108,7 +108,7 @@ static partial class Scenes
         talon.enemyHandHolder = table.enemyHand.transform;
         talon.dragingHandHolder = cards.dragingHandHolder = table.dragingHand;
         talon.backSprite = Build.Obj<SpriteRenderer>("CardBack", table.dismissed.parent);
-        talon.backSprite.sprite = new Sprite();
+        talon.backSprite.sprite = Resources.Load<Sprite>("CardBack");
         cards.talonController = talon;
         cards.HudCamera = table.hudCamera;
         cards.playerHandHolder = table.playerHand;

@@ -33,12 +33,12 @@ static partial class Scenes
         string[] holders = { "EnemyHand", "PlayerHand", "TableCards", "DeckCards" };
         for (int i = 0; i < 4; i++) cards.cardHolders[i] = Build.Obj(holders[i], t);
         cards.backSprite = Build.Obj<SpriteRenderer>("CardBack", t);
-        cards.backSprite.sprite = new Sprite();
+        cards.backSprite.sprite = Resources.Load<Sprite>("CardBack");
         cards.spritesHolder = Build.Obj("CardSprites", t);
         for (int suit = 0; suit < 4; suit++)
         {
             Transform s = Build.Obj("Suit" + suit, cards.spritesHolder.transform).transform;
-            for (int i = 0; i < 13; i++) Build.Obj<SpriteRenderer>("Sprite" + i, s).sprite = new Sprite();
+            for (int i = 0; i < 13; i++) Build.Obj<SpriteRenderer>("Sprite" + i, s).sprite = Resources.Load<Sprite>("Sprite" + i);
         }
         cards.buttonPass = Build.Button("ButtonPass", t, () => LocalPlayer().ClickedOnPass(), false).gameObject;
         Label("Label", cards.buttonPass.transform, "Pass");

@@ -49,7 +49,7 @@ static partial class Scenes
         for (int suit = 0; suit < 4; suit++)
         {
             Transform s = Build.Obj(suitNames[suit], sprites.transform).transform;
-            for (int i = 0; i < 13; i++) Build.Obj<SpriteRenderer>("Sprite" + i, s).sprite = new Sprite();
+            for (int i = 0; i < 13; i++) Build.Obj<SpriteRenderer>("Sprite" + i, s).sprite = Resources.Load<Sprite>("Sprite" + i);
         }
         t.playerHand = HandOnCurve("HandHolderPlayer", root, true, -4.2f, sprites);
         t.enemyHand = HandOnCurve("HandHolderEnemy", root, false, 4.2f, sprites);

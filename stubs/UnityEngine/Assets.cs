@@ -30,6 +30,8 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
+        Sprite() { }
+
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return new Sprite { name = texture != null ? texture.name : "" };
