@@ -599,7 +599,8 @@ public class PlayFabCustomController : MonoBehaviour
                 else
                 {
                     Debug.Log("skinuo sliku protivnika");
-                    userImage = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                    Texture2D texture = www.texture;
+                    userImage = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 }
             }
         }
