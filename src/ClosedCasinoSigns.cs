@@ -4,8 +4,8 @@ public class ClosedCasinoSigns : MonoBehaviour
 {
 	private void OnEnable()
 	{
-		string arg = PlayerPrefs.GetString(Constants.languagePrefsKey, "Engleski");
-		LanguageChanged(arg);
+		string currentLang = PlayerPrefs.GetString(Constants.languagePrefsKey, "Engleski");
+		LanguageChanged(currentLang);
 	}
 
 	/// <summary>
@@ -14,17 +14,17 @@ public class ClosedCasinoSigns : MonoBehaviour
 	/// </summary>
 	public void LanguageChanged(string arg)
 	{
-		for (int i = 0; i < base.transform.childCount; i++)
+		for (int i = 0; i < transform.childCount; i++)
 		{
 			if (arg == "Ruski")
 			{
-				base.transform.GetChild(i).GetChild(0).gameObject.SetActive(false);
-				base.transform.GetChild(i).GetChild(1).gameObject.SetActive(true);
+				transform.GetChild(i).GetChild(0).gameObject.SetActive(false);
+				transform.GetChild(i).GetChild(1).gameObject.SetActive(true);
 			}
 			else
 			{
-				base.transform.GetChild(i).GetChild(0).gameObject.SetActive(true);
-				base.transform.GetChild(i).GetChild(1).gameObject.SetActive(false);
+				transform.GetChild(i).GetChild(0).gameObject.SetActive(true);
+				transform.GetChild(i).GetChild(1).gameObject.SetActive(false);
 			}
 		}
 	}

@@ -312,14 +312,14 @@ public class MainSceneFlowControll : MonoBehaviour
     void CheckRoomsSettings()
     {
 
-        bool first = PlayerPrefs.HasKey("CameraRoomAnimationShown");
+        bool roomAnimationShown = PlayerPrefs.HasKey("CameraRoomAnimationShown");
 
         Debug.Log("main flow coins: " + Constants.currentCoinsAmount);
 
         for (int i = 0; i < 5; i++)
         {
             Debug.Log(i + " room " + roomsSettings[i].GetCoinsEnter() * 5);
-            if (roomsSettings[i].GetCoinsEnter()*5 < Constants.currentCoinsAmount && first)
+            if (roomsSettings[i].GetCoinsEnter()*5 < Constants.currentCoinsAmount && roomAnimationShown)
             {
                 roomsSettings[i].isLocked = true;
             }

@@ -456,7 +456,7 @@ public class SettingsDialog : MonoBehaviour
         // Without the app checker, every social button and the social tab keep their scene state.
         if (CheckExternalApps.instance == null) return;
 
-        bool check = false;
+        bool anyButtonShown = false;
 
         for (int i = 0; i < socialButtons.Length; i++)
         {
@@ -465,7 +465,7 @@ public class SettingsDialog : MonoBehaviour
             if (CheckExternalApps.instance.ifAppInstalled(listForButtons[i]) && !PlayerPrefs.HasKey("SocialOptionUsed" + listForButtons[i].ToString()))
             {
                 socialButtons[i].SetActive(true);
-                check = true;
+                anyButtonShown = true;
             }
             else
             {
@@ -475,7 +475,7 @@ public class SettingsDialog : MonoBehaviour
 
         // With no button left to show, the social tab is hidden and the other two tabs move to x =
         // 105 and -105.
-        if (!check)
+        if (!anyButtonShown)
         {
             EnableSection(0);
             socialTab.SetActive(false);
