@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System;
-using System.Collections.Generic;
 
 public class Communication : MonoBehaviour {
     public static Communication instance = null;
@@ -38,9 +37,6 @@ public class Communication : MonoBehaviour {
         firstSceneRuned = true;
         instance = this;
     }
-
-    private static Dictionary<string, int> pc;
-    private static Dictionary<string, int> pd;
 
     private bool InterstitialIsTimeBlocked() {
         return Time.realtimeSinceStartup - lastTimeIntestitialWasShown < timeBetweenAds;

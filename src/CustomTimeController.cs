@@ -55,8 +55,6 @@ public class CustomTimeController : MonoBehaviour
 
     public GameObject notConnectedFirstScene;
 
-    private static System.Action<PlayFab.PlayFabError> pe;
-
     /// <summary>
     /// The first instance wins. Later copies destroy their whole GameObject.
     /// </summary>
