@@ -731,14 +731,14 @@ public class Communication : MonoBehaviour {
     public void OpenExternalGame(string bundleID) {
         using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
-        using (AndroidJavaObject jo2 = currentActivity.Call<AndroidJavaObject>("getPackageManager")) {
+        using (AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager")) {
 
             Debug.Log(" ********LaunchOtherApp ");
 
             AndroidJavaObject LaunchIntent = null;
 
             try {
-                LaunchIntent = jo2.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+                LaunchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
                 currentActivity.Call("startActivity", LaunchIntent);
             } catch (System.Exception e) {
                 Debug.Log("exception" + e.Message);
@@ -753,14 +753,14 @@ public class Communication : MonoBehaviour {
     public bool IsAppInstalled(string bundleID) {
         using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
-        using (AndroidJavaObject jo2 = currentActivity.Call<AndroidJavaObject>("getPackageManager")) {
+        using (AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager")) {
 
             Debug.Log(" ********LaunchOtherApp ");
 
             AndroidJavaObject LaunchIntent = null;
 
             try {
-                LaunchIntent = jo2.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+                LaunchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
             } catch (System.Exception e) {
                 Debug.Log("exception" + e.Message);
             }

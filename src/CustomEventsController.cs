@@ -236,10 +236,10 @@ public class CustomEventsController : MonoBehaviour
         localTimeOfPurchase = hours + minutes;
         // Without the key, the default is the current moment, so daysSinceInstall stays 0 until
         // the time controller stores the first entry time after a successful fetch.
-        long temp2 = Convert.ToInt64(PlayerPrefs.GetString("FirstEntryLocalTime", DateTime.Now.ToBinary().ToString()));
-        DateTime localDate2 = DateTime.FromBinary(temp2);
+        long firstEntryBinary = Convert.ToInt64(PlayerPrefs.GetString("FirstEntryLocalTime", DateTime.Now.ToBinary().ToString()));
+        DateTime firstEntryLocalTime = DateTime.FromBinary(firstEntryBinary);
 
-        TimeSpan timeSpan = DateTime.Now.Subtract(localDate2);
+        TimeSpan timeSpan = DateTime.Now.Subtract(firstEntryLocalTime);
         // The cast truncates, so 1 day and 23 hours counts as 1.
         daysSinceInstall = (int) timeSpan.TotalDays;
         timeSpentInGame = (int)CustomTimeController.instance.GetTimeInGame();

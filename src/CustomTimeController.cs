@@ -350,10 +350,10 @@ public class CustomTimeController : MonoBehaviour
     private void PlayFabDateTime()
     {
         var request = new GetTimeRequest();
-        PlayFab.PlayFabClientAPI.GetTime(request, result2 =>
+        PlayFab.PlayFabClientAPI.GetTime(request, result =>
         {
             // Unlike the two URL sources, the PlayFab time is shifted by 8 hours.
-            dateTimeNowWhenStarted = result2.Time.AddHours(8);
+            dateTimeNowWhenStarted = result.Time.AddHours(8);
             timeSetFromInternet = true;
             CancelInvoke("IncreaseTime");
             timeInApp = 0;

@@ -392,8 +392,7 @@ public class NativeInterstitialController : MonoBehaviour
 
 		if (icon != null)
 		{
-			var sprite = icon;
-			iconUIImage.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0.5f, 0.5f));
+			iconUIImage.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), new Vector2(0.5f, 0.5f));
 		}
 		else
 		{

@@ -75,29 +75,28 @@ public class NotificationManager : MonoBehaviour{
 
     void ResetIconNumber()
     {
-        int num = 0;
-        SetIconNotificationNUmber(num);
+        SetIconNotificationNUmber(0);
     }
 
     void CheckAndSetIconNumber()
     {
-        int num = 0;
+        int iconNumber = 0;
         if (LuckySpinVideoController.isFreeSpin)
         {
-            num += 1;
+            iconNumber += 1;
         }
         if (HoursBonusController.fourHoursBonusCollectActive)
         {
-            num += 1;
+            iconNumber += 1;
         }
         if (Constants.specialOfferActive)
         {
-            num += 1;
+            iconNumber += 1;
         }
-        SetIconNotificationNUmber(num);
+        SetIconNotificationNUmber(iconNumber);
     }
 
-    void SetIconNotificationNUmber(int num)
+    void SetIconNotificationNUmber(int iconNumber)
     {
     }
 

@@ -53,7 +53,6 @@ public class NotificationSO : ScriptableObject{
     }
 
     private int GetActualSecondsToNotification(int secondsUntilNotification){
-        int secondsFromMidnight = 0;
         int secondsFromToday = 0;
         DateTime fireTime = DateTime.Now.AddSeconds(secondsUntilNotification);
 
@@ -73,14 +72,12 @@ public class NotificationSO : ScriptableObject{
             secondsFromToday = secondsUntilNotification + timefromCurrentTimeTo17H + NotificationManager.numberOfScheduledNotifications * 12 * 10;
         }
         else{
-            int timeFromMidnight17H = 39600; //11 hours
+            int timeFromMidnightTo11H = 39600; //11 hours
             int timefromCurrentTimeToMidnight = (23 - fireTime.Hour) * 3600 + (60 - fireTime.Minute) * 60 + (60 - fireTime.Second);
-            secondsFromToday = secondsUntilNotification + timeFromMidnight17H + timefromCurrentTimeToMidnight + NotificationManager.numberOfScheduledNotifications * 12 * 10;
+            secondsFromToday = secondsUntilNotification + timeFromMidnightTo11H + timefromCurrentTimeToMidnight + NotificationManager.numberOfScheduledNotifications * 12 * 10;
         }
 
-        secondsFromMidnight = secondsFromToday;
-
-        return secondsFromMidnight;
+        return secondsFromToday;
     }
 
     public string DecodeFromUtf8(string utf8String)
