@@ -38,7 +38,7 @@ public class SpinRewardHolder : MonoBehaviour {
         return localAmount;
     }
 
-    public int GetType()
+    public int GetRewardType()
     {
         return localType;
     }

@@ -30,7 +30,7 @@ public class SpinTheWheel : MonoBehaviour
     public LampsSpinTheWheel lampcontroller;
 
     bool shouldCollect = false;
-    bool isStartingWhell = false;
+    bool isStartingWheel = false;
     public float rest = 0;
 
     [Header("Collect animation")]
@@ -71,7 +71,7 @@ public class SpinTheWheel : MonoBehaviour
     /// </summary>
     void TryExiting()
     {
-        if (isStartingWhell==true)
+        if (isStartingWheel==true)
         {
             return;
         }
@@ -103,14 +103,14 @@ public class SpinTheWheel : MonoBehaviour
     {
         for (int i = 0; i < rewardHolders.Length; i++)
         {
-            int type = DecideThePrice(i);
+            int type = DecideRewardType(i);
             int amount = DecideAmount(type);
 
             rewardHolders[i].SetReward(amount, type);
         }
     }
 
-    private int DecideThePrice(int field)
+    private int DecideRewardType(int field)
     {
         int rand = 0;
 
@@ -151,7 +151,7 @@ public class SpinTheWheel : MonoBehaviour
         // Stop becomes available after 2 s, and the wheel stops on its own 5 s after that.
         Invoke("EnableStop", 2);
 
-        isStartingWhell = true;
+        isStartingWheel = true;
     }
 
     public void SpinAgainClicked()
@@ -189,12 +189,12 @@ public class SpinTheWheel : MonoBehaviour
         wheelPivotAnimator.speed = 0.0f;
         SetButtonState(3);
         Invoke("EnableStop", 2);
-        isStartingWhell = true;
+        isStartingWheel = true;
     }
 
     private void EnableStop()
     {
-        isStartingWhell = false;
+        isStartingWheel = false;
         SetButtonState(2);
         Invoke("StopAutomaticly",5);
     }
@@ -403,7 +403,7 @@ public class SpinTheWheel : MonoBehaviour
 
     void SetFinalReward(int winningField)
     {       
-        int type = rewardHolders[winningField].GetType();
+        int type = rewardHolders[winningField].GetRewardType();
         int amount = rewardHolders[winningField].GetAmount();
         
         if (type == 0)
