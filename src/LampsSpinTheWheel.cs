@@ -9,7 +9,7 @@ public class LampsSpinTheWheel : MonoBehaviour
     public static float speedOfWheel = 4f;
 
     private int counterDots = 0;
-    private bool switchwitchDots = true;
+    private bool evenDotsLit = true;
 
     private bool wheelIsSpinning = false;
 
@@ -76,7 +76,7 @@ public class LampsSpinTheWheel : MonoBehaviour
     /// </summary>
     private void SwitchDots()
     {
-        switchwitchDots = !switchwitchDots;
+        evenDotsLit = !evenDotsLit;
 
         for (int i = 0; i < 3; i++)
         {
@@ -84,7 +84,7 @@ public class LampsSpinTheWheel : MonoBehaviour
             {
                 Transform dot = this.transform.GetChild(i).GetChild(j);
 
-                if ((switchwitchDots && (j % 2 == 0)) || ((!switchwitchDots) && (j % 2 == 1)))
+                if ((evenDotsLit && (j % 2 == 0)) || ((!evenDotsLit) && (j % 2 == 1)))
                 {
                     dot.GetChild(0).gameObject.SetActive(false);
                     dot.GetChild(1).gameObject.SetActive(true);
