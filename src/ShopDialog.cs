@@ -111,17 +111,17 @@ public class ShopDialog : MonoBehaviour
     /// </summary>
     private void InvertShop( )
     {
-        Transform t1 = coinsSection.transform.GetChild(0);
-        Transform t2 = diamondsSection.transform.GetChild(0);
+        Transform coinItems = coinsSection.transform.GetChild(0);
+        Transform diamondItems = diamondsSection.transform.GetChild(0);
 
-        for (int i = 1; i < t1.childCount; i++)
+        for (int i = 1; i < coinItems.childCount; i++)
         {
-            t1.GetChild(t1.childCount - 1).SetSiblingIndex(i);
+            coinItems.GetChild(coinItems.childCount - 1).SetSiblingIndex(i);
         }
 
-        for (int i = 0; i < t2.childCount; i++)
+        for (int i = 0; i < diamondItems.childCount; i++)
         {
-            t2.GetChild(t2.childCount - 1).SetSiblingIndex(i);
+            diamondItems.GetChild(diamondItems.childCount - 1).SetSiblingIndex(i);
         }
     }
 
