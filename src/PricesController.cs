@@ -40,22 +40,22 @@ public class PricesController : MonoBehaviour
     public int GetWelcomeReward(WelcomeBackDialog.WelcomeBackRewardType rewardType)
     {
         // 1000 is returned for any reward type not listed below.
-        int temp = 1000;
+        int reward = 1000;
 
         if(rewardType == WelcomeBackDialog.WelcomeBackRewardType.Churn)
         {
-            temp = activePriceRangeSettings.churnWelcomeRewardAmount;
+            reward = activePriceRangeSettings.churnWelcomeRewardAmount;
         }
         else if(rewardType == WelcomeBackDialog.WelcomeBackRewardType.After3Days)
         {
-            temp = activePriceRangeSettings.day3WelcomeRewardAmount;
+            reward = activePriceRangeSettings.day3WelcomeRewardAmount;
         }
         else if(rewardType == WelcomeBackDialog.WelcomeBackRewardType.After7Days)
         {
-            temp = activePriceRangeSettings.day7WelcomeRewardAmount;
+            reward = activePriceRangeSettings.day7WelcomeRewardAmount;
         }
 
-        return temp;
+        return reward;
     }
 
     /// <summary>
