@@ -22,9 +22,9 @@ public class DiamondsTextListener : MonoBehaviour {
     string GetDiamondsText(int actualAmount) {
         string text = actualAmount.ToString();
         if (actualAmount > 999) {
-            int hundred = actualAmount / 1000;
-            int hundredThousand = (actualAmount - (hundred * 1000)) / 100;
-            text = hundred + "." + hundredThousand + "k";
+            int thousands = actualAmount / 1000;
+            int hundreds = (actualAmount - (thousands * 1000)) / 100;
+            text = thousands + "." + hundreds + "k";
         }
         return text;
     }
