@@ -18,8 +18,8 @@ public class CurrencyController : MonoBehaviour {
     /// <summary>
     /// Time of the last display step for coins and for diamonds.
     /// </summary>
-    float korakKoini;
-    float korakDijamanti;
+    float lastCoinsStepTime;
+    float lastDiamondsStepTime;
 
     string prefsKeyForCoins = "CurrentCoinsAmount";
     string prefsKeyForDiamonds = "CurrentDiamondsAmount";
@@ -47,8 +47,8 @@ public class CurrencyController : MonoBehaviour {
         // Takes at most one step every 0.01 s. Each step is smaller than the gap that selects it,
         // so the shown value never overshoots. For example, a gap of 9000 gives +5000, then at
         // 4000 it gives +1300.
-        if(currentlyShownCoins < Constants.currentCoinsAmount && Time.time - korakKoini > 0.01f){
-            korakKoini = Time.time;
+        if(currentlyShownCoins < Constants.currentCoinsAmount && Time.time - lastCoinsStepTime > 0.01f){
+            lastCoinsStepTime = Time.time;
             if(Constants.currentCoinsAmount - currentlyShownCoins > 80000){
                 currentlyShownCoins += 50000;
             } else if(Constants.currentCoinsAmount - currentlyShownCoins > 8000){
@@ -65,8 +65,8 @@ public class CurrencyController : MonoBehaviour {
                 currentlyShownCoins += 1;
             }
             CoinsCountChanged.Invoke();
-        } else if(currentlyShownCoins > Constants.currentCoinsAmount && Time.time - korakKoini > 0.01f){
-            korakKoini = Time.time;
+        } else if(currentlyShownCoins > Constants.currentCoinsAmount && Time.time - lastCoinsStepTime > 0.01f){
+            lastCoinsStepTime = Time.time;
             if(currentlyShownCoins - Constants.currentCoinsAmount > 80000){
                 currentlyShownCoins -= 50000;
             } else if(currentlyShownCoins - Constants.currentCoinsAmount > 8000){
@@ -86,8 +86,8 @@ public class CurrencyController : MonoBehaviour {
         }
         // Diamonds use a shorter ladder. Each step is again below its threshold, so the count
         // never passes the target.
-        if(currentlyShownDiamonds < Constants.currentDiamondsAmount && Time.time - korakDijamanti > 0.01f){
-            korakDijamanti = Time.time;
+        if(currentlyShownDiamonds < Constants.currentDiamondsAmount && Time.time - lastDiamondsStepTime > 0.01f){
+            lastDiamondsStepTime = Time.time;
             if(Constants.currentDiamondsAmount - currentlyShownDiamonds > 500){
                 currentlyShownDiamonds += 400;
             } else if(Constants.currentDiamondsAmount - currentlyShownDiamonds > 100){
@@ -98,8 +98,8 @@ public class CurrencyController : MonoBehaviour {
                 currentlyShownDiamonds += 1;
             }
             DiamondsCountChanged.Invoke();
-        } else if(currentlyShownDiamonds > Constants.currentDiamondsAmount && Time.time - korakDijamanti > 0.01f){
-            korakDijamanti = Time.time;
+        } else if(currentlyShownDiamonds > Constants.currentDiamondsAmount && Time.time - lastDiamondsStepTime > 0.01f){
+            lastDiamondsStepTime = Time.time;
             if(currentlyShownDiamonds - Constants.currentDiamondsAmount > 500){
                 currentlyShownDiamonds -= 400;
             } else if(currentlyShownDiamonds - Constants.currentDiamondsAmount > 100){
