@@ -100,8 +100,8 @@ public class GamesPlayedBonusController : MonoBehaviour
     private DateTime GetCurrentLocalTime()
     {
         DateTime currentTime = CustomTimeController.instance.GetCurrentTime();
-        TimeZoneInfo estZone = TimeZoneInfo.Local;
-        currentTime = currentTime.AddHours(-7 + estZone.BaseUtcOffset.Hours);
+        TimeZoneInfo localZone = TimeZoneInfo.Local;
+        currentTime = currentTime.AddHours(-7 + localZone.BaseUtcOffset.Hours);
         Debug.Log("current local time: " + currentTime);
         return currentTime;
     }
@@ -337,10 +337,10 @@ public class GamesPlayedBonusController : MonoBehaviour
     {
         gamesPlayedText.text = currentPlayed.ToString() + "/" + maxPlayed.ToString();
 
-        float percantage = (float)currentPlayed / (float)maxPlayed;
+        float percentage = (float)currentPlayed / (float)maxPlayed;
         // The bar width runs from 45 at zero games to 280 at target. For example, 3 of 6 gives
         // 162.5.
-        float newSize = percantage * 235 + 45;
+        float newSize = percentage * 235 + 45;
 
         fillImagePlayed.rectTransform.sizeDelta = new Vector2(newSize, 48);
 
