@@ -80,13 +80,13 @@ public class DailyQuestBonusController : MonoBehaviour {
         } else {
             if(PlayerPrefs.HasKey(prefsKey)){
                 // The stored value is DateTime.ToBinary written as a string.
-                long lastSavedMilestonReachedBinary = System.Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().ToBinary().ToString()));
-                System.DateTime lastSavedSecondMilestonReached = System.DateTime.FromBinary(lastSavedMilestonReachedBinary);
+                long lastQuestAddedBinary = System.Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().ToBinary().ToString()));
+                System.DateTime lastQuestAddedTime = System.DateTime.FromBinary(lastQuestAddedBinary);
                 System.DateTime currentTime = GetCurrentTime();
                 
                 // More than 24 hours must pass. The new stamp is the check time, not the old stamp
                 // plus 24 h, so a late check pushes the next quest later.
-                if(lastSavedSecondMilestonReached.AddHours(24) < currentTime){
+                if(lastQuestAddedTime.AddHours(24) < currentTime){
                     // add quest
                     Debug.Log("dodaje novi quest jer je proslo 24 sata");
                     PlayerPrefs.SetString(prefsKey, currentTime.ToBinary().ToString());

@@ -84,10 +84,10 @@ public class DailyRewardController : MonoBehaviour {
         // After a collect, nothing shows for 24 hours. Then the block is removed, and because the
         // start key was deleted on collect, a new streak begins.
         if(PlayerPrefs.HasKey(prefsKeyForBlocking)){
-            long lastSavedMilestonReachedBinary = System.Convert.ToInt64(PlayerPrefs.GetString(prefsKeyForBlocking, GetCurrentTime().ToString()));
-            DateTime lastSavedFirstMilestonReached = System.DateTime.FromBinary(lastSavedMilestonReachedBinary);
+            long lastCollectBinary = System.Convert.ToInt64(PlayerPrefs.GetString(prefsKeyForBlocking, GetCurrentTime().ToString()));
+            DateTime lastCollectTime = System.DateTime.FromBinary(lastCollectBinary);
 
-            if(GetCurrentTime().Subtract(lastSavedFirstMilestonReached).TotalHours < hoursFromBonus){
+            if(GetCurrentTime().Subtract(lastCollectTime).TotalHours < hoursFromBonus){
                 Debug.Log("nije proslo 24 sata od poslednjeg collecta");
                 return;
             }else {
@@ -99,8 +99,8 @@ public class DailyRewardController : MonoBehaviour {
         
 
         if(PlayerPrefs.HasKey(prefsKey)){
-            long lastSavedMilestonReachedBinary = System.Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().ToString()));
-            startingTime = System.DateTime.FromBinary(lastSavedMilestonReachedBinary);
+            long startingTimeBinary = System.Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().ToString()));
+            startingTime = System.DateTime.FromBinary(startingTimeBinary);
             int lastDayCollected = PlayerPrefs.GetInt(prefsKeyDay, 0);
             DateTime currentTime = GetCurrentTime();
 
