@@ -173,8 +173,8 @@ public class GamesPlayedBonusController : MonoBehaviour
                 Debug.Log("CheckTimeAndTurnBonusOn: 3");
                 // The stored string is DateTime.ToBinary output. HasKey was checked first, so the
                 // fallback value only applies if the key holds an empty value.
-                long endingTimeTicks = Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().AddHours(hoursFromBonus).ToBinary().ToString()));
-                endingTime = DateTime.FromBinary(endingTimeTicks);
+                long endingTimeBinary = Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().AddHours(hoursFromBonus).ToBinary().ToString()));
+                endingTime = DateTime.FromBinary(endingTimeBinary);
 
                 DateTime currentTime = GetCurrentTime();
                 if (currentTime < endingTime)

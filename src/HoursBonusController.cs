@@ -104,8 +104,8 @@ public class HoursBonusController : MonoBehaviour
     {
         if (PlayerPrefs.HasKey(prefsKey))
         {
-            long endingTimeTicks = Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().AddHours(hoursFromBonus).ToBinary().ToString()));
-            bonusCollectionTime = DateTime.FromBinary(endingTimeTicks);
+            long collectionTimeBinary = Convert.ToInt64(PlayerPrefs.GetString(prefsKey, GetCurrentTime().AddHours(hoursFromBonus).ToBinary().ToString()));
+            bonusCollectionTime = DateTime.FromBinary(collectionTimeBinary);
         }
         else
         {

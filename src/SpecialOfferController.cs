@@ -102,8 +102,8 @@ public class SpecialOfferController : MonoBehaviour
             {
                 Debug.Log("startovan je, proveri da li je istekao");
                 // provera da li je isteklo vreme zapocinjanja
-                long lastClaimLong = Convert.ToInt64(PlayerPrefs.GetString(specialOfferStartPrefsKey, GetCurrentTime().ToBinary().ToString()) );
-                DateTime startDateTime = DateTime.FromBinary(lastClaimLong);
+                long startDateTimeBinary = Convert.ToInt64(PlayerPrefs.GetString(specialOfferStartPrefsKey, GetCurrentTime().ToBinary().ToString()) );
+                DateTime startDateTime = DateTime.FromBinary(startDateTimeBinary);
 
                 // Example: start at 10:00 gives an end at 10:00 the next day, and the ban then
                 // runs until 10:00 two days after that.
@@ -138,8 +138,8 @@ public class SpecialOfferController : MonoBehaviour
             {
                 Debug.Log("startovan je, proveri da li je istekao 2");
                 // provera da li je isteklo vreme zapocinjanja
-                long lastClaimLong = Convert.ToInt64(PlayerPrefs.GetString(specialOfferStartPrefsKey, GetCurrentTime().ToBinary().ToString()));
-                DateTime startDateTime = DateTime.FromBinary(lastClaimLong);
+                long startDateTimeBinary = Convert.ToInt64(PlayerPrefs.GetString(specialOfferStartPrefsKey, GetCurrentTime().ToBinary().ToString()));
+                DateTime startDateTime = DateTime.FromBinary(startDateTimeBinary);
 
                 DateTime endDateTime = startDateTime.AddHours(24);
 
@@ -159,8 +159,8 @@ public class SpecialOfferController : MonoBehaviour
             }
             else if (PlayerPrefs.HasKey(specialOfferBanPrefsKey))
             {
-                long lastClaimLong = Convert.ToInt64(PlayerPrefs.GetString(specialOfferBanPrefsKey, GetCurrentTime().ToBinary().ToString()));
-                DateTime endTimeBan = DateTime.FromBinary(lastClaimLong);
+                long endTimeBanBinary = Convert.ToInt64(PlayerPrefs.GetString(specialOfferBanPrefsKey, GetCurrentTime().ToBinary().ToString()));
+                DateTime endTimeBan = DateTime.FromBinary(endTimeBanBinary);
                 if (endTimeBan < GetCurrentTime())
                 {
                     Debug.Log("isteklo je vreme bana");
@@ -191,8 +191,8 @@ public class SpecialOfferController : MonoBehaviour
     void IsActiveSetTime ()
     {
         // set timer to the end of special offer
-        long lastClaimLong = Convert.ToInt64(PlayerPrefs.GetString(specialOfferStartPrefsKey, GetCurrentTime().ToBinary().ToString()));
-        DateTime startDateTime = DateTime.FromBinary(lastClaimLong);
+        long startDateTimeBinary = Convert.ToInt64(PlayerPrefs.GetString(specialOfferStartPrefsKey, GetCurrentTime().ToBinary().ToString()));
+        DateTime startDateTime = DateTime.FromBinary(startDateTimeBinary);
         DateTime endDateTime = startDateTime.AddHours(24);
 
         secondsTimeSpan = TimeSpan.FromSeconds(1);
