@@ -213,8 +213,7 @@ public class MatchControllFakeGame : MonoBehaviour
         {
             // Only the first selected card's name is passed. The defender rule rejects more than
             // one card anyway.
-            bool flag = CheckIfClickOnTalonSuccessful(selectedCards[0].name);
-            if (!flag)
+            if (!CheckIfClickOnTalonSuccessful(selectedCards[0].name))
             {
                 Debug.Log("click na talon nije dobar");
                 PrintSelectedCards();
@@ -314,32 +313,31 @@ public class MatchControllFakeGame : MonoBehaviour
     /// </summary>
     private void SortByPosition()
     {
-        List<Transform> list = new List<Transform>();
+        List<Transform> sorted = new List<Transform>();
         while (selectedCards.Count > 0)
         {
             int index = 0;
-            Transform transform = selectedCards[0];
+            Transform rightmost = selectedCards[0];
             for (int i = 1; i < selectedCards.Count; i++)
             {
-                Transform transform2 = selectedCards[i];
-                if (transform.position.x < transform2.position.x)
+                Transform candidate = selectedCards[i];
+                if (rightmost.position.x < candidate.position.x)
                 {
                     index = i;
-                    transform = transform2;
+                    rightmost = candidate;
                 }
             }
             selectedCards.RemoveAt(index);
-            list.Add(transform);
+            sorted.Add(rightmost);
         }
-        selectedCards = list;
+        selectedCards = sorted;
     }
 
     private void CardClicked()
     {
         Debug.Log("CardClicked " + currentCard.name);
         currentCard.GetComponent<CardInstanceHolder>().CardClicked();
-        bool flag = currentCard.GetComponent<CardInstanceHolder>().IsSelected();
-        if (flag)
+        if (currentCard.GetComponent<CardInstanceHolder>().IsSelected())
         {
             if (SoundManager.instance != null)
             {
@@ -372,8 +370,7 @@ public class MatchControllFakeGame : MonoBehaviour
     private void CardDraged(string name)
     {
         Debug.Log("CardDragedTo " + name);
-        bool flag = CheckIfDragSuccessful(name);
-        if (!flag)
+        if (!CheckIfDragSuccessful(name))
         {
             // A drag holder below y -3 means the cards were dropped back over the hand.
             // CheckIfDragSuccessful rejects this, and it plays the deselect sound instead of the
@@ -452,31 +449,31 @@ public class MatchControllFakeGame : MonoBehaviour
     {
         if (isPlayerAttacking)
         {
-            bool flag = CardsAreSameValue();
-            bool flag2 = CardsAreLessThenDefender();
-            bool flag3 = UsedCardsBefore();
-            if (flag && flag2)
+            bool sameValue = CardsAreSameValue();
+            bool defenderCanCover = CardsAreLessThenDefender();
+            bool valueAllowed = UsedCardsBefore();
+            if (sameValue && defenderCanCover)
             {
-                return flag3;
+                return valueAllowed;
             }
             return false;
         }
         // Tells the talon which card is defending before the click position is checked against it.
         talonController.StartedDragingDefendCardWhenClick(selectedCards[0]);
-        bool flag4 = CheckDefendingMoveWhenClick(nameOfCard);
-        bool flag5 = TalonIsNotEmpty();
-        bool flag6 = true;
+        bool defenceFits = CheckDefendingMoveWhenClick(nameOfCard);
+        bool talonHasCards = TalonIsNotEmpty();
+        bool singleCard = true;
         // The defender may play only one card per move.
         if (selectedCards.Count > 1)
         {
-            flag6 = false;
+            singleCard = false;
             Debug.Log("defender ne moze da igra vise karata odjednom");
         }
-        if (!flag5)
+        if (!talonHasCards)
         {
             Debug.Log("talon pun");
         }
-        return flag4 && flag6 && flag5;
+        return defenceFits && singleCard && talonHasCards;
     }
 
     /// <summary>
@@ -487,13 +484,13 @@ public class MatchControllFakeGame : MonoBehaviour
     {
         if (isPlayerAttacking)
         {
-            bool flag = enemyHandHolder.transform.childCount != 0;
-            bool flag2 = UsedCardsBeforeCheck(card);
-            return flag && flag2;
+            bool enemyHasCards = enemyHandHolder.transform.childCount != 0;
+            bool valueAllowed = UsedCardsBeforeCheck(card);
+            return enemyHasCards && valueAllowed;
         }
-        bool flag3 = talonController.CheckSingleDropDefendingCard(card);
-        bool flag4 = TalonIsNotEmpty();
-        return flag3 && flag4;
+        bool defenceFits = talonController.CheckSingleDropDefendingCard(card);
+        bool talonHasCards = TalonIsNotEmpty();
+        return defenceFits && talonHasCards;
     }
 
     private bool CheckIfDragSuccessful(string nameOfCard)
@@ -506,24 +503,24 @@ public class MatchControllFakeGame : MonoBehaviour
         }
         if (isPlayerAttacking)
         {
-            bool flag = CardsAreSameValue();
-            bool flag2 = CardsAreLessThenDefender();
-            bool flag3 = UsedCardsBefore();
-            if (flag && flag2)
+            bool sameValue = CardsAreSameValue();
+            bool defenderCanCover = CardsAreLessThenDefender();
+            bool valueAllowed = UsedCardsBefore();
+            if (sameValue && defenderCanCover)
             {
-                return flag3;
+                return valueAllowed;
             }
             return false;
         }
-        bool flag4 = CheckDefendingMove(nameOfCard);
-        bool flag5 = TalonIsNotEmpty();
-        bool flag6 = true;
+        bool defenceFits = CheckDefendingMove(nameOfCard);
+        bool talonHasCards = TalonIsNotEmpty();
+        bool singleCard = true;
         if (selectedCards.Count > 1)
         {
-            flag6 = false;
+            singleCard = false;
             Debug.Log("defender ne moze da igra vise karata odjednom");
         }
-        return flag4 && flag6 && flag5;
+        return defenceFits && singleCard && talonHasCards;
     }
 
     /// <summary>
@@ -657,13 +654,13 @@ public class MatchControllFakeGame : MonoBehaviour
                 hand.AddCard(card);
             }
             talonController.DropAttackingCards(selectedCards);
-            bool flag = talonController.CheckPass();
+            bool canPass = talonController.CheckPass();
             if (enemyClickedOnTake)
             {
                 Debug.Log("ukljuci give dugme");
                 SetPlayerButtons(3);
             }
-            else if (flag)
+            else if (canPass)
             {
                 Debug.Log("ukljuci pass dugme");
                 SetPlayerButtons(1);
@@ -675,12 +672,12 @@ public class MatchControllFakeGame : MonoBehaviour
         }
         else {
             talonController.DropDefendingCardWhenClicked(selectedCards[0], clickPositionIn3D);
-            bool flag = talonController.CheckTake();
+            bool canTake = talonController.CheckTake();
             if (playerClickedOnTake)
             {
                 SetPlayerButtons(0);
             }
-            else if (flag)
+            else if (canTake)
             {
                 Debug.Log("ukljuci take dugme");
                 SetPlayerButtons(2);
@@ -704,14 +701,14 @@ public class MatchControllFakeGame : MonoBehaviour
                 hand.AddCard(card);
             }
             talonController.DropAttackingCards(selectedCards);
-            bool flag = talonController.CheckPass();
+            bool canPass = talonController.CheckPass();
             // Give takes precedence over pass once the enemy has clicked take.
             if (enemyClickedOnTake)
             {
                 Debug.Log("ukljuci give dugme");
                 SetPlayerButtons(3);
             }
-            else if (flag)
+            else if (canPass)
             {
                 Debug.Log("ukljuci pass dugme");
                 SetPlayerButtons(1);
@@ -725,13 +722,13 @@ public class MatchControllFakeGame : MonoBehaviour
             // A defence by drag is placed by the target's name and the held card. A defence by
             // click uses the stored raycast point instead.
             talonController.DropDefendingCard(currentCard, nameDrop);
-            bool flag = talonController.CheckTake();
+            bool canTake = talonController.CheckTake();
             // Once the player has clicked take, no take button is shown again.
             if (playerClickedOnTake)
             {
                 SetPlayerButtons(0);
             }
-            else if (flag)
+            else if (canTake)
             {
                 Debug.Log("ukljuci take dugme");
                 SetPlayerButtons(2);
@@ -805,7 +802,7 @@ public class MatchControllFakeGame : MonoBehaviour
             }
             else
             {
-                bool flag = false;
+                bool canAttackAgain = false;
                 for (int j = 0; j < playerHandHolder.transform.childCount; j++)
                 {
                     int value = playerHandHolder.transform.GetChild(j).GetComponent<CardInstanceHolder>().ReturnValue();
@@ -814,11 +811,11 @@ public class MatchControllFakeGame : MonoBehaviour
                         if (hand.GetCard(i).value == value)
                         {
                             Debug.Log("vec postoji taj value");
-                            flag = true;
+                            canAttackAgain = true;
                         }
                     }
                 }
-                if (!flag)
+                if (!canAttackAgain)
                 {
                     Debug.Log("nema sa cim da napadne ponovo. odigraj auto give");
                     ClickedOnGive();
@@ -851,7 +848,7 @@ public class MatchControllFakeGame : MonoBehaviour
             }
             else
             {
-                bool flag = false;
+                bool canAttackAgain = false;
                 for (int j = 0; j < playerHandHolder.transform.childCount; j++)
                 {
                     int value = playerHandHolder.transform.GetChild(j).GetComponent<CardInstanceHolder>().ReturnValue();
@@ -860,12 +857,12 @@ public class MatchControllFakeGame : MonoBehaviour
                         if (hand.GetCard(i).value == value)
                         {
                             Debug.Log("vec postoji taj value");
-                            flag = true;
+                            canAttackAgain = true;
                         }
                     }
                 }
                 Debug.Log("ne postoji taj value");
-                if (!flag)
+                if (!canAttackAgain)
                 {
                     Debug.Log("nema sa cim da napadne ponovo. odigraj auto pass");
                     ClickedOnPass();
@@ -970,13 +967,13 @@ public class MatchControllFakeGame : MonoBehaviour
     {
         if (isPlayerAttacking)
         {
-            bool flag = talonController.CheckPass();
+            bool canPass = talonController.CheckPass();
             if (enemyClickedOnTake)
             {
                 Debug.Log("ukljuci give dugme");
                 SetPlayerButtons(3);
             }
-            else if (flag)
+            else if (canPass)
             {
                 Debug.Log("ukljuci pass dugme");
                 SetPlayerButtons(1);
@@ -988,12 +985,12 @@ public class MatchControllFakeGame : MonoBehaviour
         }
         else
         {
-            bool flag = talonController.CheckTake();
+            bool canTake = talonController.CheckTake();
             if (playerClickedOnTake)
             {
                 SetPlayerButtons(0);
             }
-            else if (flag)
+            else if (canTake)
             {
                 Debug.Log("ukljuci take dugme");
                 SetPlayerButtons(2);

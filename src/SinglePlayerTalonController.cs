@@ -37,15 +37,15 @@ public class SinglePlayerTalonController : MonoBehaviour
 
     int ReturnNumberOfGroups()
     {
-        int num = 0;
+        int numOfActiveGroups = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num++;
+                numOfActiveGroups++;
             }
         }
-        return num;
+        return numOfActiveGroups;
     }
 
     /// <summary>

@@ -43,15 +43,15 @@ public class TutorialTalonController : MonoBehaviour
 
     int ReturnNumberOfGroups()
     {
-        int num = 0;
+        int numOfActiveGroups = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (transform.GetChild(i).gameObject.activeInHierarchy)
             {
-                num++;
+                numOfActiveGroups++;
             }
         }
-        return num;
+        return numOfActiveGroups;
     }
     /// <summary>
     /// Lays out the active groups in a centred grid that fills rows top to bottom and left to
@@ -171,7 +171,7 @@ public class TutorialTalonController : MonoBehaviour
     /// </summary>
     private float[] CalculatePositionsHeight(int numOfColons)
     {
-        float[] array = new float[numOfColons];
+        float[] offsets = new float[numOfColons];
         bool even;
         float initialCoor = 0;
 
@@ -188,14 +188,14 @@ public class TutorialTalonController : MonoBehaviour
 
         }
 
-        array[0] = initialCoor;
+        offsets[0] = initialCoor;
 
         for (int i = 1; i < numOfColons; i++)
         {
-            array[i] = array[i - 1] - distanceHeight;
+            offsets[i] = offsets[i - 1] - distanceHeight;
         }
 
-        return array;
+        return offsets;
 
 
     }
@@ -206,7 +206,7 @@ public class TutorialTalonController : MonoBehaviour
     /// </summary>
     private float[] CalculatePositionsWidth(int numOfColons)
     {
-        float[] array = new float[numOfColons];
+        float[] offsets = new float[numOfColons];
         bool even;
         float initialCoor = 0;
 
@@ -223,14 +223,14 @@ public class TutorialTalonController : MonoBehaviour
 
         }
 
-        array[0] = initialCoor;
+        offsets[0] = initialCoor;
 
         for (int i = 1; i < numOfColons; i++)
         {
-            array[i] = array[i - 1] + distance;
+            offsets[i] = offsets[i - 1] + distance;
         }
 
-        return array;
+        return offsets;
     }
 
     /// <summary>
