@@ -232,12 +232,11 @@ public class MatchControllFakeGame : MonoBehaviour
                     if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
                     {
                         selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                        int cardIndex = playerHandHolder.GetCardIndex(selectedCards[i]);
                     }
                 }
                 // Colliders stay off on the played cards, as they do after a drag.
                 DisableColisionOnCards();
-                DropCardsWhenClicked(base.name);
+                DropCardsWhenClicked(this.name);
                 // The selection is emptied before HandChanged so the hand lays out without the
                 // played cards.
                 selectedCards.RemoveRange(0, selectedCards.Count);
@@ -268,15 +267,6 @@ public class MatchControllFakeGame : MonoBehaviour
             unselectLastCard = true;
             lastCard = currentCard;
             currentCard.GetComponent<CardInstanceHolder>().CardClicked();
-            bool flag = currentCard.GetComponent<CardInstanceHolder>().IsSelected();
-            if (flag)
-            {
-                int cardIndex = playerHandHolder.GetCardIndex(currentCard);
-            }
-            else
-            {
-                int cardIndex2 = playerHandHolder.GetCardIndex(currentCard);
-            }
             selectedCards.Add(currentCard);
         }
         SortByPosition();
@@ -395,7 +385,6 @@ public class MatchControllFakeGame : MonoBehaviour
             {
                 unselectLastCard = false;
                 lastCard.GetComponent<CardInstanceHolder>().DeselectCard();
-                int cardIndex = playerHandHolder.GetCardIndex(lastCard);
                 selectedCards.Remove(lastCard);
             }
         }
@@ -420,7 +409,6 @@ public class MatchControllFakeGame : MonoBehaviour
                 if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
                 {
                     selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                    int cardIndex2 = playerHandHolder.GetCardIndex(selectedCards[i]);
                 }
             }
             DropCards(name);
@@ -647,12 +635,6 @@ public class MatchControllFakeGame : MonoBehaviour
         if (isPlayerAttacking)
         {
             Debug.Log("spusta karte");
-            Hand hand = new Hand();
-            for (int i = 0; i < selectedCards.Count; i++)
-            {
-                Card card = selectedCards[i].GetComponent<CardInstanceHolder>().ReturnCard();
-                hand.AddCard(card);
-            }
             talonController.DropAttackingCards(selectedCards);
             bool canPass = talonController.CheckPass();
             if (enemyClickedOnTake)
@@ -694,12 +676,6 @@ public class MatchControllFakeGame : MonoBehaviour
         if (isPlayerAttacking)
         {
             Debug.Log("spusta karte");
-            Hand hand = new Hand();
-            for (int i = 0; i < selectedCards.Count; i++)
-            {
-                Card card = selectedCards[i].GetComponent<CardInstanceHolder>().ReturnCard();
-                hand.AddCard(card);
-            }
             talonController.DropAttackingCards(selectedCards);
             bool canPass = talonController.CheckPass();
             // Give takes precedence over pass once the enemy has clicked take.
@@ -1107,7 +1083,6 @@ public class MatchControllFakeGame : MonoBehaviour
             if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
             {
                 selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                int cardIndex = playerHandHolder.GetCardIndex(selectedCards[i]);
             }
         }
         selectedCards.RemoveRange(0, selectedCards.Count);
@@ -1133,13 +1108,12 @@ public class MatchControllFakeGame : MonoBehaviour
         selectedCards.Add(child);
         // isPlayerAttacking is true on this path, so DropCards takes the attacking branch and
         // shows the give or pass button.
-        DropCards(base.name);
+        DropCards(this.name);
         for (int i = 0; i < selectedCards.Count; i++)
         {
             if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
             {
                 selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                int cardIndex = playerHandHolder.GetCardIndex(selectedCards[i]);
             }
         }
         selectedCards.RemoveRange(0, selectedCards.Count);
@@ -1175,6 +1149,6 @@ public class MatchControllFakeGame : MonoBehaviour
             return hitInfo.transform;
         }
         clickPositionIn3D = Vector3.zero;
-        return base.transform;
+        return this.transform;
     }
 }
