@@ -188,12 +188,12 @@ public class BotMoveDecisionMakerFakeGame : MonoBehaviour
             {
                // For each hand card this collects the talon cards it can beat. The name is stored
                // so the card can be found again with Find, independent of child order.
-               List<Transform> list = talonController.GetCardsYouCanDefend(botHandHolder.transform.GetChild(i));
-                if (list.Count > 0)
+               List<Transform> beatable = talonController.GetCardsYouCanDefend(botHandHolder.transform.GetChild(i));
+                if (beatable.Count > 0)
                 {
-                    listOfPosibles.Add(list);
+                    listOfPosibles.Add(beatable);
                     usefullCards.Add(botHandHolder.transform.GetChild(i).name);
-                    Debug.Log("karta "  + i + " moze da brani " + list.Count);
+                    Debug.Log("karta "  + i + " moze da brani " + beatable.Count);
                 }
             }
             Debug.Log("broj karata koje mogu nesto da brane je: " + listOfPosibles.Count);
