@@ -117,11 +117,11 @@ public class Card{
 				return "9";
 			case 10:
 				return "10";
-			case 11:
+			case JACK:
 				return "Jack";
-			case 12:
+			case QUEEN:
 				return "Queen";
-			case 13:
+			case KING:
 				return "King";
 			case ACE:
 				return "Ace";

@@ -605,7 +605,7 @@ public class HandHolder : MonoBehaviour
 						Sprite sprite= null;
 						// spritesHolder children are indexed by suit; inside each, value 14 uses
 						// slot 0 and every other value uses value - 1, so 2 maps to slot 1.
-						if(card.value == 14){
+						if(card.value == Card.ACE){
 							sprite = spritesHolder.transform.GetChild(card.suit).GetChild(0).GetComponent<SpriteRenderer>().sprite;
 						}else{
 							sprite = spritesHolder.transform.GetChild(card.suit).GetChild(card.value-1).GetComponent<SpriteRenderer>().sprite;
@@ -632,7 +632,7 @@ public class HandHolder : MonoBehaviour
 			int value = c1.GetValue();
 			
 			Sprite sprite= null;
-			if(value == 14){
+			if(value == Card.ACE){
 				sprite = spritesHolder.transform.GetChild(suit).GetChild(0).GetComponent<SpriteRenderer>().sprite;
 			}else{
 				sprite = spritesHolder.transform.GetChild(suit).GetChild(value-1).GetComponent<SpriteRenderer>().sprite;

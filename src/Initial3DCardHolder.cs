@@ -27,7 +27,7 @@ public class Initial3DCardHolder : MonoBehaviour
     public Transform Get3DCard(int suit, int value)
     {
         // 14 maps to list index 0 and any other value v to v - 1, so 6 reads index 5.
-        if(value == 14)
+        if(value == Card.ACE)
             value = 0;
         else
             value--;
@@ -69,8 +69,7 @@ public class Initial3DCardHolder : MonoBehaviour
         int lastCardValue = main.ReturnCardOnPosition(lastCard).value;
         int lastCardSuit = main.ReturnCardOnPosition(lastCard).suit;
 
-        Transform 
-        t1 = Get3DCard(lastCardSuit, lastCardValue);
+        Transform t1 = Get3DCard(lastCardSuit, lastCardValue);
         t1.GetComponent<CardInstanceHolder>().SetParameters(lastCardSuit, lastCardValue);
         // A z of (lastCard + 3) * 0.01 places the trump past the whole pile; with 36 cards that is
         // 0.38.

@@ -95,7 +95,7 @@ public class ManagerCards : MonoBehaviour {
                     {
                         // Faces sit under spritesHolder by suit: the ace at child 0 and value v at
                         // v-1, so a 10 uses child 9.
-                        if (currentValue == 14)
+                        if (currentValue == Card.ACE)
                         { //Ace
                             cardHolders[handId].transform.GetChild(i).GetComponent<UnityEngine.UI.Image>().sprite = spritesHolder.transform.GetChild(currentSuit).GetChild(0).GetComponent<SpriteRenderer>().sprite;
                         }
@@ -111,7 +111,7 @@ public class ManagerCards : MonoBehaviour {
                 }
                 else
                 {
-                    if (currentValue == 14)
+                    if (currentValue == Card.ACE)
                     { //Ace
                         cardHolders[handId].transform.GetChild(i).GetComponent<UnityEngine.UI.Image>().sprite = spritesHolder.transform.GetChild(currentSuit).GetChild(0).GetComponent<SpriteRenderer>().sprite;
                     }
