@@ -13,8 +13,6 @@ public class UniqueCardInstance : MonoBehaviour
     [HideInInspector]
     public int value = -1;
 
-    public UniqueCardInstance() { }
-
     public void UserClickedOnMe()
     {
         Debug.Log("UserClickedOnMe");
