@@ -213,8 +213,7 @@ public class MatchControllFakeGame : MonoBehaviour
         {
             // Only the first selected card's name is passed. The defender rule rejects more than
             // one card anyway.
-            bool flag = CheckIfClickOnTalonSuccessful(selectedCards[0].name);
-            if (!flag)
+            if (!CheckIfClickOnTalonSuccessful(selectedCards[0].name))
             {
                 Debug.Log("click na talon nije dobar");
                 PrintSelectedCards();
@@ -233,12 +232,11 @@ public class MatchControllFakeGame : MonoBehaviour
                     if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
                     {
                         selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                        int cardIndex = playerHandHolder.GetCardIndex(selectedCards[i]);
                     }
                 }
                 // Colliders stay off on the played cards, as they do after a drag.
                 DisableColisionOnCards();
-                DropCardsWhenClicked(base.name);
+                DropCardsWhenClicked(this.name);
                 // The selection is emptied before HandChanged so the hand lays out without the
                 // played cards.
                 selectedCards.RemoveRange(0, selectedCards.Count);
@@ -269,15 +267,6 @@ public class MatchControllFakeGame : MonoBehaviour
             unselectLastCard = true;
             lastCard = currentCard;
             currentCard.GetComponent<CardInstanceHolder>().CardClicked();
-            bool flag = currentCard.GetComponent<CardInstanceHolder>().IsSelected();
-            if (flag)
-            {
-                int cardIndex = playerHandHolder.GetCardIndex(currentCard);
-            }
-            else
-            {
-                int cardIndex2 = playerHandHolder.GetCardIndex(currentCard);
-            }
             selectedCards.Add(currentCard);
         }
         SortByPosition();
@@ -314,32 +303,31 @@ public class MatchControllFakeGame : MonoBehaviour
     /// </summary>
     private void SortByPosition()
     {
-        List<Transform> list = new List<Transform>();
+        List<Transform> sorted = new List<Transform>();
         while (selectedCards.Count > 0)
         {
             int index = 0;
-            Transform transform = selectedCards[0];
+            Transform rightmost = selectedCards[0];
             for (int i = 1; i < selectedCards.Count; i++)
             {
-                Transform transform2 = selectedCards[i];
-                if (transform.position.x < transform2.position.x)
+                Transform candidate = selectedCards[i];
+                if (rightmost.position.x < candidate.position.x)
                 {
                     index = i;
-                    transform = transform2;
+                    rightmost = candidate;
                 }
             }
             selectedCards.RemoveAt(index);
-            list.Add(transform);
+            sorted.Add(rightmost);
         }
-        selectedCards = list;
+        selectedCards = sorted;
     }
 
     private void CardClicked()
     {
         Debug.Log("CardClicked " + currentCard.name);
         currentCard.GetComponent<CardInstanceHolder>().CardClicked();
-        bool flag = currentCard.GetComponent<CardInstanceHolder>().IsSelected();
-        if (flag)
+        if (currentCard.GetComponent<CardInstanceHolder>().IsSelected())
         {
             if (SoundManager.instance != null)
             {
@@ -372,8 +360,7 @@ public class MatchControllFakeGame : MonoBehaviour
     private void CardDraged(string name)
     {
         Debug.Log("CardDragedTo " + name);
-        bool flag = CheckIfDragSuccessful(name);
-        if (!flag)
+        if (!CheckIfDragSuccessful(name))
         {
             // A drag holder below y -3 means the cards were dropped back over the hand.
             // CheckIfDragSuccessful rejects this, and it plays the deselect sound instead of the
@@ -398,7 +385,6 @@ public class MatchControllFakeGame : MonoBehaviour
             {
                 unselectLastCard = false;
                 lastCard.GetComponent<CardInstanceHolder>().DeselectCard();
-                int cardIndex = playerHandHolder.GetCardIndex(lastCard);
                 selectedCards.Remove(lastCard);
             }
         }
@@ -423,7 +409,6 @@ public class MatchControllFakeGame : MonoBehaviour
                 if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
                 {
                     selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                    int cardIndex2 = playerHandHolder.GetCardIndex(selectedCards[i]);
                 }
             }
             DropCards(name);
@@ -452,31 +437,31 @@ public class MatchControllFakeGame : MonoBehaviour
     {
         if (isPlayerAttacking)
         {
-            bool flag = CardsAreSameValue();
-            bool flag2 = CardsAreLessThenDefender();
-            bool flag3 = UsedCardsBefore();
-            if (flag && flag2)
+            bool sameValue = CardsAreSameValue();
+            bool defenderCanCover = CardsAreLessThenDefender();
+            bool valueAllowed = UsedCardsBefore();
+            if (sameValue && defenderCanCover)
             {
-                return flag3;
+                return valueAllowed;
             }
             return false;
         }
         // Tells the talon which card is defending before the click position is checked against it.
         talonController.StartedDragingDefendCardWhenClick(selectedCards[0]);
-        bool flag4 = CheckDefendingMoveWhenClick(nameOfCard);
-        bool flag5 = TalonIsNotEmpty();
-        bool flag6 = true;
+        bool defenceFits = CheckDefendingMoveWhenClick(nameOfCard);
+        bool talonHasCards = TalonIsNotEmpty();
+        bool singleCard = true;
         // The defender may play only one card per move.
         if (selectedCards.Count > 1)
         {
-            flag6 = false;
+            singleCard = false;
             Debug.Log("defender ne moze da igra vise karata odjednom");
         }
-        if (!flag5)
+        if (!talonHasCards)
         {
             Debug.Log("talon pun");
         }
-        return flag4 && flag6 && flag5;
+        return defenceFits && singleCard && talonHasCards;
     }
 
     /// <summary>
@@ -487,13 +472,13 @@ public class MatchControllFakeGame : MonoBehaviour
     {
         if (isPlayerAttacking)
         {
-            bool flag = enemyHandHolder.transform.childCount != 0;
-            bool flag2 = UsedCardsBeforeCheck(card);
-            return flag && flag2;
+            bool enemyHasCards = enemyHandHolder.transform.childCount != 0;
+            bool valueAllowed = UsedCardsBeforeCheck(card);
+            return enemyHasCards && valueAllowed;
         }
-        bool flag3 = talonController.CheckSingleDropDefendingCard(card);
-        bool flag4 = TalonIsNotEmpty();
-        return flag3 && flag4;
+        bool defenceFits = talonController.CheckSingleDropDefendingCard(card);
+        bool talonHasCards = TalonIsNotEmpty();
+        return defenceFits && talonHasCards;
     }
 
     private bool CheckIfDragSuccessful(string nameOfCard)
@@ -506,24 +491,24 @@ public class MatchControllFakeGame : MonoBehaviour
         }
         if (isPlayerAttacking)
         {
-            bool flag = CardsAreSameValue();
-            bool flag2 = CardsAreLessThenDefender();
-            bool flag3 = UsedCardsBefore();
-            if (flag && flag2)
+            bool sameValue = CardsAreSameValue();
+            bool defenderCanCover = CardsAreLessThenDefender();
+            bool valueAllowed = UsedCardsBefore();
+            if (sameValue && defenderCanCover)
             {
-                return flag3;
+                return valueAllowed;
             }
             return false;
         }
-        bool flag4 = CheckDefendingMove(nameOfCard);
-        bool flag5 = TalonIsNotEmpty();
-        bool flag6 = true;
+        bool defenceFits = CheckDefendingMove(nameOfCard);
+        bool talonHasCards = TalonIsNotEmpty();
+        bool singleCard = true;
         if (selectedCards.Count > 1)
         {
-            flag6 = false;
+            singleCard = false;
             Debug.Log("defender ne moze da igra vise karata odjednom");
         }
-        return flag4 && flag6 && flag5;
+        return defenceFits && singleCard && talonHasCards;
     }
 
     /// <summary>
@@ -650,20 +635,14 @@ public class MatchControllFakeGame : MonoBehaviour
         if (isPlayerAttacking)
         {
             Debug.Log("spusta karte");
-            Hand hand = new Hand();
-            for (int i = 0; i < selectedCards.Count; i++)
-            {
-                Card card = selectedCards[i].GetComponent<CardInstanceHolder>().ReturnCard();
-                hand.AddCard(card);
-            }
             talonController.DropAttackingCards(selectedCards);
-            bool flag = talonController.CheckPass();
+            bool canPass = talonController.CheckPass();
             if (enemyClickedOnTake)
             {
                 Debug.Log("ukljuci give dugme");
                 SetPlayerButtons(3);
             }
-            else if (flag)
+            else if (canPass)
             {
                 Debug.Log("ukljuci pass dugme");
                 SetPlayerButtons(1);
@@ -675,12 +654,12 @@ public class MatchControllFakeGame : MonoBehaviour
         }
         else {
             talonController.DropDefendingCardWhenClicked(selectedCards[0], clickPositionIn3D);
-            bool flag = talonController.CheckTake();
+            bool canTake = talonController.CheckTake();
             if (playerClickedOnTake)
             {
                 SetPlayerButtons(0);
             }
-            else if (flag)
+            else if (canTake)
             {
                 Debug.Log("ukljuci take dugme");
                 SetPlayerButtons(2);
@@ -697,21 +676,15 @@ public class MatchControllFakeGame : MonoBehaviour
         if (isPlayerAttacking)
         {
             Debug.Log("spusta karte");
-            Hand hand = new Hand();
-            for (int i = 0; i < selectedCards.Count; i++)
-            {
-                Card card = selectedCards[i].GetComponent<CardInstanceHolder>().ReturnCard();
-                hand.AddCard(card);
-            }
             talonController.DropAttackingCards(selectedCards);
-            bool flag = talonController.CheckPass();
+            bool canPass = talonController.CheckPass();
             // Give takes precedence over pass once the enemy has clicked take.
             if (enemyClickedOnTake)
             {
                 Debug.Log("ukljuci give dugme");
                 SetPlayerButtons(3);
             }
-            else if (flag)
+            else if (canPass)
             {
                 Debug.Log("ukljuci pass dugme");
                 SetPlayerButtons(1);
@@ -725,13 +698,13 @@ public class MatchControllFakeGame : MonoBehaviour
             // A defence by drag is placed by the target's name and the held card. A defence by
             // click uses the stored raycast point instead.
             talonController.DropDefendingCard(currentCard, nameDrop);
-            bool flag = talonController.CheckTake();
+            bool canTake = talonController.CheckTake();
             // Once the player has clicked take, no take button is shown again.
             if (playerClickedOnTake)
             {
                 SetPlayerButtons(0);
             }
-            else if (flag)
+            else if (canTake)
             {
                 Debug.Log("ukljuci take dugme");
                 SetPlayerButtons(2);
@@ -805,7 +778,7 @@ public class MatchControllFakeGame : MonoBehaviour
             }
             else
             {
-                bool flag = false;
+                bool canAttackAgain = false;
                 for (int j = 0; j < playerHandHolder.transform.childCount; j++)
                 {
                     int value = playerHandHolder.transform.GetChild(j).GetComponent<CardInstanceHolder>().ReturnValue();
@@ -814,11 +787,11 @@ public class MatchControllFakeGame : MonoBehaviour
                         if (hand.GetCard(i).value == value)
                         {
                             Debug.Log("vec postoji taj value");
-                            flag = true;
+                            canAttackAgain = true;
                         }
                     }
                 }
-                if (!flag)
+                if (!canAttackAgain)
                 {
                     Debug.Log("nema sa cim da napadne ponovo. odigraj auto give");
                     ClickedOnGive();
@@ -851,7 +824,7 @@ public class MatchControllFakeGame : MonoBehaviour
             }
             else
             {
-                bool flag = false;
+                bool canAttackAgain = false;
                 for (int j = 0; j < playerHandHolder.transform.childCount; j++)
                 {
                     int value = playerHandHolder.transform.GetChild(j).GetComponent<CardInstanceHolder>().ReturnValue();
@@ -860,12 +833,12 @@ public class MatchControllFakeGame : MonoBehaviour
                         if (hand.GetCard(i).value == value)
                         {
                             Debug.Log("vec postoji taj value");
-                            flag = true;
+                            canAttackAgain = true;
                         }
                     }
                 }
                 Debug.Log("ne postoji taj value");
-                if (!flag)
+                if (!canAttackAgain)
                 {
                     Debug.Log("nema sa cim da napadne ponovo. odigraj auto pass");
                     ClickedOnPass();
@@ -970,13 +943,13 @@ public class MatchControllFakeGame : MonoBehaviour
     {
         if (isPlayerAttacking)
         {
-            bool flag = talonController.CheckPass();
+            bool canPass = talonController.CheckPass();
             if (enemyClickedOnTake)
             {
                 Debug.Log("ukljuci give dugme");
                 SetPlayerButtons(3);
             }
-            else if (flag)
+            else if (canPass)
             {
                 Debug.Log("ukljuci pass dugme");
                 SetPlayerButtons(1);
@@ -988,12 +961,12 @@ public class MatchControllFakeGame : MonoBehaviour
         }
         else
         {
-            bool flag = talonController.CheckTake();
+            bool canTake = talonController.CheckTake();
             if (playerClickedOnTake)
             {
                 SetPlayerButtons(0);
             }
-            else if (flag)
+            else if (canTake)
             {
                 Debug.Log("ukljuci take dugme");
                 SetPlayerButtons(2);
@@ -1110,7 +1083,6 @@ public class MatchControllFakeGame : MonoBehaviour
             if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
             {
                 selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                int cardIndex = playerHandHolder.GetCardIndex(selectedCards[i]);
             }
         }
         selectedCards.RemoveRange(0, selectedCards.Count);
@@ -1136,13 +1108,12 @@ public class MatchControllFakeGame : MonoBehaviour
         selectedCards.Add(child);
         // isPlayerAttacking is true on this path, so DropCards takes the attacking branch and
         // shows the give or pass button.
-        DropCards(base.name);
+        DropCards(this.name);
         for (int i = 0; i < selectedCards.Count; i++)
         {
             if (selectedCards[i].GetComponent<CardInstanceHolder>().IsSelected())
             {
                 selectedCards[i].GetComponent<CardInstanceHolder>().DeselectCard();
-                int cardIndex = playerHandHolder.GetCardIndex(selectedCards[i]);
             }
         }
         selectedCards.RemoveRange(0, selectedCards.Count);
@@ -1178,6 +1149,6 @@ public class MatchControllFakeGame : MonoBehaviour
             return hitInfo.transform;
         }
         clickPositionIn3D = Vector3.zero;
-        return base.transform;
+        return this.transform;
     }
 }
