@@ -231,7 +231,7 @@ public class EmailPlayFabController : MonoBehaviour{
         }, error => Debug.Log(error.ErrorMessage));
     }
 
-    void OnLoginResult(LoginResult obj){
+    void OnLoginResult(LoginResult result){
         PlayerPrefs.DeleteKey("customPlayerID");
         PlayerPrefs.SetString("LoggedInViaMail", "LoggedInViaMail");
         PlayerPrefs.SetString("userEmail", emailAdress);
@@ -239,7 +239,7 @@ public class EmailPlayFabController : MonoBehaviour{
             RememberLogIn();
         }
         Debug.Log("Log In Successful");
-        PlayFabCustomController.instance.UserLogInViaEmail(obj);
+        PlayFabCustomController.instance.UserLogInViaEmail(result);
 
         emailLogInPassed.Invoke();
     }
@@ -281,7 +281,7 @@ public class EmailPlayFabController : MonoBehaviour{
         PlayFabClientAPI.SendAccountRecoveryEmail(request, SendingAccountRecoveryEmailRequestSuccess, SendingAccountRecoveryEmailRequestError);
     }
 
-    void SendingAccountRecoveryEmailRequestSuccess(SendAccountRecoveryEmailResult obj){
+    void SendingAccountRecoveryEmailRequestSuccess(SendAccountRecoveryEmailResult result){
         Debug.Log("Recovery mail sent.");
         emailRecoverPassed.Invoke();
     }

@@ -34,8 +34,8 @@ public class PlayFabCustomController : MonoBehaviour
     public VersionsSO[] allVersions;
     public Sprite userImage;
     string userNameFromVK = string.Empty;
-    string userSurameFromVK = string.Empty;
-    string photo50 = string.Empty;
+    string userSurnameFromVK = string.Empty;
+    string vkPhotoURL = string.Empty;
     public string nickname = string.Empty;
     private string prefsKeyLastLeaderboard = "lastAwardedLeaderboard";
     public int currentLeaderbordVersion;
@@ -215,13 +215,13 @@ public class PlayFabCustomController : MonoBehaviour
         AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver");
         AndroidJavaClass secure = new AndroidJavaClass("android.provider.Settings$Secure");
-        string deviceID2 = secure.CallStatic<string>("getString", contentResolver, "android_id");
+        string androidId = secure.CallStatic<string>("getString", contentResolver, "android_id");
 
         var request = new LoginWithAndroidDeviceIDRequest
         {
             TitleId = PlayFabSettings.TitleId,
             AndroidDevice = SystemInfo.deviceModel,
-            AndroidDeviceId = deviceID2,
+            AndroidDeviceId = androidId,
             OS = SystemInfo.operatingSystem,
             CreateAccount = true,
             InfoRequestParameters = new GetPlayerCombinedInfoRequestParams() { GetTitleData = true }
@@ -290,7 +290,6 @@ public class PlayFabCustomController : MonoBehaviour
     {
         playerID = result.PlayFabId;
         Debug.Log("OnLoginSuccessVK " + playerID);
-        GetTimeRequest request = new GetTimeRequest();
         if (result.NewlyCreated)
         {
             DidLogIn();
@@ -305,7 +304,7 @@ public class PlayFabCustomController : MonoBehaviour
 
             if (isGuest)
             {
-                SetFullNameFromVK(userNameFromVK, userSurameFromVK);
+                SetFullNameFromVK(userNameFromVK, userSurnameFromVK);
                 /// uporedi lokalne i skinute torphije za return
                 if (result.LastLoginTime != null)
                 {
@@ -334,7 +333,7 @@ public class PlayFabCustomController : MonoBehaviour
     private void NewUserOnVK()
     {
         Debug.Log("New User Created");
-        SetFullNameFromVK(userNameFromVK, userSurameFromVK);
+        SetFullNameFromVK(userNameFromVK, userSurnameFromVK);
         CopyLocalDataToNewAccount();
     }
 
@@ -776,7 +775,7 @@ public class PlayFabCustomController : MonoBehaviour
                     LeaderbordController.instance.leaderboardEndTime = (DateTime)result.NextReset;
                     NotificationManager.instance.leaderboardEndTime = (DateTime)result.NextReset;
                     NotificationManager.instance.leaderboardTimeSet = true;
-                    LeaderbordController.instance.currentLeaderboardVersion = (int)result.Version;
+                    LeaderbordController.instance.currentLeaderboardVersion = result.Version;
                 }
 
                 Debug.Log("leaderboardVersion: " + result.Version);
@@ -1012,11 +1011,11 @@ public class PlayFabCustomController : MonoBehaviour
         });
     }
 
-    public void SetLastCheckedLeaderboard(int leader)
+    public void SetLastCheckedLeaderboard(int version)
     {
         var request = new UpdateUserDataRequest
         {
-            Data = new Dictionary<string, string> {{"lastRewardedLeaderboard", leader.ToString()}}
+            Data = new Dictionary<string, string> {{"lastRewardedLeaderboard", version.ToString()}}
         };
         PlayFabClientAPI.UpdateUserData(request,
         result =>
@@ -1235,8 +1234,8 @@ public class PlayFabCustomController : MonoBehaviour
         Debug.Log("user photo is " + user.photo_200_orig);
         Debug.Log("povukao sliku 200 orig");
         userNameFromVK = user.first_name;
-        userSurameFromVK = user.last_name;
-        photo50 = user.photo_200_orig;
+        userSurnameFromVK = user.last_name;
+        vkPhotoURL = user.photo_200_orig;
         DownloadUserImage(user.photo_200_orig, user.id);
         LogInWithVKID(user.id.ToString());
         PlayerPrefs.DeleteKey("customPlayerID");
@@ -1269,8 +1268,8 @@ public class PlayFabCustomController : MonoBehaviour
         Debug.Log("user last name is " + user.last_name);
         Debug.Log("1user photo is " + user.photo_50);
         userNameFromVK = user.first_name;
-        userSurameFromVK = user.last_name;
-        photo50 = user.photo_50;
+        userSurnameFromVK = user.last_name;
+        vkPhotoURL = user.photo_50;
         DownloadUserImage(user.photo_50, user.id);
         LogInWithVKID(user.id.ToString());
         PlayerPrefs.DeleteKey("customPlayerID");
@@ -1293,14 +1292,13 @@ public class PlayFabCustomController : MonoBehaviour
         {
             SetDisplayName("User" + UnityEngine.Random.Range(1000000, 1000000000).ToString());
         }
-        SetPlayFabAvatar(photo50);
+        SetPlayFabAvatar(vkPhotoURL);
     }
 
     private void DownloadUserImage(string url, long id)
     {
         Action<DownloadRequest> OnDownLoaded = d =>
         {
-            long userId = (long)d.CustomData[0];
             if (d.DownloadResult.error == null)
             {
                 setUpImage(d.DownloadResult.texture);
@@ -1347,7 +1345,7 @@ public class PlayFabCustomController : MonoBehaviour
         }
     }
 
-    private void OnPlayFabCallbackError(PlayFabError obj)
+    private void OnPlayFabCallbackError(PlayFabError error)
     {
 
     }
@@ -1356,17 +1354,17 @@ public class PlayFabCustomController : MonoBehaviour
     {
         GetTimeRequest request = new GetTimeRequest();
         PlayFabClientAPI.GetTime(request,
-        result2 =>
+        result =>
         {
-            Debug.Log("currTime: " + result2.Time);
+            Debug.Log("currTime: " + result.Time);
             Debug.Log("Successfully returned time");
             if (LeaderbordController.instance != null)
             {
-                LeaderbordController.instance.SetCurrentTime(result2.Time);
+                LeaderbordController.instance.SetCurrentTime(result.Time);
             }
             if (NotificationManager.instance != null)
             {
-                NotificationManager.instance.SetCurrentTime(result2.Time);
+                NotificationManager.instance.SetCurrentTime(result.Time);
             }
         },
         error =>
@@ -1504,9 +1502,9 @@ public class PlayFabCustomController : MonoBehaviour
     {
         GetTimeRequest request = new GetTimeRequest();
         PlayFabClientAPI.GetTime(request,
-        result2 =>
+        result =>
         {
-            lastLoginTimeGuest = (DateTime)result2.Time;
+            lastLoginTimeGuest = result.Time;
         },
         error =>
         {
@@ -1520,11 +1518,11 @@ public class PlayFabCustomController : MonoBehaviour
     {
         GetTimeRequest request = new GetTimeRequest();
         PlayFabClientAPI.GetTime(request,
-        result2 =>
+        result =>
         {
-            Debug.Log("currTime: " + result2.Time);
+            Debug.Log("currTime: " + result.Time);
             Debug.Log("Successfully returned time");
-            ChooseProgressDialog.instance.SetCurrentTime((DateTime)result2.Time);
+            ChooseProgressDialog.instance.SetCurrentTime(result.Time);
         },
         error =>
         {
