@@ -24,15 +24,14 @@ public class ChooseProgressSettingns : MonoBehaviour
         }
         else
         {
-            LevelConfig lvl = new LevelConfig();
-            lvl = levelSettings.GetLevel(level + 1);
+            LevelConfig lvl = levelSettings.GetLevel(level + 1);
             amountOfXpForLevelUp = lvl.amountOfXPToLevelUp;
         }
         xpStateText.text = xp.ToString() + "/" + amountOfXpForLevelUp.ToString();
         // Width is 45 plus up to 530. Example: 50/100 XP gives 0.5 * 530 + 45 = 310, height 54. A
         // threshold of 0 gives an infinite or NaN width.
-        float amountOfXp = (float)xp / (float)amountOfXpForLevelUp;
-        float exploseVals = amountOfXp * 530 + 45;
-        fillTransform.sizeDelta = new Vector2(exploseVals, 54);
+        float xpFraction = (float)xp / amountOfXpForLevelUp;
+        float fillWidth = xpFraction * 530 + 45;
+        fillTransform.sizeDelta = new Vector2(fillWidth, 54);
     }
 }

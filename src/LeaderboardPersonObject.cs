@@ -49,19 +49,19 @@ public class LeaderboardPersonObject : MonoBehaviour
         // 3. Each call only activates, so a reused row keeps earlier tiers on.
         if (person.position == 0)
         {
-            SetGCrownAndFrame(0);
+            SetCrownAndFrame(0);
         }
         else if (person.position < 3)
         {
-            SetGCrownAndFrame(1);
+            SetCrownAndFrame(1);
         }
         else if (person.position < 6)
         {
-            SetGCrownAndFrame(2);
+            SetCrownAndFrame(2);
         }
         else if(person.position >= 6)
         {
-            SetGCrownAndFrame(3);
+            SetCrownAndFrame(3);
             // From position 6 onward, odd positions get a transparent background, so rows
             // alternate.
             if (person.position % 2 != 0)
@@ -139,7 +139,7 @@ public class LeaderboardPersonObject : MonoBehaviour
         GetComponent<Image>().color = transparentC;
     }
 
-    void SetGCrownAndFrame(int type)
+    void SetCrownAndFrame(int type)
     {
         crowns[type].SetActive(true);
         frames[type].SetActive(true);

@@ -64,7 +64,7 @@ public class LeaderbordController : MonoBehaviour {
 
     private string prefsKeyLastLeaderboard = "lastAwardedLeaderboard";
 
-    private LeaderboardPerson tempPerson;
+    private LeaderboardPerson lastWeekPerson;
     public static bool showLastWeekResult;
 
     /// <summary>
@@ -113,21 +113,21 @@ public class LeaderbordController : MonoBehaviour {
         int minutes = seconds / 60 % 60;
 
         if (days > 0) {
-            int printLabelString = days;
+            int shownDays = days;
 
             // More than 12 leftover hours rounds the day count up: 2 days 13 hours shows the 3-day
             // text, while exactly 12 hours does not.
             if(hours > 12) {
-                printLabelString = days + 1;
+                shownDays = days + 1;
             } else {
-                printLabelString = days;
+                shownDays = days;
             }
 
             string daysBodyData = "The event ends in *#* days";
 
             // Day texts are used as-is, with no placeholder. Counts above 7 reuse the 7-day text,
             // so the default string is always overwritten.
-            switch (printLabelString) {
+            switch (shownDays) {
                 case 1:
                     daysBodyData = textKontainerDays1.textData;
                     break;
@@ -343,7 +343,7 @@ public class LeaderbordController : MonoBehaviour {
             return;
         }
 
-        tempPerson = person;
+        lastWeekPerson = person;
 
         // Entries outside the top 20 are still stored but raise no flag.
         if (person.position < 20) {
@@ -360,6 +360,6 @@ public class LeaderbordController : MonoBehaviour {
         showLastWeekResult = false;
         PlayerPrefs.SetInt(prefsKeyLastLeaderboard, currentLeaderboardVersion - 1);
         PlayFabCustomController.instance.SetLastCheckedLeaderboard(currentLeaderboardVersion - 1);
-        return tempPerson;
+        return lastWeekPerson;
     }
 }

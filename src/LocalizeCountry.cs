@@ -36,9 +36,9 @@ public class LocalizeCountry:MonoBehaviour{
 
 		// The country's index must match the position of its child element under the root of the
 		// language file.
-		string text3=root.ChildNodes[number].InnerText;
+		string localizedCountry=root.ChildNodes[number].InnerText;
 		Debug.Log("GetLocalizedCountry index: "+number+"  text: "+root.ChildNodes[number].InnerText);
-		return text3;
+		return localizedCountry;
 	}
 
 }

@@ -119,8 +119,7 @@ public class ProfilePageDialog : MonoBehaviour
         }
         else
         {
-            LevelConfig lc = new LevelConfig();
-            lc = levelSettings.GetLevel(currentLevel + 1);
+            LevelConfig lc = levelSettings.GetLevel(currentLevel + 1);
             amountOfXPToLevelUp = lc.amountOfXPToLevelUp;
         }
 
@@ -130,11 +129,11 @@ public class ProfilePageDialog : MonoBehaviour
     private void SetFillOfProgress( int current, int amountToLevelUp )
     {
         // Float division: 100 of 200 gives 0.5, so the width is 0.5 * 405 + 45 = 247.5.
-        float pom = (float)current / amountToLevelUp;
-        Debug.Log("fillAmount: " + pom);
+        float fillAmount = (float)current / amountToLevelUp;
+        Debug.Log("fillAmount: " + fillAmount);
 
         // Bar width runs from 45 with no XP to 450 at full; height stays 54.
-        float progressWidth = pom * 405 + 45;
+        float progressWidth = fillAmount * 405 + 45;
         fillImage.rectTransform.sizeDelta = new Vector2(progressWidth, 54);
 
         xpText.text = current.ToString() + "/" + amountToLevelUp.ToString();
