@@ -64,16 +64,12 @@ public class CustomFacebookContoller : MonoBehaviour {
 
         // Some platforms return the empty string instead of null.
         if (!string.IsNullOrEmpty(result.Error)) {
-            string msg = "Error - Check log for details";
-
             Debug.Log("HandleResult: " + result.Error);
         } else if (result.Cancelled) {
             string msg = "Cancelled - Check log for details";
 
             Debug.Log("HandleResult: " + msg);
         } else if (!string.IsNullOrEmpty(result.RawResult)) {
-            string msg = "Success - Check log for details";
-
             Debug.Log("HandleResult: " + result.RawResult);
         } else {
             string msg = "Empty Response\n";
@@ -112,10 +108,6 @@ public class CustomFacebookContoller : MonoBehaviour {
     private void OnInitComplete() {
         initialized = true;
 
-        string logMessage = "Success - Check log for details";
-
-        string logResponse = "Success Response: OnInitComplete Called\n";
-
         string logMsg = String.Format("OnInitCompleteCalled IsLoggedIn='{0}' IsInitialized='{1}'", FB.IsLoggedIn, FB.IsInitialized);
 
         // A token that exists but is not logged in still leads to the login prompt.
@@ -145,8 +137,6 @@ public class CustomFacebookContoller : MonoBehaviour {
     }
 
     private void OnHideUnity(bool isGameShown) {
-        string logMessage = "Success - Check log for details";
-
         string logResponse = string.Format("Success Response: OnHideUnity Called {0}\n", isGameShown);
 
         Debug.Log("OnHideUnity: " + logResponse);
