@@ -133,24 +133,24 @@ public class UserSettingsSO : ScriptableObject
         timeInGame = fromSettingsSo.timeInGame;
         totalDraws = fromSettingsSo.totalDraws;
     }
-    public void SetPlayerName(string arg)
+    public void SetPlayerName(string newName)
     {
-        Debug.Log("SetPlayerName: " + arg);
-        this.playerName = arg;
+        Debug.Log("SetPlayerName: " + newName);
+        this.playerName = newName;
     }
-    public void SetPlayerSurname(string arg)
+    public void SetPlayerSurname(string surname)
     {
-        playerSurname = arg;
+        playerSurname = surname;
     }
 
-    public void SetPlayerLocation(string arg, string arg2)
+    public void SetPlayerLocation(string location, string code)
     {
-        playerLocation = arg;
-        countryCode = arg2;
+        playerLocation = location;
+        countryCode = code;
     }
-    public void SetPlayerAvatarURL(string arg)
+    public void SetPlayerAvatarURL(string url)
     {
-        avatarURL = arg;
+        avatarURL = url;
     }
     public void SetPlayerLevel(int level)
     {
@@ -160,21 +160,21 @@ public class UserSettingsSO : ScriptableObject
     {
         currentXP = xp;
     }
-    public void SetPlayerTimeInGame(float arg)
+    public void SetPlayerTimeInGame(float seconds)
     {
-        timeInGame = arg;
+        timeInGame = seconds;
     }
-    public void SetPlayerWinStrike(int arg)
+    public void SetPlayerWinStrike(int strike)
     {
-        winStrike = arg;
+        winStrike = strike;
     }
-    public void SetPlayerBestWinStrike(int arg)
+    public void SetPlayerBestWinStrike(int strike)
     {
-        bestWinStrike = arg;
+        bestWinStrike = strike;
     }
-    public void SetPlayerTotalWins(int arg)
+    public void SetPlayerTotalWins(int wins)
     {
-        totalWins = arg;
+        totalWins = wins;
         // Master status follows the win total both ways: 300 or more sets it, anything lower
         // clears it.
         if (totalWins >= 300)
@@ -186,21 +186,21 @@ public class UserSettingsSO : ScriptableObject
             gameMaster = false;
         }
     }
-    public void SetPlayerTotalDraws(int arg)
+    public void SetPlayerTotalDraws(int draws)
     {
-        totalDraws = arg;
+        totalDraws = draws;
     }
-    public void SetPlayerTotalLoses(int arg)
+    public void SetPlayerTotalLoses(int loses)
     {
-        totalLoses = arg;
+        totalLoses = loses;
     }
-    public void SetTotalCoinsCollected(int state)
+    public void SetTotalCoinsCollected(int coins)
     {
-        totalCoinsCollected = state;
+        totalCoinsCollected = coins;
     }
-    public void SetTotalDiamondsCollected(int state)
+    public void SetTotalDiamondsCollected(int diamonds)
     {
-        totalDiamondsCollected = state;
+        totalDiamondsCollected = diamonds;
     }
 
     private void OnEnable()
