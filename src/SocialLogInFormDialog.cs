@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using PlayFab;
 
 /// <summary>
 /// E-mail sign-in form that also offers social and guest sign-in. instance holds the most recently
@@ -65,12 +66,12 @@ public class SocialLogInFormDialog : MonoBehaviour
         Debug.Log("EmailLogInError: " + errorCode);
         // 1001 shows text 2 on the mail field. 1142 shows text 3 on both fields. Any other code
         // shows text 4 on both. errorTexts needs at least five entries.
-        if (errorCode == 1001)
+        if (errorCode == (int)PlayFabErrorCode.AccountNotFound)
         {
             ShowError(2, 0);
         }
         else
-        if (errorCode == 1142)
+        if (errorCode == (int)PlayFabErrorCode.InvalidEmailOrPassword)
         {
             ShowError(3, 2);
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using PlayFab;
 
 /// <summary>
 /// Registration form with nickname, mail and password fields. instance holds the most recently
@@ -63,22 +64,22 @@ public class SocialSignUpFormDialog : MonoBehaviour
         // 1005 and 1006 show text 0 on mail. 1008 shows text 1 on password. 1007, 1058, 1009, 1234
         // and 400 show text 2 on the nickname. Anything else shows text 4 on all three. errorTexts
         // needs at least five entries.
-        if(errorCode == 1006)
+        if(errorCode == (int)PlayFabErrorCode.EmailAddressNotAvailable)
         {
             ShowError(0, 0);
         }
         else
-        if (errorCode == 1005)
+        if (errorCode == (int)PlayFabErrorCode.InvalidEmailAddress)
         {
             ShowError(0, 0);
         }
         else
-        if (errorCode == 1008)
+        if (errorCode == (int)PlayFabErrorCode.InvalidPassword)
         {
             ShowError(1, 1);
         }
         else
-        if (errorCode == 1007)
+        if (errorCode == (int)PlayFabErrorCode.InvalidUsername)
         {
             ShowError(2, 2);
         }
