@@ -61,14 +61,14 @@ public class ChooseProgressDialog : MonoBehaviour
     public void SetCurrentTime(DateTime currenTime)
     {
         Debug.Log("ChooseProgressDialog SetCurrentTime");
-        TimeSpan span1 = currenTime.Subtract(lastLoginTimeGuest);
-        TimeSpan span2 = currenTime.Subtract(lastLoginTimeCloud);
+        TimeSpan guestSpan = currenTime.Subtract(lastLoginTimeGuest);
+        TimeSpan cloudSpan = currenTime.Subtract(lastLoginTimeCloud);
 
-        Debug.Log("local diff: " + span1.TotalSeconds);
-        Debug.Log("cloud diff: " + span2.TotalSeconds);
+        Debug.Log("local diff: " + guestSpan.TotalSeconds);
+        Debug.Log("cloud diff: " + cloudSpan.TotalSeconds);
 
-        SetLocalText((int)span1.TotalSeconds);
-        SetCloudText((int)span2.TotalSeconds);
+        SetLocalText((int)guestSpan.TotalSeconds);
+        SetCloudText((int)cloudSpan.TotalSeconds);
     }
 
     /// <summary>
